@@ -1,0 +1,71 @@
+using System;
+using System.Data; 
+using System.Data.SqlClient;
+using MySql.Data.MySqlClient;
+
+namespace IntranetApps
+{
+	public class clsDatabaseStuff
+	{
+		public clsDatabaseStuff()
+		{
+		} 
+
+		public MySqlDataReader FillDataReader(string sSQL)
+		{
+			string connectionString = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
+			MySqlConnection conn = new MySqlConnection(connectionString); 
+			MySqlCommand myCmd = new MySqlCommand(sSQL); 
+			myCmd.Connection = conn; 
+			conn.Open(); 
+
+			MySqlDataReader dr = myCmd.ExecuteReader(CommandBehavior.CloseConnection);
+			return dr; 
+
+		} 
+
+		public void ExecuteSQL(string sSQL)
+		{ 
+			
+			string connectionString = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
+			MySqlConnection conn = new MySqlConnection(connectionString);
+			MySqlCommand myCmd = new MySqlCommand(sSQL); 
+			myCmd.Connection = conn; 
+			conn.Open();  
+
+			myCmd.CommandText = sSQL; 
+			myCmd.ExecuteNonQuery();
+			conn.Close();
+
+		} 
+
+		public DataSet FillDatasetODBC(string sSQL,string DataSource,
+			string DB,string UID,string PWD)
+		{ 
+			string connectionString;
+			SqlConnection conn;
+			SqlDataAdapter myCmd;
+			DataSet myRS = new DataSet();
+			connectionString = "Database=" + DB +
+				"; Data Source=" + DataSource +
+				";User Id=" + UID +
+				";Password=" + PWD;  
+			
+			conn = new SqlConnection(connectionString);
+			myCmd = new SqlDataAdapter(sSQL, conn);
+			try
+			{
+				myCmd.Fill(myRS, "tmpDS");
+			}
+			catch (Exception e)
+			{ 
+				throw e; 
+			}  
+			finally 
+			{
+				if(conn.State == ConnectionState.Open) conn.Close();
+			} 
+			return myRS; 
+		} 
+	} 
+}
