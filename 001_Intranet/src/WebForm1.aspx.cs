@@ -43,12 +43,12 @@ namespace Intranet{
 		protected System.Web.UI.HtmlControls.HtmlGenericControl helpclose;
 		protected System.Web.UI.HtmlControls.HtmlGenericControl divSetColor;
 		protected System.Web.UI.HtmlControls.HtmlInputHidden hdnSetTab;
-		string passPhrase="<pass-phrase>";
-		string saltValue="<salt-value>";       
+		string passPhrase="PASSPHRASE_PLACEHOLDER";
+		string saltValue="SALT_PLACEHOLDER";       
 		string hashAlgorithm="SHA1"; 
 		
 		int passwordIterations=2;       
-		string initVector="@1B2c3D4e5F6g7H8"; 
+		string initVector="IV_PLACEHOLDER16"; 
 		
 		int keySize=256;
 

@@ -38,7 +38,7 @@ namespace Intranet
 		protected System.Web.UI.HtmlControls.HtmlTableRow rwSecurityView;
 		protected System.Web.UI.HtmlControls.HtmlInputText PlannerTime;
 		
-		private string passPhrase =  "PASS_PHRASE_PLACEHOLDER";      // can be any string
+		private string passPhrase =  "PASSPHRASE_PLACEHOLDER";      // can be any string
         private string saltValue = "SALT_PLACEHOLDER";        // can be any string
         private string hashAlgorithm = "SHA1";        // can be "MD5"
         private int passwordIterations = 2;          // can be any number

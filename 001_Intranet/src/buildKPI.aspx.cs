@@ -146,7 +146,7 @@ namespace Intranet
             m.addText(100, 60, "", "Arial Bold", 12, Chart.TextColor, Chart.Center);
             m.setLabelFormat("<*font=Arial Bold,size=8*>{value}<*/font*>");
             // Shows the current value with two decimals in the top-right box.
-            TextBox textBox = m.addText(156, 8, m.formatValue(m_dCurrentVal, "2"), "Arial", 8, 0xffffff);
+            ChartDirector.TextBox textBox = m.addText(156, 8, m.formatValue(m_dCurrentVal, "2"), "Arial", 8, 0xffffff);
             textBox.setBackground(0x000000, -1, -1);
 
 

@@ -26,7 +26,7 @@ namespace Intranet
             MySqlCommand Cmd;
             MySqlDataReader DR;
 
-            sConnInfo = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD";
+            sConnInfo = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
             Conn = new MySqlConnection(sConnInfo);
 
             Cmd = new MySqlCommand(sSQL);
@@ -58,7 +58,7 @@ namespace Intranet
         {
             string sConnInfo;
             MySqlConnection Conn;
-            sConnInfo = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD";
+            sConnInfo = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
             Conn = new MySqlConnection(sConnInfo);
             try
             {
@@ -83,7 +83,7 @@ namespace Intranet
             MySqlConnection Conn;
             MySqlCommand Cmd;
 
-            sConnInfo = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD;charset=utf8";
+            sConnInfo = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD;charset=utf8";
             Conn = new MySqlConnection(sConnInfo);
 
             Cmd = new MySqlCommand(sSQL);

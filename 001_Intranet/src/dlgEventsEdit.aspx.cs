@@ -66,7 +66,7 @@ namespace Intranet
 				clsDatabaseStuff ds = new clsDatabaseStuff ();
 				MySql.Data.MySqlClient.MySqlDataReader dr;
 				string strSQL;
-				strSQL="SELECT EventDesc,EventDate,EventStartTime,EventEndTime,StartCode,EndCode,EventDetails,Repeat " +
+				strSQL="SELECT EventDesc,EventDate,EventStartTime,EventEndTime,StartCode,EndCode,EventDetails,`Repeat` " +
 					" FROM user_events WHERE EventID = '"  + MySqlHelper.EscapeString(EventID ?? "") + "'";
 				dr =ds.FillDataReader(strSQL);
 				dr.Read();
@@ -335,7 +335,7 @@ namespace Intranet
 			//Update Event		
 			strSQL ="UPDATE user_events SET EventDesc='" + MySqlHelper.EscapeString(txtTitle.Text)  + "',EventDate='" + MySQLDateStr + "',EventStartTime='" + strStartTime +
 				"',EventEndTime='" + strEndTime + "',StartCode=" + sCode + 
-				", EndCode=" + eCode + ",EventDetails='" + MySqlHelper.EscapeString(txtDetails.Text) + "',Repeat='" + 
+				", EndCode=" + eCode + ",EventDetails='" + MySqlHelper.EscapeString(txtDetails.Text) + "',`Repeat`='" + 
 				MySqlHelper.EscapeString(lstRepeat.SelectedItem.Text) + "'" + 
 				"WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "'";
 			ds.ExecuteSQL(strSQL);

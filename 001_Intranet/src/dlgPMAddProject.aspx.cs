@@ -12,7 +12,6 @@ using System.Web.Mail;
 using System.IO;
 
 
-using Intranet.Classes;
 namespace Intranet
 {
 	public class dlgPMAddProject : System.Web.UI.Page

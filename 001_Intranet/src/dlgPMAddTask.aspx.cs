@@ -11,7 +11,6 @@ using MySql.Data.MySqlClient;
 using System.Web.Mail;
 using System.IO;
 
-using Intranet.Classes;
 
 namespace Intranet
 {

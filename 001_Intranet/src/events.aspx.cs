@@ -274,7 +274,7 @@ namespace Intranet
 			}
 
 			//Save Event		
-			strSQL ="INSERT INTO user_events(UserID,EventDesc,EventDate,EventStartTime,EventEndTime,StartCode,EndCode,EventDetails,Repeat) VALUES('" + MySqlHelper.EscapeString(Request["UserID"].ToString()) + "','" + MySqlHelper.EscapeString(txtTitle.Text) + "','" + MySQLDateStr + "','" + strStartTime + "','" + strEndTime + "'," + sCode + "," + eCode + ",'" + MySqlHelper.EscapeString(txtDetails.Text) + "','" + MySqlHelper.EscapeString(lstRepeat.SelectedItem.Text) + "')";
+			strSQL ="INSERT INTO user_events(UserID,EventDesc,EventDate,EventStartTime,EventEndTime,StartCode,EndCode,EventDetails,`Repeat`) VALUES('" + MySqlHelper.EscapeString(Request["UserID"].ToString()) + "','" + MySqlHelper.EscapeString(txtTitle.Text) + "','" + MySQLDateStr + "','" + strStartTime + "','" + strEndTime + "'," + sCode + "," + eCode + ",'" + MySqlHelper.EscapeString(txtDetails.Text) + "','" + MySqlHelper.EscapeString(lstRepeat.SelectedItem.Text) + "')";
 			ds.ExecuteSQL(strSQL);
 			
 			//Lookup latest event id

@@ -14,11 +14,11 @@ namespace Intranet
         protected System.Web.UI.WebControls.Literal litTopColors;
         protected System.Web.UI.WebControls.Literal litTopKey;
         protected System.Web.UI.WebControls.Literal litMainKey;
-        private string passPhrase = "YOUR_PASSPHRASE";        // can be any string
-        private string saltValue = "YOUR_SALT_VALUE";        // can be any string
+        private string passPhrase = "PASSPHRASE_PLACEHOLDER";        // can be any string
+        private string saltValue = "SALT_PLACEHOLDER";        // can be any string
         private string hashAlgorithm = "SHA1";
         private int passwordIterations = 2;              // can be any number
-        private string initVector = "YOUR_16_BYTE_IV_"; // must be 16 bytes
+        private string initVector = "IV_PLACEHOLDER16"; // must be 16 bytes
         private int keySize = 256;                // can be 192 ,128
 	
         private void Page_UnLoad(object sender, System.EventArgs e)

@@ -44,7 +44,6 @@ namespace Intranet{
 				query="select trialactivated,MActivation,AccessMode from intranet";
 				MySqlDataReader dbread=o1.FillDataReader(query);
 				dbread.Read();
-				dbread.Read();
 				lki=dbread["trialactivated"].ToString();
 				lkey=dbread["MActivation"].ToString();
 				accessMode=dbread["AccessMode"].ToString();

@@ -47,7 +47,6 @@ namespace Intranet
 				string strTrialActivated = "";
 				string strMActivation = "";
 				string strAccessMode = "";
-				dtsRecord.Read();
 				strTrialActivated = dtsRecord["trialactivated"].ToString();
 				strMActivation = dtsRecord["MActivation"].ToString();
 				strAccessMode = dtsRecord["AccessMode"].ToString();

@@ -80,12 +80,12 @@ namespace Intranet
 			cmd = "SELECT user_events.EventID,EventDesc,EventDetails,EventDate,EventStartTime,EventEndTime,StartCode,EndCode  "
 				+ "FROM user_events WHERE user_events.UserID = '" + userID + "' AND EventDate = '" +  dateParam + "' "
 				+ "UNION SELECT user_events.EventID,EventDesc,EventDetails,EventDate,EventStartTime,EventEndTime,StartCode,EndCode  "
-				+ "FROM user_events_daily, user_events where user_events.eventid = user_events_daily.eventid AND Repeat = 'Daily' AND user_events_daily.UserID = '" + userID + "' "
+				+ "FROM user_events_daily, user_events where user_events.eventid = user_events_daily.eventid AND `Repeat` = 'Daily' AND user_events_daily.UserID = '" + userID + "' "
 				+ "UNION SELECT user_events.EventID,EventDesc,EventDetails,EventDate,EventStartTime,EventEndTime,StartCode,EndCode  "
 				+ "FROM user_event_weekly, user_events where user_events.userid = user_event_weekly.userid "
 				+ " AND DATE_FORMAT(user_events.eventdate, '%W') = user_event_weekly.dayofweek"
 				+ " AND DATE_FORMAT(user_events.eventdate, '%W') = DATE_FORMAT('" + dateParam + "', '%W')"
-				+ " AND Repeat = 'Weekly' "
+				+ " AND `Repeat` = 'Weekly' "
 				+ " AND user_event_weekly.UserID = '" + userID + "' "
 				+ "ORDER By StartCode";
 			dr = objDatabase.FillDataReader(cmd);

@@ -166,7 +166,7 @@ namespace Intranet
 			DataGrid dgLocal = new DataGrid();
 			
 			DataSet ds = new DataSet();
-			MySqlConnection cn = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=DB_PASSWORD_PLACEHOLDER");
+			MySqlConnection cn = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
 			MySqlCommand myCommand = new MySqlCommand("select requestid,projectid,department,requestor,requestdate,deploymentdate from workflow_request",cn);
 			MySqlDataAdapter da = new MySqlDataAdapter(myCommand);
 			da.Fill(ds, "tmp");	

@@ -18,7 +18,7 @@ namespace IntranetAdmin
 	
         public MySqlDataReader FillDataReader(string sSQL)
         {
-            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD";
+            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
             MySqlConnection myConn = new MySqlConnection(sCon);
             MySqlCommand myComm = new MySqlCommand(sSQL);
             
@@ -34,7 +34,7 @@ namespace IntranetAdmin
         /// </summary>
         public MySqlDataReader FillDataReader(string sSQL, params MySqlParameter[] parameters)
         {
-            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD";
+            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
             MySqlConnection myConn = new MySqlConnection(sCon);
             MySqlCommand myComm = new MySqlCommand(sSQL, myConn);
             myComm.Parameters.AddRange(parameters);
@@ -45,7 +45,7 @@ namespace IntranetAdmin
 
         public void ExecuteSQL(string sSQL)
         {
-            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD";
+            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
             MySqlConnection myConn = new MySqlConnection(sCon);
             MySqlCommand myComm = new MySqlCommand(sSQL);
 
@@ -62,7 +62,7 @@ namespace IntranetAdmin
         /// </summary>
         public void ExecuteSQL(string sSQL, params MySqlParameter[] parameters)
         {
-            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD";
+            string sCon = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
             MySqlConnection myConn = new MySqlConnection(sCon);
             MySqlCommand myComm = new MySqlCommand(sSQL, myConn);
             myComm.Parameters.AddRange(parameters);

@@ -46,7 +46,7 @@ namespace IntranetAdmin
                 DataSet ds  = new DataSet();
                 MySqlConnection conn;
                 conn = new
-                    MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_DB_PASSWORD");
+                    MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
                 
                 MySqlCommand myCmd = new
                     MySqlCommand(sSQL, conn);

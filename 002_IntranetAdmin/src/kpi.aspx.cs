@@ -44,7 +44,7 @@ namespace IntranetAdmin
 				DataSet myDataSet = new DataSet();
 				MySqlConnection myConnection = new MySqlConnection("Database=intranet; Data Source=localhost;" + 
 				                                                   "User Id=user1;" +
-				                                                   "Password=<password>");
+				                                                   "Password=YOUR_PASSWORD");
 				MySqlCommand myCommand = new MySqlCommand(sSQL, myConnection);
 				MySqlDataAdapter myDataAdapter = new MySqlDataAdapter(myCommand);
 				myDataAdapter.Fill(myDataSet, "tmp");

@@ -90,7 +90,7 @@ using System.Web.UI.HtmlControls;
 					//Display users
 					DataSet dstemp=new DataSet();
 
-					MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=PASSWORD_PLACEHOLDER");
+					MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
 					MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand(strSQL,conn);  
 					MySql.Data.MySqlClient.MySqlDataAdapter  da=new MySql.Data.MySqlClient.MySqlDataAdapter(cmd);  
 					da.Fill(dstemp,"tmp");
@@ -295,7 +295,7 @@ using System.Web.UI.HtmlControls;
 
 				DataSet dstemp=new DataSet();
 
-				MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=PASSWORD_PLACEHOLDER");
+				MySql.Data.MySqlClient.MySqlConnection conn = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
 				MySql.Data.MySqlClient.MySqlCommand cmd = new MySql.Data.MySqlClient.MySqlCommand(strSQL,conn);  
 				MySql.Data.MySqlClient.MySqlDataAdapter  da=new MySql.Data.MySqlClient.MySqlDataAdapter(cmd);  
 				da.Fill(dstemp,"tmp");

@@ -71,7 +71,7 @@ namespace IntranetAdmin
 
 				DataSet ds = new DataSet();
 
-                MySql.Data.MySqlClient.MySqlConnection myConnection = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=DB_PASSWORD_PLACEHOLDER");
+                MySql.Data.MySqlClient.MySqlConnection myConnection = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
                 MySql.Data.MySqlClient.MySqlCommand myCommand = new MySql.Data.MySqlClient.MySqlCommand(strSQL,myConnection);
                 MySql.Data.MySqlClient.MySqlDataAdapter myDataAdapter = new MySql.Data.MySqlClient.MySqlDataAdapter(myCommand);
                 myDataAdapter.Fill(ds,"tmp");
@@ -277,7 +277,7 @@ namespace IntranetAdmin
             
             DataSet ds = new DataSet();
 
-            MySql.Data.MySqlClient.MySqlConnection myConnection = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=DB_PASSWORD_PLACEHOLDER");
+            MySql.Data.MySqlClient.MySqlConnection myConnection = new MySql.Data.MySqlClient.MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
             MySql.Data.MySqlClient.MySqlCommand myCommand = new MySql.Data.MySqlClient.MySqlCommand(strSQL,myConnection);
             MySql.Data.MySqlClient.MySqlDataAdapter myDataAdapter = new MySql.Data.MySqlClient.MySqlDataAdapter(myCommand);
             myDataAdapter.Fill(ds,"tmp");

@@ -37,7 +37,7 @@ namespace IntranetAdmin
 				
 				DataSet ds = new DataSet();
 				
-				MySqlConnection myConn = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=<password>");
+				MySqlConnection myConn = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
 				MySqlCommand myCmd = new MySqlCommand(mstrSql, myConn);
 				MySqlDataAdapter myDataAdapter = new MySqlDataAdapter(myCmd);
 				myDataAdapter.Fill(ds,"tmp");

@@ -68,7 +68,7 @@ namespace IntranetAdmin
 				}
 				DataSet myDataSet= new DataSet();
 				MySqlConnection myDatabaseConnection;			
-				myDatabaseConnection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=PASSWORD_PLACEHOLDER");			
+				myDatabaseConnection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");			
 				MySqlCommand myCommand;
 				strSQL= "SELECT user_info.UserID As ID,user_reports_exclude.ReportID, user_group.GroupDesc,user_info.UserID, user_info.FName,          user_info.LName, user_reports_exclude.ReportID AS ReportSelected,           user_reports_access.ReportID AS ReportIDHasAccess  FROM    user_info LEFT OUTER JOIN          user_reports_access ON user_info.UserID = user_reports_access.UserID  AND user_reports_access.ReportID = " + RequestedReportID + " LEFT OUTER JOIN user_reports_exclude ON user_info.UserID = user_reports_exclude.UserID  AND user_reports_exclude.ReportID = " + RequestedReportID + " LEFT OUTER JOIN user_group ON user_group.groupid = user_info.groupid WHERE user_info.fname not in('Administrator','Guest') ORDER BY GroupDesc,FName";
 				myCommand = new MySqlCommand(strSQL, myDatabaseConnection);			
@@ -234,7 +234,7 @@ namespace IntranetAdmin
 
 			DataSet myDataSet= new DataSet();
 			MySqlConnection myDatabaseConnection;			
-			myDatabaseConnection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=PASSWORD_PLACEHOLDER");			
+			myDatabaseConnection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");			
 			MySqlCommand myCommand;
 			
 			myCommand = new MySqlCommand(strSQL, myDatabaseConnection);			

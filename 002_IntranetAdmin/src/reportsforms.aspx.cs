@@ -59,7 +59,7 @@ namespace IntranetAdmin{
 				
 				MySqlDataReader dr;
 				DataSet ds = new DataSet();
-				string strConn = "Database=intranet; Data Source=localhost;User Id=user1;Password=<password>";
+				string strConn = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
 				MySqlConnection objConnection = new MySqlConnection(strConn);
 				MySqlDataAdapter da = new MySqlDataAdapter(new MySqlCommand(strSQL,objConnection));
 

@@ -67,7 +67,7 @@ namespace IntranetAdmin
 				sTmp = "SELECT concat('~v~',user_info.UserID) As ID, user_group.GroupDesc,concat('~v~',user_info.UserID) As UserID, user_info.FName, user_info.LName, user_charts_access.ChartID AS ReportIDHasAccess  FROM    user_info LEFT OUTER JOIN user_group ON user_group.groupid = user_info.groupid LEFT OUTER JOIN   user_charts_access ON concat('~v~',user_info.UserID)= user_charts_access.UserID   AND user_charts_access.ChartID =  " + SafeViewID() + " Where user_info.fname NOT IN ('Guest','Administrator') order by user_group.GroupDesc";
 				
                 DataSet dsusers = new DataSet();
-                MySqlConnection connection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=<password>");
+                MySqlConnection connection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
 
                 MySqlCommand cmd = new MySqlCommand(sTmp, connection);
                 MySqlDataAdapter dad = new MySqlDataAdapter(cmd);
@@ -141,7 +141,7 @@ namespace IntranetAdmin
             string sTmp = "SELECT concat('~v~',user_info.UserID) As ID, user_group.GroupDesc,concat('~v~',user_info.UserID) As UserID, user_info.FName, user_info.LName, user_charts_access.ChartID AS ReportIDHasAccess  FROM    user_info LEFT OUTER JOIN user_group ON user_group.groupid = user_info.groupid LEFT OUTER JOIN   user_charts_access ON concat('~v~',user_info.UserID)= user_charts_access.UserID   AND user_charts_access.ChartID =  " + SafeViewID() + " Where user_info.fname NOT IN ('Guest','Administrator') order by GroupDesc,FName";
 				
             DataSet dsusers = new DataSet();
-            MySqlConnection connection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=<password>");
+            MySqlConnection connection = new MySqlConnection("Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD");
 
             MySqlCommand cmd = new MySqlCommand(sTmp, connection);
             MySqlDataAdapter dad = new MySqlDataAdapter(cmd);

@@ -7,7 +7,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.IO;
 using MySql.Data.MySqlClient;
-using IntranetApps.PMM;
 
 namespace IntranetApps.RequestWorkflow
 {

@@ -1,0 +1,1 @@
+<%@ Application Inherits="Intranet2.Global" %>

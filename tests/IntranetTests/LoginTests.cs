@@ -1,0 +1,44 @@
+using Xunit;
+
+namespace IntranetTests
+{
+	public class LoginTests
+	{
+		[Fact]
+		public void RightPasswordOpensTheFramesetWrongOneShowsTheError()
+		{
+			Db.Activate();
+			string user = Db.NewUser("secret");
+			var b = new Browser();
+			string html = b.Login(user, "secret");
+			Assert.Contains("intranet_top.aspx", Browser.FrameSrc(html, "fr_top"));
+			Assert.Contains("UserID=" + user, Browser.FrameSrc(html, "fr_main"));
+			Assert.Contains("Invalid User ID or Password", new Browser().Login(user, "wrong"));
+		}
+
+		[Fact]
+		public void EmptyPasswordLeadsToSetPwdWhichSavesIt()
+		{
+			Db.Activate();
+			string user = Db.NewUser("");
+			var b = new Browser();
+			Assert.Contains("cmdSavePWD", b.Login(user, "typed"));
+			string html = b.Post("txtPassword", "first", "cmdSavePWD", "Save");
+			Assert.Equal("first", Db.Scalar("select Password from user_info where UserID=@p0", user));
+			Assert.Contains("intranet_top.aspx", Browser.FrameSrc(html, "fr_top"));
+		}
+
+		[Fact]
+		public void FreshInstallIsNotActivated()
+		{
+			Db.Exec("update intranet set trialactivated='N'");
+			try
+			{
+				var b = new Browser(false);
+				b.Get("/Intranet/login.aspx");
+				Assert.Contains("activate_trial.aspx", b.Url.ToString());
+			}
+			finally { Db.Activate(); }
+		}
+	}
+}
