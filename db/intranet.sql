@@ -614,8 +614,9 @@ CREATE TABLE pm_project (
 	ProjectType VARCHAR(255) NOT NULL DEFAULT '',
 	Requestor VARCHAR(255) NOT NULL DEFAULT '',
 	Owner VARCHAR(255) NULL,
-	StartDate DATETIME NULL,
-	DueDate DATETIME NULL,
+	-- every project has both dates (dlgPMAddProject sets them; modPMClients and dlgPMEditProject read them as dates)
+	StartDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+	DueDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
 	Priority VARCHAR(50) NOT NULL DEFAULT '',
 	Status VARCHAR(20) NOT NULL DEFAULT '0',
 	Description TEXT NULL,
@@ -701,9 +702,11 @@ CREATE TABLE pm_deliverable_attachment (
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- ------------------------------------------------------------------ request workflow (003) and PM tasks
+-- RequestType is unique: dlgSHWorkflowAdminAddType and dlgPMTemplatesAdd report a duplicate name by the failing insert
 CREATE TABLE workflow_requesttype (
 	ID INT NOT NULL AUTO_INCREMENT PRIMARY KEY,
-	RequestType VARCHAR(255) NOT NULL DEFAULT ''
+	RequestType VARCHAR(255) NOT NULL DEFAULT '',
+	UNIQUE KEY (RequestType)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
 -- Status: a percentage ('0'..'100') or a word such as 'Complete'; Time and TimeEstimate are hours as typed
@@ -875,6 +878,7 @@ INSERT INTO portals (PortalID, PortalName, PortalDesc, GroupID, Dialog, InitWidt
 	(39, 'modSymposium', 'Call Center Statistics', 7, 'none', 600, 350, 150, 100),
 	(40, 'modReportsCH', 'Reports CH', 3, 'none', 350, 300, 150, 100),
 	(41, 'MyMain', 'My Daily Summary', 2, 'none', 350, 350, 150, 100),
+	(42, 'modSHAppRequest', 'Requests with Projects', 6, 'none', 600, 350, 150, 100),
 	(51, 'modApp1', NULL, NULL, 'none', 400, 300, 150, 100),
 	(52, 'modApp2', NULL, NULL, 'none', 400, 300, 150, 100),
 	(53, 'modApp3', NULL, NULL, 'none', 400, 300, 150, 100),

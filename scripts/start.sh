@@ -41,7 +41,7 @@ fi
 
 # build, and the folders the code writes to
 (cd "$ROOT" && flock "$RUN/build.lock" dotnet build Intranet.sln -nologo -v q >"$RUN/build.log" 2>&1) || { tail -30 "$RUN/build.log"; exit 1; }
-for d in Documents Attachments PMAttachments PhotoAlbum Reports TabContent Logo Forms WebMessenger/Cache; do mkdir -p "$ROOT/001_Intranet/src/$d"; done
+for d in Documents Attachments PMAttachments PhotoAlbum Reports TabContent TabContent/graphics Logo Forms WebMessenger/Cache; do mkdir -p "$ROOT/001_Intranet/src/$d"; done
 mkdir -p "$ROOT/003_IntranetAppsRequestWorkflow/src/Attachments"
 
 # mail receiver
@@ -52,7 +52,9 @@ fi
 
 # web server
 if ! alive mono; then
-	export MONO_IOMAP=all MONO_OPTIONS="--debug ${MONO_TRACE:+--trace=E:all}" MONO_EVENTLOG_TYPE=local:$RUN/eventlog
+	# this Mono's OleDb throws "not implemented" even from OleDbConnection's finalizer; the legacy policy keeps that from ending the server
+	sed 's#<configuration>#<configuration><runtime><legacyUnhandledExceptionPolicy enabled="1"/></runtime>#' /etc/mono/config >"$RUN/mono.config"
+	export MONO_IOMAP=all MONO_OPTIONS="--debug --config $RUN/mono.config ${MONO_TRACE:+--trace=E:all}" MONO_EVENTLOG_TYPE=local:$RUN/eventlog
 	fastcgi-mono-server4 --socket=tcp:127.0.0.1:9000 --applications=/Intranet:$ROOT/001_Intranet/src,/IntranetAdmin:$ROOT/002_IntranetAdmin/src,/IntranetApps/RequestWorkflow:$ROOT/003_IntranetAppsRequestWorkflow/src \
 		>"$RUN/mono.log" 2>&1 &
 	echo $! >"$RUN/mono.pid"

@@ -287,7 +287,7 @@ namespace Intranet{
 					{
 						if(tabDest=="") tabDest="pagenotfound.html";
 						else if(tabDest.StartsWith("http://")) tabDest=tabDest;
-						else if(!System.IO.File.Exists(Server.MapPath(tabDest))) tabDest="pagenotfound.html";
+						else if(!System.IO.File.Exists(Server.MapPath(tabDest.Split('?')[0]))) tabDest="pagenotfound.html";
 					}
 					catch(Exception e1) {}
 					temp=temp + "<TD onmouseover=" + ql + "infobox.innerHTML='<b>" + dbread["TabDesc"] + " Tab:</b> Click to view tab content, you can edit or remove tab after clicking tab.<br><br><br><br>'" + ql + " onmouseout=" + ql + "infobox.innerHTML=adminMsg()" + ql + " style='border-bottom:1px solid black' id='Tab_" + dbread["TabName"] + "' align=center nowrap onclick=" + ql + "setTab('Tab_" + dbread["TabName"].ToString() + "','" + tabDest + "');return false" + ql + " > &nbsp;&nbsp; <IMG height='16' alt='' src='graphics/new_view.gif' width='21' border='0'><A class='TabText' href=''>&nbsp;" + dbread["TabDesc"].ToString() + "</A>&nbsp;";

@@ -254,7 +254,7 @@ namespace Intranet
 			"\t\t\tw = screen.Width;h = screen.Height;}"+
 			"\tvar popW = W, popH = H;" +
 			"\tvar leftPos = (w-popW)/2, topPos = (h-popH)/2;" +
-			"\tw = window.open('/IntranetAdmin/' + theWin + '.aspx?Key=" + ScriptUrlValue(Request["Key"])+"&Colors=" + ScriptUrlValue(Request["Colors"])+"&vw="+ScriptUrlValue(viewid)+ "&UserID=" + ScriptUrlValue(Request["UserID"])+"','','scrollbars=no,resizable=yes,status=no,width=' + W +',height=' + H +',,top=' + topPos + ',left=' + leftPos);" +
+			"\tw = window.open('/IntranetAdmin/' + theWin.toLowerCase() + '.aspx?Key=" + ScriptUrlValue(Request["Key"])+"&Colors=" + ScriptUrlValue(Request["Colors"])+"&vw="+ScriptUrlValue(viewid)+ "&UserID=" + ScriptUrlValue(Request["UserID"])+"','','scrollbars=no,resizable=yes,status=no,width=' + W +',height=' + H +',,top=' + topPos + ',left=' + leftPos);" +
 			mainEventHandlers+
 			"}</script>";
 
@@ -476,7 +476,7 @@ namespace Intranet
 			{
 				Label LabelToDisplay = new Label();
 				LabelToDisplay.Text = " <br>" + displayString;
-				LabelToDisplay.ForeColor.Equals("Black");
+				LabelToDisplay.ForeColor = System.Drawing.Color.Black;
 				e.Cell.Controls.Add(LabelToDisplay);
 			}
 		}

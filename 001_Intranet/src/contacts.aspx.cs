@@ -68,7 +68,7 @@ namespace Intranet
 											{
 												//Get the friend UserID from FileName
 												convFriend = sFile.Replace("_" + Request["SenderUserID"] + "1.txt","");
-												convFriend = convFriend.Replace(cachePath + "\\","");			
+												convFriend = System.IO.Path.GetFileName(convFriend);			
 												
 												//For each file there will be one or more corresponding physical files with the index as extension
 												

@@ -133,7 +133,7 @@ namespace Intranet
 					{
 						litAttachments.Text =  litAttachments.Text + "<tr><td>" +
 
-							"<a target=_blank href='PMAttachments/" + drTemp["attachmentloc"].ToString() + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
+							"<a target=_blank href='Attachments/" + drTemp["attachmentloc"].ToString() + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
 							drTemp["attachmentloc"].ToString() + 
 
 							"</a></td>" +			
@@ -145,7 +145,7 @@ namespace Intranet
 					{
 						litAttachments.Text =  litAttachments.Text + "<tr><td>" +
 
-							"<a target=_blank href='PMAttachments/" + drTemp["attachmentloc"].ToString() + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
+							"<a target=_blank href='Attachments/" + drTemp["attachmentloc"].ToString() + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
 							drTemp["attachmentloc"].ToString() + 
 
 							"</a></td>" +			
@@ -217,7 +217,7 @@ namespace Intranet
 					if (contentType == "application/octet-stream") continue; // Skip the file box if it is empty
 
 					string fn = System.IO.Path.GetFileName(csFileName.PostedFile.FileName);
-					string SaveLocation	 = Server.MapPath("PMAttachments/" + fn);
+					string SaveLocation	 = Server.MapPath("Attachments/" + fn);
                     				
 					csFileName.PostedFile.SaveAs(SaveLocation);
 

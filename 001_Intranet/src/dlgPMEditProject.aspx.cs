@@ -382,7 +382,7 @@ namespace Intranet
 
 			   if (Request["richEdit1"].ToString() != "")
 				{
-				strSQL = "insert into pm_projectnotes(ProjectID,NoteDate,NoteText,NoteAuthor) values(" + SqlNumber(_pid) + ",now(),'" + SqlText(Request["richEdit1"].ToString().Replace(strSquote,"").Replace(strXquote,"")) + "','" + SqlText(lblRequestor.Text) +  "')";
+				strSQL = "insert into pm_projectnotes(ProjectID,NoteDate,NoteText,NoteAuthor) values(" + SqlNumber(_pid) + ",now(),'" + SqlText(Request["richEdit1"].ToString().Replace(strSquote,"").Replace(strXquote,"")) + "','" + SqlText(_username) +  "')";
 				global.ExecuteSQL(strSQL);
 				}
 

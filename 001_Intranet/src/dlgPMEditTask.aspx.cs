@@ -189,7 +189,6 @@ namespace Intranet
                     lblDatesTaskDesc.Text = dr["Subject"].ToString();
 
                     lblRequestID.Text = dr["RequestID"].ToString();
-                    lblRequestID.Text = dr["RequestType"].ToString();
                     lblRequestor.Text = dr["Requestor"].ToString();
                     txtEstimate.Text = dr["TimeEstimate"].ToString();
                     txtTimeSpent.Text = dr["Time"].ToString();
@@ -382,7 +381,7 @@ namespace Intranet
             //notes inserted only when the user writes one
 			if (Request["richEdit1"].ToString()!="")
 			{
-                strSQLStmt = "insert into workflow_RequestNotes(RequestID,NoteDate,NoteText,NoteAuthor) values('" + sqlText(RequestID) + "',now(),'" + sqlText(Request["richEdit1"].ToString().Replace(apost, "").Replace(sQuote, "")) + "','" + sqlText(lblRequestor.Text) + "')";
+                strSQLStmt = "insert into workflow_RequestNotes(RequestID,NoteDate,NoteText,NoteAuthor) values('" + sqlText(RequestID) + "',now(),'" + sqlText(Request["richEdit1"].ToString().Replace(apost, "").Replace(sQuote, "")) + "','" + sqlText(strUserName) + "')";
                 cDb.ExecuteSQL(strSQLStmt);
 			}
             

@@ -112,7 +112,7 @@ namespace Intranet
             }
 
             
-            Response.Redirect("dlgPMTemplates.aspx?userid=" + Request["UserID"]);
+            Response.Redirect("dlgPTemplates.aspx?userid=" + Request["UserID"]);
         }
 
         private static string SqlText(string value)

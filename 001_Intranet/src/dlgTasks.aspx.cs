@@ -50,6 +50,8 @@ namespace Intranet
                         txtTask.Text = dr["TaskDesc"].ToString();
                         lstMonth.Items.FindByValue(dr["Month"].ToString()).Selected = true;
                         lstDay.Items.FindByText(dr["Day"].ToString()).Selected = true;
+                        if (lstYear.Items.FindByText(dr["Year"].ToString()) == null)
+                            lstYear.Items.Add(dr["Year"].ToString());
                         lstYear.Items.FindByText(dr["Year"].ToString()).Selected = true;
                         lstPriority.Items.FindByText(dr["Priority"].ToString()).Selected = true;
                         lstStatus.Items.FindByText(dr["TaskStatus"].ToString()).Selected = true;

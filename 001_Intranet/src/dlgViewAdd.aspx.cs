@@ -63,7 +63,7 @@ namespace Intranet
 
             oDS.ExecuteSQL(sqlStmt);
 
-            Response.Write("<script>opener.parent.fr_main.location='content_myviews.aspx?Key=" + ScriptQueryValue(Request["Key"]) + "&UserID=" + ScriptQueryValue(UserID) + "&fn=add&vw=" + newViewID + "';window.close()</script>");
+            Response.Write("<script>opener.parent.fr_main.location='content_myviews.aspx?Key=" + ScriptQueryValue(Request["Key"]) + "&UserID=" + ScriptQueryValue(UserID) + "&Colors=" + ScriptQueryValue(Request["Colors"]) + "&fn=add&vw=" + newViewID + "';window.close()</script>");
         }
 
         private static string SqlText(string value)

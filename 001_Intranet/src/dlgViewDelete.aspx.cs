@@ -65,7 +65,7 @@ namespace Intranet
             dr.Close();
 
 
-            Response.Write("<script>opener.parent.fr_main.location='content_myviews.aspx?Key=" + ScriptQueryValue(Request["Key"]) + "&UserID=" + ScriptQueryValue(UserID) + "&fn=delete&vw=" + firstView + "';window.close()</script>");
+            Response.Write("<script>opener.parent.fr_main.location='content_myviews.aspx?Key=" + ScriptQueryValue(Request["Key"]) + "&UserID=" + ScriptQueryValue(UserID) + "&Colors=" + ScriptQueryValue(Request["Colors"]) + "&fn=delete&vw=" + firstView + "';window.close()</script>");
             
         }
 

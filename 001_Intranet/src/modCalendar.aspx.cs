@@ -52,7 +52,7 @@ namespace Intranet
 					e.Cell.Text = "<u>" + e.Day.DayNumberText + "</u><br><br><br>";
 
 					if (dtDate.Equals(e.Day.Date))
-					e.Cell.Text = "<u>" + e.Day.DayNumberText + "</u>" + "<br>" + dr["EventText"].ToString();
+					e.Cell.Text = (e.Cell.Text.EndsWith("</u><br><br><br>") ? "<u>" + e.Day.DayNumberText + "</u>" : e.Cell.Text) + "<br>" + dr["EventText"].ToString();
 				}
 			}
 		}

@@ -130,19 +130,19 @@ namespace Intranet
 			{
 				if (ViewState["Sort"].ToString() == "DESC")
 				{
-					qry="SELECT UserID,ContactID,concat(fname,' ',lname) as name,FName,LNAme,Company,Title,Status,Address,LastActivityDate,Owner,City,State,Zip,Phone,Fax,Mobile,Email,Notes FROM leadstracking_contacts WHERE UserID = '" + userid  + "'  ORDER BY " + e.SortExpression + " ASC";
+					qry="SELECT UserID,ContactID,concat(fname,' ',lname) as name,FName,LNAme,Company,Title,Status,Address,LastActivityDate,Owner,City,State,Zip,Phone,Fax,Mobile,Email,Notes FROM leadstracking_contacts WHERE UserID = '" + userid  + "' " + ViewState["SQLWhere"] + " ORDER BY " + e.SortExpression + " ASC";
 					ViewState["Sort"] = "ASC";
 				}
 				else
 				{
-					qry="SELECT UserID,ContactID,concat(fname,' ',lname) as name,FName,LNAme,Address,Company,Title,Status,City,LastActivityDate,Owner,State,Zip,Phone,Fax,Mobile,Email,Notes FROM leadstracking_contacts WHERE UserID = '" + userid  + "'  ORDER BY " + e.SortExpression + " DESC";
+					qry="SELECT UserID,ContactID,concat(fname,' ',lname) as name,FName,LNAme,Address,Company,Title,Status,City,LastActivityDate,Owner,State,Zip,Phone,Fax,Mobile,Email,Notes FROM leadstracking_contacts WHERE UserID = '" + userid  + "' " + ViewState["SQLWhere"] + " ORDER BY " + e.SortExpression + " DESC";
 					ViewState["Sort"] = "DESC";
 				}
 			}
 
 			catch(Exception)
 			{
-				qry="SELECT UserID,ContactID,concat(fname,' ',lname) as name,FName,LNAme,Address,City,State,Zip,Phone,Company,Title,Status,Owner,LastActivityDate,Fax,Mobile,Email,Notes FROM leadstracking_contacts WHERE UserID = '" + userid  + "'  ORDER BY " + e.SortExpression + " ASC";
+				qry="SELECT UserID,ContactID,concat(fname,' ',lname) as name,FName,LNAme,Address,City,State,Zip,Phone,Company,Title,Status,Owner,LastActivityDate,Fax,Mobile,Email,Notes FROM leadstracking_contacts WHERE UserID = '" + userid  + "' " + ViewState["SQLWhere"] + " ORDER BY " + e.SortExpression + " ASC";
 				ViewState["Sort"] = "ASC";
 			}
 

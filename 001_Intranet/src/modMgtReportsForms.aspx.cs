@@ -58,7 +58,7 @@ namespace Intranet
 				strSQL = "select DocumentID as reportid, DocumentGroup As ReportType, DocumentName as reportname ,'' as lastupdated,DocumentGroup as ReportGroup,DocumentDesc as reportdesc,DocumentLoc as reporturl from   content_formsdocs "
 					+ "LEFT JOIN user_formsdocs_exclude ON user_formsdocs_exclude.DocID=content_formsdocs.DocumentID and user_formsdocs_exclude.UserID='" + sUserID 
 					+ "' "
-					+ "WHERE    (restricted='N' OR (Restricted='Y' AND content_formsdocs.DocumentID IN(SELECT DocumentID FROM     user_formsdocs_access WHERE user_formsdocs_access.UserID LIKE '" 
+					+ "WHERE    (restricted='N' OR (Restricted='Y' AND content_formsdocs.DocumentID IN(SELECT DocID FROM     user_formsdocs_access WHERE user_formsdocs_access.UserID LIKE '" 
 					+ sUserID + "'))) and content_formsdocs.DocumentID NOT IN(SELECT DocID FROM user_formsdocs_exclude WHERE user_formsdocs_exclude.UserID LIKE '" + sUserID 
 					+ "') ORDER By ReportGroup,DocumentName";
 			

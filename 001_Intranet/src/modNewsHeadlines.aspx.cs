@@ -47,7 +47,7 @@ namespace Intranet
 				System.Data.DataSet ds=new System.Data.DataSet();
 
 				try{
-					ds.ReadXml ("http://rss.news.yahoo.com/rss/topstories",XmlReadMode.Auto);
+					ds.ReadXml (String.Format(System.Configuration.ConfigurationSettings.AppSettings["NewsFeedURL"], "topstories"),XmlReadMode.Auto);
 					R1.DataSource=ds.Tables[3];
 					R1.DataBind();
 					tblMain.Visible=true;
@@ -67,7 +67,7 @@ namespace Intranet
 		{
 			try{
 				System.Data.DataSet ds=new System.Data.DataSet();
-				ds.ReadXml ("http://rss.news.yahoo.com/rss/topstories",XmlReadMode.Auto);
+				ds.ReadXml (String.Format(System.Configuration.ConfigurationSettings.AppSettings["NewsFeedURL"], "topstories"),XmlReadMode.Auto);
 				R1.DataSource=ds.Tables[3];
 				R1.DataBind();
 				tblMain.Visible=true;
@@ -82,7 +82,7 @@ namespace Intranet
 		{
 			try{
 				System.Data.DataSet ds=new System.Data.DataSet();
-				ds.ReadXml ("http://rss.news.yahoo.com/rss/sports",XmlReadMode.Auto);
+				ds.ReadXml (String.Format(System.Configuration.ConfigurationSettings.AppSettings["NewsFeedURL"], "sports"),XmlReadMode.Auto);
 				R1.DataSource=ds.Tables[3];
 				R1.DataBind();
 				tblMain.Visible=true;
@@ -97,7 +97,7 @@ namespace Intranet
 		{
 			try{
 				System.Data.DataSet ds=new System.Data.DataSet();
-				ds.ReadXml ("http://rss.news.yahoo.com/rss/entertainment",XmlReadMode.Auto);
+				ds.ReadXml (String.Format(System.Configuration.ConfigurationSettings.AppSettings["NewsFeedURL"], "entertainment"),XmlReadMode.Auto);
 				R1.DataSource=ds.Tables[3];
 				R1.DataBind();
 				tblMain.Visible=true;
@@ -112,7 +112,7 @@ namespace Intranet
 		{
 			try{
 				System.Data.DataSet ds=new System.Data.DataSet();
-				ds.ReadXml ("http://rss.news.yahoo.com/rss/business",XmlReadMode.Auto);
+				ds.ReadXml (String.Format(System.Configuration.ConfigurationSettings.AppSettings["NewsFeedURL"], "business"),XmlReadMode.Auto);
 				R1.DataSource=ds.Tables[3];
 				R1.DataBind();
 				tblMain.Visible=true;
@@ -127,7 +127,7 @@ namespace Intranet
 		{
 			try{
 				System.Data.DataSet ds=new System.Data.DataSet();
-				ds.ReadXml ("http://rss.news.yahoo.com/rss/health",XmlReadMode.Auto);
+				ds.ReadXml (String.Format(System.Configuration.ConfigurationSettings.AppSettings["NewsFeedURL"], "health"),XmlReadMode.Auto);
 				R1.DataSource=ds.Tables[3];
 				R1.DataBind();
 				tblMain.Visible=true;
@@ -142,7 +142,7 @@ namespace Intranet
 		{
 			try{
 				System.Data.DataSet ds=new System.Data.DataSet();
-				ds.ReadXml ("http://rss.news.yahoo.com/rss/stocks",XmlReadMode.Auto);
+				ds.ReadXml (String.Format(System.Configuration.ConfigurationSettings.AppSettings["NewsFeedURL"], "stocks"),XmlReadMode.Auto);
 				R1.DataSource=ds.Tables[3];
 				R1.DataBind();
 				tblMain.Visible=true;

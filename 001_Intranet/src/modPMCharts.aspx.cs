@@ -35,7 +35,7 @@ namespace Intranet
 			string GID;
 
 			userid = Request["UserID"].ToString();
-			tmp = userid.Split('~');
+			tmp = (userid + "~~").Split('~');
 			UGroup = tmp[0];
 			UID = tmp[1];
 			GID = UGroup + "_" + tmp[2];

@@ -153,14 +153,14 @@ namespace Intranet
                 dr = conn.FillDataReader(sSQL);
                 dr.Read();
 
-                DateTime minstart = Convert.ToDateTime(dr["minstart"]);
+                DateTime minstart = (dr["minstart"] is DateTime ? (DateTime)dr["minstart"] : new DateTime(2000, 1, 1));
                 string start_d = minstart.Month + "-" + minstart.Day + "-" + minstart.Year;
-                DateTime maxstart = Convert.ToDateTime(dr["maxstart"]);
+                DateTime maxstart = (dr["maxstart"] is DateTime ? (DateTime)dr["maxstart"] : new DateTime(2010, 1, 1));
                 string end_d = maxstart.Month + "-" + maxstart.Day + "-" + maxstart.Year;
 
-                DateTime mindue = Convert.ToDateTime(dr["mindue"]);
+                DateTime mindue = (dr["mindue"] is DateTime ? (DateTime)dr["mindue"] : new DateTime(2000, 1, 1));
                 string min2 = mindue.Month + "-" + mindue.Day + "-" + mindue.Year;
-                DateTime maxdue = Convert.ToDateTime(dr["maxdue"]);
+                DateTime maxdue = (dr["maxdue"] is DateTime ? (DateTime)dr["maxdue"] : new DateTime(2010, 1, 1));
                 string max2 = maxdue.Month + "-" + maxdue.Day + "-" + maxdue.Year;
 
                 dr.Close();

@@ -212,7 +212,7 @@ namespace Intranet
 				DateTime due;
 				today = DateTime.Now;
 				nearing = DateTime.Now;
-				
+				if (e.Item.Cells[4].Text == "&nbsp;") return;	// a task with no due date
 				due = Convert.ToDateTime(e.Item.Cells[4].Text);
 				int remain;
 				remain = due.Subtract(nearing).Days;

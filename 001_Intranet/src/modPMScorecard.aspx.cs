@@ -173,7 +173,7 @@ namespace Intranet
 							strLineToWrite = "<tr bgColor='#ff4a4a'>" +
 								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
 								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearEnd"]).ToString()  +	"%</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else if (Convert.ToInt32(curTasks["variance"]) >= -25 && Convert.ToInt32(curTasks["variance"]) < -10)		//Amber
@@ -181,7 +181,7 @@ namespace Intranet
 							strLineToWrite = "<tr bgColor='#ffff80'>" +
 								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
 								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearEnd"]).ToString()  +	"%</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else if (Convert.ToInt32(curTasks["variance"]) >10)   //green		
@@ -189,7 +189,7 @@ namespace Intranet
 							strLineToWrite = "<tr bgColor='#9bff9b'>" +
 								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
 								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearEnd"]).ToString()  +	"%</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else if (Convert.ToInt32(curTasks["variance"]) == 0 && Convert.ToInt32(curTasks["ActualComp"]) == 0)   //brown		
@@ -197,7 +197,7 @@ namespace Intranet
 							strLineToWrite = "<tr bgColor='#cccc99'>" +
 								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
 								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearEnd"]).ToString()  +	"%</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else
@@ -205,7 +205,7 @@ namespace Intranet
 							strLineToWrite = "<tr bgColor='white'>" +
 								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
 								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearEnd"]).ToString()  +	"%</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 

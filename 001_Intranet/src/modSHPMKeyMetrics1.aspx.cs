@@ -159,7 +159,7 @@ namespace Intranet
 					
 				
 				// ** report for OPX tasks
-				string connStr = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
+				string connStr = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD;Connection Reset=true";
 				MySqlConnection conn = new MySqlConnection(connStr);
 				MySqlCommand cmd = new MySqlCommand();  
 
@@ -181,10 +181,10 @@ namespace Intranet
 				// This insert creates the only rows the table will ever show. There is one row per
 				// project that has at least one task (INNER JOIN to workflow_request), grouped
 				// down to ProjectID so same-named projects stay separate. Later steps only update
-				// these rows. IFNULL turns a NULL category or project name into '' for the NOT
+				// these rows. IFNULL turns a NULL client, category or project name into '' for the NOT
 				// NULL columns.
 				if(lstClient.SelectedItem.Text =="All")
-					sqlstring="insert into tmpOPXMetrics(ClientName,Category,ProjectName,TotalTasks) SELECT   ClientName,  IfNULL(pm_project.Category, '') AS Category, IfNULL(pm_project.ProjectName, '') AS projectname, COUNT(workflow_request.RequestID) AS Expr1 FROM         workflow_request INNER JOIN                       pm_project ON workflow_request.ProjectID = pm_project.ProjectID left JOIN                       pm_client ON pm_project.ClientID = pm_client.ClientID  GROUP BY IfNULL(pm_project.Category, ''), IfNULL(pm_project.ProjectName, ''), pm_client.ClientName, pm_project.Category, pm_project.ProjectName,                        pm_project.ProjectID ORDER BY pm_client.ClientName, pm_project.Category, pm_project.ProjectName, pm_project.ProjectID ";
+					sqlstring="insert into tmpOPXMetrics(ClientName,Category,ProjectName,TotalTasks) SELECT   IfNULL(ClientName, '') AS ClientName,  IfNULL(pm_project.Category, '') AS Category, IfNULL(pm_project.ProjectName, '') AS projectname, COUNT(workflow_request.RequestID) AS Expr1 FROM         workflow_request INNER JOIN                       pm_project ON workflow_request.ProjectID = pm_project.ProjectID left JOIN                       pm_client ON pm_project.ClientID = pm_client.ClientID  GROUP BY IfNULL(pm_project.Category, ''), IfNULL(pm_project.ProjectName, ''), pm_client.ClientName, pm_project.Category, pm_project.ProjectName,                        pm_project.ProjectID ORDER BY pm_client.ClientName, pm_project.Category, pm_project.ProjectName, pm_project.ProjectID ";
 				else
 					sqlstring="insert into tmpOPXMetrics(ClientName,Category,ProjectName,TotalTasks) SELECT   ClientName,  IfNULL(pm_project.Category, '') AS Category, IfNULL(pm_project.ProjectName, '') AS projectname, COUNT(workflow_request.RequestID) AS Expr1 FROM         workflow_request INNER JOIN                       pm_project ON workflow_request.ProjectID = pm_project.ProjectID left JOIN                       pm_client ON pm_project.ClientID = pm_client.ClientID WHERE     (pm_client.ClientID = " + clientID + ") GROUP BY IfNULL(pm_project.Category, ''), IfNULL(pm_project.ProjectName, ''), pm_client.ClientName, pm_project.Category, pm_project.ProjectName,                        pm_project.ProjectID ORDER BY pm_client.ClientName, pm_project.Category, pm_project.ProjectName, pm_project.ProjectID ";
 				cmd.CommandText = sqlstring; 
@@ -484,7 +484,7 @@ namespace Intranet
 					
 				
 				// ** report for OPX tasks
-				string connStr = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
+				string connStr = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD;Connection Reset=true";
 				MySqlConnection conn = new MySqlConnection(connStr);
 				MySqlCommand cmd = new MySqlCommand();  
 
@@ -501,7 +501,7 @@ namespace Intranet
 				cmd.ExecuteNonQuery();
 
 				if(lstClient.SelectedItem.Text =="All")
-					sqlstring="insert into tmpOPXMetrics(ClientName,Category,ProjectName,TotalTasks) SELECT   ClientName,  IfNULL(pm_project.Category, '') AS Category, IfNULL(pm_project.ProjectName, '') AS projectname, COUNT(workflow_request.RequestID) AS Expr1 FROM         workflow_request INNER JOIN                       pm_project ON workflow_request.ProjectID = pm_project.ProjectID left JOIN                       pm_client ON pm_project.ClientID = pm_client.ClientID  GROUP BY IfNULL(pm_project.Category, ''), IfNULL(pm_project.ProjectName, ''), pm_client.ClientName, pm_project.Category, pm_project.ProjectName,                        pm_project.ProjectID ORDER BY pm_client.ClientName, pm_project.Category, pm_project.ProjectName, pm_project.ProjectID ";
+					sqlstring="insert into tmpOPXMetrics(ClientName,Category,ProjectName,TotalTasks) SELECT   IfNULL(ClientName, '') AS ClientName,  IfNULL(pm_project.Category, '') AS Category, IfNULL(pm_project.ProjectName, '') AS projectname, COUNT(workflow_request.RequestID) AS Expr1 FROM         workflow_request INNER JOIN                       pm_project ON workflow_request.ProjectID = pm_project.ProjectID left JOIN                       pm_client ON pm_project.ClientID = pm_client.ClientID  GROUP BY IfNULL(pm_project.Category, ''), IfNULL(pm_project.ProjectName, ''), pm_client.ClientName, pm_project.Category, pm_project.ProjectName,                        pm_project.ProjectID ORDER BY pm_client.ClientName, pm_project.Category, pm_project.ProjectName, pm_project.ProjectID ";
 				else
 					sqlstring="insert into tmpOPXMetrics(ClientName,Category,ProjectName,TotalTasks) SELECT   ClientName,  IfNULL(pm_project.Category, '') AS Category, IfNULL(pm_project.ProjectName, '') AS projectname, COUNT(workflow_request.RequestID) AS Expr1 FROM         workflow_request INNER JOIN                       pm_project ON workflow_request.ProjectID = pm_project.ProjectID left JOIN                       pm_client ON pm_project.ClientID = pm_client.ClientID WHERE     (pm_client.ClientID = " + clientID + ") GROUP BY IfNULL(pm_project.Category, ''), IfNULL(pm_project.ProjectName, ''), pm_client.ClientName, pm_project.Category, pm_project.ProjectName,                        pm_project.ProjectID ORDER BY pm_client.ClientName, pm_project.Category, pm_project.ProjectName, pm_project.ProjectID ";
 				cmd.CommandText = sqlstring; 

@@ -65,7 +65,7 @@ namespace Intranet
 				Response.Write("<script>loading.style.display='none'</script>");
 
 				WebClient client = new WebClient();
-				string weatherUrl = String.Format("http://xml.weather.yahoo.com/forecastrss?p={0}", ZipCode);
+				string weatherUrl = String.Format(System.Configuration.ConfigurationSettings.AppSettings["WeatherFeedURL"], ZipCode);
 						
 				string description = "";
 				string rawForecast = "";

@@ -54,7 +54,7 @@ namespace IntranetAdmin
 			//select: show results in a grid
 			//otherwise just execute sql
 			if (sSQL != "select * from intranet")
-				if (sSQL.StartsWith("select"))
+				if (sSQL.TrimStart().StartsWith("select", StringComparison.OrdinalIgnoreCase))
 				{
 					//select command
 					//try show results in a grid

@@ -792,7 +792,7 @@ namespace IntranetAdmin
 				Session["ChartQuery"] = "";
 				Session["ConnString"] = "";
 
-				sqlString = "select chartid from data_charts where ChartGroup='" + barGraphGroup + "' AND ChartName ='" + barGraphTitle + "' And ChartType ='" + chartType + "'";
+				sqlString = "select chartid from data_charts where ChartGroup='" + barGraphGroup + "' AND ChartName ='" + barGraphTitle + "' And ChartType ='" + chartType + "' order by chartid desc";
 				MySqlDataReader readChart = objData.FillDataReader(sqlString);
 				readChart.Read();
 				int chartID = Convert.ToInt16(readChart[0]);
@@ -892,7 +892,7 @@ namespace IntranetAdmin
 				Session["ChartQuery"] = "";
 				Session["ConnString"] = "";
 
-				sqlString = "select chartid from data_charts where ChartGroup='" + EscapeSql(chartGroup) + "' AND ChartName ='" + EscapeSql(chartName) + "' And ChartType ='" + chartType + "'";
+				sqlString = "select chartid from data_charts where ChartGroup='" + EscapeSql(chartGroup) + "' AND ChartName ='" + EscapeSql(chartName) + "' And ChartType ='" + chartType + "' order by chartid desc";
 				MySqlDataReader readerPie = objData.FillDataReader(sqlString);
 
 				readerPie.Read();

@@ -671,7 +671,7 @@ namespace IntranetAdmin {
 							rdType2.Checked = true;
 							litJSSetType.Text = "setDesignLine();setItems();setNumBarGroups();";
 						}
-						if (mydr["3D"].ToString() == "Y") lstBar3D.SelectedIndex = 1;
+						if (mydr["3D"].ToString() == "Y") (mydr["ChartType"].ToString() == "Line" ? lstLine3D : lstBar3D).SelectedIndex = 1;
 						if (mydr["BarShape"].ToString() == "C") lstBarShape.SelectedIndex = 1;
 						if (mydr["Active"].ToString() == "Y") chkBarLineActive.Checked = true;
 

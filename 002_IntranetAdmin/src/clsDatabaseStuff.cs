@@ -234,5 +234,18 @@ namespace IntranetAdmin
 
         }
 
+        /// <summary>
+        ///  Maps a path of the portal application (/Intranet/...) to its folder. Where the server maps no
+        ///  path across applications (Mono), the setting IntranetPath names the portal's folder, relative
+        ///  to this application's folder; without it Server.MapPath maps the path.
+        /// </summary>
+        public static string MapPortalPath(string virtualPath)
+        {
+            string portalDir = System.Web.Configuration.WebConfigurationManager.AppSettings["IntranetPath"];
+            if (portalDir == null)
+                return HttpContext.Current.Server.MapPath(virtualPath);
+            return Path.GetFullPath(Path.Combine(Path.Combine(HttpRuntime.AppDomainAppPath, portalDir), virtualPath.Substring("/Intranet".Length).TrimStart('/')));
+        }
+
     }
 }

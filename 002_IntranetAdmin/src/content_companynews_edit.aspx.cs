@@ -44,6 +44,8 @@ namespace IntranetAdmin
 
                 lstMonth.Items.FindByValue(rdr["Month"].ToString()).Selected = true;
                 lstDay.Items.FindByText(rdr["Day"].ToString()).Selected = true;
+                if (lstYear.Items.FindByText(rdr["Year"].ToString()) == null)
+                    lstYear.Items.Add(rdr["Year"].ToString());
                 lstYear.Items.FindByText(rdr["Year"].ToString()).Selected = true;
                 txtText.Text = rdr["NewsText"].ToString();
 

@@ -71,7 +71,7 @@ namespace IntranetAdmin
 			else
 			{
 				string filename = (String) Path.GetFileName(FileName.PostedFile.FileName );
-				string savepath = Server.MapPath("/Intranet//Documents/" + filename); 
+				string savepath = clsDatabaseStuff.MapPortalPath("/Intranet//Documents/" + filename); 
 				FileName.PostedFile.SaveAs(savepath);
 			
 				string sCurrDate = DateTime.Now.ToString();

@@ -93,7 +93,7 @@ namespace IntranetAdmin
                 }
 
                 filename = (String)Path.GetFileName(FileName.PostedFile.FileName);
-                string savepath = Server.MapPath("/Intranet//Documents/" + filename);
+                string savepath = clsDatabaseStuff.MapPortalPath("/Intranet//Documents/" + filename);
                 
                 FileName.PostedFile.SaveAs(savepath);
             }

@@ -123,6 +123,8 @@ namespace IntranetAdmin
 
 		private void cmdAdd_Click(object sender, System.EventArgs e)
 		{
+			Session["ChartQuery"] = "";
+			Session["ConnString"] = "";
 			Response.Redirect("charts_add.aspx?key=" + Request["key"] + "&userid=" + Request["userid"] + "&vw=" + Request["vw"]);
 		}
 	}

@@ -47,7 +47,7 @@ namespace IntranetAdmin
 				//set month
 				if (Request["month"] == null)
 				{
-					for (int q = 0;q <= lstMonth.Items.Count - 1;q++)
+					for (int q = 0;q <= lstMonth.Items.Count;q++)
 					{
 						if (q == System.DateTime.Now.Month)
 						{
@@ -75,6 +75,9 @@ namespace IntranetAdmin
 				}
 				else
 				{
+					int oldYear;
+					if (lstYear.Items.FindByValue(Request["year"].ToString()) == null && int.TryParse(Request["year"], out oldYear))
+						lstYear.Items.Add(oldYear.ToString());
 					lstYear.Items.FindByValue(Request["year"].ToString()).Selected = true;
 				}
 				//sql statement

@@ -37,6 +37,8 @@ namespace IntranetAdmin
 				//set controls from database
 				lstMonth.Items.FindByValue(rst["Month"].ToString()).Selected = true;
 				lstDay.Items.FindByText(rst["Day"].ToString()).Selected = true;
+				if (lstYear.Items.FindByText(rst["Year"].ToString()) == null)
+					lstYear.Items.Add(rst["Year"].ToString());
 				lstYear.Items.FindByText(rst["Year"].ToString()).Selected = true;
 				txtEventText.Text = rst["EventText"].ToString();
 				//close connection

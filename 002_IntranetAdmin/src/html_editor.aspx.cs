@@ -56,7 +56,7 @@ namespace IntranetAdmin
 
 		private string TabContentPath(string fileName)
 		{
-			string baseDir = Path.GetFullPath(Server.MapPath("/Intranet/TabContent/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			string baseDir = Path.GetFullPath(clsDatabaseStuff.MapPortalPath("/Intranet/TabContent/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 			string fullPath = Path.GetFullPath(Path.Combine(baseDir, fileName));
 			if (!fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
 				throw new HttpException(400, "Invalid file name.");

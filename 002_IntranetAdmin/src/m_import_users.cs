@@ -122,7 +122,7 @@ namespace IntranetAdmin
 							}
 							else
 							{
-								strSQL = "insert into user_group(GroupID,GroupDesc) select '','" + _group + "'";
+								strSQL = "insert into user_group(GroupID,GroupDesc) select null,'" + _group + "'";
 								dbConnection.ExecuteSQL(strSQL);
 								strSQL = "select groupid from user_group where groupdesc ='" + _group + "'";
 								MySqlDataReader dbData2 = dbConnection.FillDataReader(strSQL);

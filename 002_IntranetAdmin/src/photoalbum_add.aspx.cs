@@ -46,7 +46,7 @@ namespace IntranetAdmin
 			else
 			{
 				string strFileName = Path.GetFileName(FileName.PostedFile.FileName);
-				string photoAlbumPath = Server.MapPath("/Intranet/PhotoAlbum/" + strFileName);
+				string photoAlbumPath = clsDatabaseStuff.MapPortalPath("/Intranet/PhotoAlbum/" + strFileName);
 				FileName.PostedFile.SaveAs(photoAlbumPath);
 
 				string strTimestamp = System.DateTime.Now.ToString();

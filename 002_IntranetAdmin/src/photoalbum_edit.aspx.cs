@@ -70,7 +70,7 @@ namespace IntranetAdmin
 				}
 				//upload photo
 				strFileName = Path.GetFileName(FileName.PostedFile.FileName);
-				string photoAlbumPath = Server.MapPath("/Intranet/PhotoAlbum/" + strFileName);
+				string photoAlbumPath = clsDatabaseStuff.MapPortalPath("/Intranet/PhotoAlbum/" + strFileName);
 				FileName.PostedFile.SaveAs(photoAlbumPath);
 				
 

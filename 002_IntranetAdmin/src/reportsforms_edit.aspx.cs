@@ -141,7 +141,7 @@ namespace IntranetAdmin
                     }
 
                     strFileName = System.IO.Path.GetFileName(FileName.PostedFile.FileName);
-                    strDocPath = Server.MapPath("/Intranet/Reports/" + strFileName);
+                    strDocPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strFileName);
                     FileName.PostedFile.SaveAs(strDocPath);
 
                 }

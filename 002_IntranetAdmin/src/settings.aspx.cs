@@ -95,7 +95,7 @@ namespace IntranetAdmin
 				
 				string path="/Intranet/Logo/logo.gif";
 
-				if(!File.Exists(Server.MapPath("/Intranet/logo/logo.gif")))
+				if(!File.Exists(clsDatabaseStuff.MapPortalPath("/Intranet/Logo/logo.gif")))
 				{
 					Logo.Text="No Image Selected";
 					chkCustomLogo.Checked=false;
@@ -138,7 +138,7 @@ namespace IntranetAdmin
 			int iWidth=0;
 			int iHeight=0;
 			bool bGotLogo = false;
-			string sPath = Server.MapPath("/Intranet/logo/");
+			string sPath = clsDatabaseStuff.MapPortalPath("/Intranet/Logo/");
 			
 			//First, look for a new logo to save, rename from temp file to logo
 			if (File.Exists(sPath + "/logotmp.gif")) 
@@ -222,7 +222,7 @@ namespace IntranetAdmin
 			//Upload logo in temp file, save new logo on save and remove the temp file
 						
 			string sFileType=FileName.PostedFile.ContentType;
-			string sPath = Server.MapPath("/Intranet/logo/");
+			string sPath = clsDatabaseStuff.MapPortalPath("/Intranet/Logo/");
 
 			if(sFileType=="image/bmp" || 
 				sFileType=="image/gif" || 

@@ -111,6 +111,7 @@ namespace IntranetAdmin
 		/// </summary>
 		private void InitializeComponent()
 		{    
+			this.rdLink.CheckedChanged += new System.EventHandler(this.rdLink_CheckedChanged);
 			this.rdContent.CheckedChanged += new System.EventHandler(this.rdContent_CheckedChanged);
 			this.cmdLaunchEditor.Click += new System.EventHandler(this.cmdLaunchEditor_Click);
 			this.cmdSave.Click += new System.EventHandler(this.cmdSave_Click);
@@ -211,7 +212,7 @@ namespace IntranetAdmin
 				string mappedOriginal	= MapTabContentPath(original_path);
 				string mappedNew		= MapTabContentPath(newpath);
 
-				objSQL 	= "UPDATE intranet_tabs SET TabDesc ='" + MySqlHelper.EscapeString(txtTabLabel.Text.Replace("'","")) +  "',  TabName='" + filteredName.Replace("'","").Replace(" ","") + "',  Page='TabContent/" + MySqlHelper.EscapeString(txtTabLabel.Text.Replace("'","").Replace(" ","")) + ".html'   WHERE TabName = '" +  MySqlHelper.EscapeString(Request["TabID"].Replace("Tab_","")) +  "'";
+				objSQL 	= "UPDATE intranet_tabs SET TabDesc ='" + MySqlHelper.EscapeString(txtTabLabel.Text.Replace("'","")) +  "',  TabName='" + MySqlHelper.EscapeString(txtTabLabel.Text.Replace("'","").Replace(" ","")) + "',  Page='TabContent/" + MySqlHelper.EscapeString(txtTabLabel.Text.Replace("'","").Replace(" ","")) + ".html'   WHERE TabName = '" +  MySqlHelper.EscapeString(Request["TabID"].Replace("Tab_","")) +  "'";
 				objDatabase.ExecuteSQL(objSQL);
 
 
@@ -243,12 +244,12 @@ namespace IntranetAdmin
 
 		private string MapTabContentPath(string virtualPath)
 		{
-			string baseDir = Path.GetFullPath(Server.MapPath("/Intranet/TabContent/"));
+			string baseDir = Path.GetFullPath(clsDatabaseStuff.MapPortalPath("/Intranet/TabContent/"));
 			if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
 			{
 				baseDir += Path.DirectorySeparatorChar;
 			}
-			string fullPath = Path.GetFullPath(Server.MapPath(virtualPath));
+			string fullPath = Path.GetFullPath(clsDatabaseStuff.MapPortalPath(virtualPath));
 			if (!fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
 			{
 				throw new HttpException(400, "Invalid tab name.");

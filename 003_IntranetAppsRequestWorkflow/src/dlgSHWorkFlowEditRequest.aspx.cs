@@ -207,7 +207,7 @@ namespace IntranetApps.RequestWorkflow
 				while(dr.Read())
                 {
                     counttest++;
-					litAttachments.Text = litAttachments.Text + "<tr><td><a target=_blank href='/Attachments/" + dr["attachmentloc"].ToString() + "' style='COLOR:blue;TEXT-DECORATION:underline'>" + dr["attachmentloc"].ToString() + "</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" + dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
+					litAttachments.Text = litAttachments.Text + "<tr><td><a target=_blank href='Attachments/" + dr["attachmentloc"].ToString() + "' style='COLOR:blue;TEXT-DECORATION:underline'>" + dr["attachmentloc"].ToString() + "</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" + dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
                 }
 
 				dr.Close();
@@ -618,7 +618,7 @@ namespace IntranetApps.RequestWorkflow
 
 
 
-			if (ViewState["usertype"].ToString()=="Power User")
+			if (ViewState["usertype"].ToString()=="Power User" && ViewState["DateCount"]!=null)
 			{
 				//IMPORTANT DATES
 				localSQL="delete from workflow_date_entry where requestid = '" + SqlEscape(currentID) + "'";

@@ -182,9 +182,9 @@ namespace IntranetApps.RequestWorkflow {
 			System.String FilesAttached,AttachmentStuff;
 			System.Web.Mail.MailMessage mail = new System.Web.Mail.MailMessage();
 
-			SQL = "INSERT INTO workflow_request_project(ProjectID,RequestType,Department,Requestor,RequestDate,DeploymentDate,AssignedTo,Priority," +
+			SQL = "INSERT INTO workflow_request(ProjectID,RequestType,Department,Requestor,RequestDate,DeploymentDate,AssignedTo,Priority," +
 				"Status,Subject,Description,AssignedToEmail,RequestorEmail) " +
-				"VALUES(null,'" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstRequestType.SelectedItem.Text) + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstDepartment.SelectedItem.Text) + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lblRequestor.Text) +
+				"VALUES(" + (lstProject.SelectedItem.Text == "" ? "null" : "'" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstProject.SelectedItem.Value) + "'") + ",'" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstRequestType.SelectedItem.Text) + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstDepartment.SelectedItem.Text) + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lblRequestor.Text) +
 				"','" + CurrentDateTime + "','" + TodayDate + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstAssignedTo.SelectedItem.Text) + "','" +
 				MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstPriority.SelectedItem.Text) + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstStatus.SelectedItem.Value) + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(txtSubject.Text) + "','" +
 				MySql.Data.MySqlClient.MySqlHelper.EscapeString(Request["richEdit0"].ToString()) +  "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lstAssignedTo.SelectedItem.Value) + "','" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(hdnRequestorEmail.Text) + "')";

@@ -163,7 +163,7 @@ namespace IntranetApps.RequestWorkflow
 
 				while(dr.Read())
 				{					
-					litAttachments.Text += "<tr><td><a target=_blank href='/Attachments/" +  dr["attachmentfileloc"].ToString() + "' style='COLOR:blue;TEXT-DECORATION:underline'>"  + dr["attachmentfileloc"].ToString() + "</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" +  dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
+					litAttachments.Text += "<tr><td><a target=_blank href='Attachments/" +  dr["attachmentfileloc"].ToString() + "' style='COLOR:blue;TEXT-DECORATION:underline'>"  + dr["attachmentfileloc"].ToString() + "</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" +  dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
 					ctrctrl++;
 
 				}
@@ -273,7 +273,7 @@ namespace IntranetApps.RequestWorkflow
 
 			//******************************
 			//Get Email address for attachments:
-			sql="select concat(user_info.fname,' ',user_info.lname) as name,email from user_info,workflow_users where workflow_users.userid = '" + SqlText(userName) + "'";
+			sql="select concat(user_info.fname,' ',user_info.lname) as name,email from user_info,workflow_users where user_info.userid = workflow_users.userid and workflow_users.userid = '" + SqlText(userName) + "'";
 			dr = db.FillDataReader(sql);
 			dr.Read();
 			string fullname="None";

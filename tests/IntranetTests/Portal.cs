@@ -88,7 +88,9 @@ namespace IntranetTests
 			var fields = FormFields(Html);
 			for (int i = 0; i + 1 < nameValues.Length; i += 2)
 				fields[nameValues[i]] = nameValues[i + 1];
-			var content = new FormUrlEncodedContent(fields);
+			// FormUrlEncodedContent refuses fields over 64K chars (large view states): encode by hand.
+			string body = string.Join("&", fields.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value)));
+			var content = new StringContent(body, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded");
 			return Read(client.PostAsync(Absolute(path), content).Result);
 		}
 

@@ -21,7 +21,7 @@ namespace IntranetOnlineAdmin
 				string strContentType = fileName.PostedFile.ContentType.ToString();
 				string strFileName = System.IO.Path.GetFileName(fileName.PostedFile.FileName);
 			
-				fileName.PostedFile.SaveAs(Server.MapPath("/Intranet/TabContent/graphics/" + strFileName));
+				fileName.PostedFile.SaveAs(IntranetAdmin.clsDatabaseStuff.MapPortalPath("/Intranet/TabContent/graphics/" + strFileName));
 				//alert user of upload then return to other window
 				Response.Write("<script>window.opener.FileWindow.document.forms[0].elements[0].value='/Intranet/TabContent/graphics/" + strFileName + "';window.close();</script>");
 	
@@ -61,7 +61,7 @@ namespace IntranetOnlineAdmin
 			string strContainsQuote = "" + '"';
 			string strContentType = fileName.PostedFile.ContentType.ToString();
 			string strFileName = System.IO.Path.GetFileName(fileName.PostedFile.FileName);
-			fileName.PostedFile.SaveAs(Server.MapPath("/Intranet/TabContent/graphics/" + strFileName));
+			fileName.PostedFile.SaveAs(IntranetAdmin.clsDatabaseStuff.MapPortalPath("/Intranet/TabContent/graphics/" + strFileName));
 			
 			int iFileSize = 0;
 			int iLength = 0, iCounter = 0;

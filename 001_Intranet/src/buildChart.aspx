@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="BuildChart.aspx.cs" AutoEventWireup="false" Inherits="Intranet.BuildChart" %>

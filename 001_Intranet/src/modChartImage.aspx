@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="modChartImage.aspx.cs" AutoEventWireup="false" Inherits="Intranet.modChartImage" %>

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="set_color.cs" AutoEventWireup="false" Inherits="Intranet.set_color" %>

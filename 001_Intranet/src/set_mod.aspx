@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="set_mod.cs" AutoEventWireup="false" Inherits="Intranet.set_mod" %>

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="db_getChartValues.aspx.cs" AutoEventWireup="false" Inherits="IntranetAdmin.db_getChartValues" %>

@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+namespace IntranetTests
+{
+	// Lead tracking, the documents tab, the instant messenger and the other modules, as the workspace frames them.
+	public class LeadsDocsMessengerTests
+	{
+		const string Stub = "City council approves new riverside park";	// stubs/news/topstories.xml
+
+		static string Unique() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
+
+		static void LeadsLicensed(string cid) { Db.Exec("update applications set CID=@p0 where AppType='leadtracking'", cid); }
+
+		static string AddLead(Browser b, string user, string company, string status)
+		{
+			b.Get("/Intranet/dlgLeadTracking.aspx?vw=1&userid=" + user + "&id=undefined&fn=undefined");
+			return b.Post("txtFName", "Lea", "txtLName", company, "txtCompany", company, "txtStatus", status, "cmdSave", "Save");
+		}
+
+		[Fact]
+		public void LeadAddedWithANoteListsInTheModuleAndItsNotesDisplay()
+		{
+			LeadsLicensed("Y");
+			string user = Db.NewUser(), company = "Acme" + Unique();
+			var b = new Browser();
+			AddLead(b, user, company, "Hot");
+			string cid = Db.Scalar("select ContactID from leadstracking_contacts where UserID=@p0", user).ToString();
+			b.Get("/Intranet/dlgContactNotesDisplay.aspx?UserID=" + user + "&cid=" + cid + "&fname=Lea&lname=" + company);
+			Assert.Contains("cmdGo", b.Post("cmdAdd", "Add Note"));
+			string html = b.Post("notedate", "03-15-2024", "txtNote", "Wants a demo", "cmdSave", "Save");
+			Assert.Contains("Wants a demo", html);
+			html = b.Get("/Intranet/modLeadTracking.aspx?vw=1&userid=" + user);
+			Assert.Contains(company, html);
+			Assert.Contains("3/15/2024&lt;/td>&lt;td width=90% valign=top>Wants a demo", html);
+		}
+
+		[Fact]
+		public void SortingKeepsTheFilterOfGo()
+		{
+			LeadsLicensed("Y");
+			string user = Db.NewUser();
+			var b = new Browser();
+			AddLead(b, user, "Hotco", "Hot");
+			AddLead(b, user, "Coldco", "Cold");
+			b.Get("/Intranet/modLeadTracking.aspx?vw=1&userid=" + user);
+			b.Post("date_begin", "01-01-2000", "date_end", DateTime.Now.AddDays(1).ToString("MM-dd-yyyy"), "lstStatus", "Hot", "cmdGo", "Go");
+			string html = b.Post("date_begin", "01-01-2000", "date_end", DateTime.Now.AddDays(1).ToString("MM-dd-yyyy"), "lstStatus", "Hot", "__EVENTTARGET", "dg$ctl00$ctl01");
+			Assert.Contains("Hotco", html);
+			Assert.DoesNotContain("Coldco", html);
+		}
+
+		[Fact]
+		public void UnlicensedLeadsStopAtThreeAndSendToTheLicencePage()
+		{
+			string user = Db.NewUser();
+			for (int i = 0; i < 3; i++)
+				Db.Exec("insert into leadstracking_contacts(UserID, FName) values(@p0, 'Old')", user);
+			LeadsLicensed("0");
+			try
+			{
+				var b = new Browser(false);
+				AddLead(b, user, "Nope", "Hot");
+				Assert.Contains("appinfo_leads.aspx", b.Url.ToString());
+				Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from leadstracking_contacts where UserID=@p0 and Company='Nope'", user)));
+			}
+			finally { LeadsLicensed("Y"); }
+		}
+
+		[Fact]
+		public void DocumentAddedListsOnTheTabAndChecksOutAndIn()
+		{
+			string name = "Plan " + Unique(), file = "plan_" + Unique() + ".txt", file2 = "plan_" + Unique() + ".txt";
+			var b = new Browser();
+			b.Get("/Intranet/documents.aspx?p=1");
+			b.Post("cmdAdd", "Add Document");
+			string html = b.Upload("FileName", file, Encoding.ASCII.GetBytes("version 1"), "txtDocumentName", name, "txtDocumentGroup", "Plans", "txtDocumentDesc", "Q3", "cmdSave", "Save");
+			Assert.Contains("Document added!", html);
+			Assert.Contains("Documents/" + file + "\" target=\"_blank\">" + name, html);
+			Assert.Equal("version 1", Encoding.ASCII.GetString(b.Bytes("/Intranet/Documents/" + file)));
+
+			string checkin = Regex.Match(html, "documents_checkin\\.aspx\\?id=[^\"]*n=" + name.Replace(" ", "\\+") + "[^\"]*").Value;
+			b.Get("/Intranet/" + System.Web.HttpUtility.HtmlDecode(checkin));
+			html = b.Upload("FileName", file2, Encoding.ASCII.GetBytes("version 2"), "cmdSave", "Check In");
+			Assert.Contains("Document updated!", html);
+			Assert.Contains("Documents/" + file2 + "\" target=\"_blank\">" + name, html);
+			Assert.Equal("version 2", Encoding.ASCII.GetString(b.Bytes("/Intranet/Documents/" + file2)));
+		}
+
+		[Fact]
+		public void MessageSentFromOneConversationReachesTheOther()
+		{
+			string a = Db.NewUser(), c = Db.NewUser();
+			var b = new Browser();
+			string html = b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + a + "&SenderFName=Ann&RecipientUserID=" + c + "&RecipientFName=Cy&RecipientLName=Test");
+			Assert.Contains("m_message_send.aspx?fromFName=<font size=2 color='+tclrR+'>Ann&from=" + a + "&to=" + c + "&msg=", html);
+			b.Get("/Intranet/WebMessenger/m_message_send.aspx?fromFName=Ann&from=" + a + "&to=" + c + "&msg=hello there");
+
+			Assert.Contains("OpenIM('" + c + "','Cy','" + a + "',", b.Get("/Intranet/m_fr_contacts2.aspx?SenderUserID=" + c + "&SenderFname=Cy"));
+			html = b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + c + "&SenderFName=Cy&RecipientUserID=" + a + "&RecipientFName=" + a + "&RecipientLName=Test");
+			string frame = System.Web.HttpUtility.HtmlDecode(Regex.Match(html, "src=\"(im_conversation\\.aspx[^\"]*)\"").Groups[1].Value);
+			Assert.Contains("value=\"Ann>hello there\"", b.Get("/Intranet/WebMessenger/" + frame));
+			Assert.DoesNotContain("hello there", b.Get("/Intranet/WebMessenger/" + frame));
+		}
+
+		[Fact]
+		public void AppModuleFramesItsStoredAddress()
+		{
+			string old = (string)Db.Scalar("select AppURL from applications where AppID=1 and AppType='External'");
+			Db.Exec("update applications set AppURL='http://apps.example/time.aspx' where AppID=1 and AppType='External'");
+			try
+			{
+				string user = Db.NewUser();
+				Assert.Contains("<iframe src=\"http://apps.example/time.aspx?userid=" + user + "\"", new Browser().Get("/Intranet/modApp1.aspx?vw=1&userid=" + user));
+			}
+			finally { Db.Exec("update applications set AppURL=@p0 where AppID=1 and AppType='External'", old); }
+		}
+
+		// The feeds' addresses are web.config appSettings; this machine's .run/Intranet.appSettings.config points them at
+		// stubs/. The app reads that file when it starts: if it started before the file was there, restart it once.
+		static void FeedsAtStubs()
+		{
+			string root = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(root, "Intranet.sln")))
+				root = Path.GetDirectoryName(root);
+			string file = Path.Combine(root, ".run", "Intranet.appSettings.config");
+			string xml = "<appSettings>\n\t<add key=\"NewsFeedURL\" value=\"" + Browser.Site + "/stubs/news/{0}.xml\" />\n\t<add key=\"WeatherFeedURL\" value=\"" + Browser.Site + "/stubs/weather/{0}.xml\" />\n</appSettings>\n";
+			if (!File.Exists(file) || File.ReadAllText(file) != xml)
+				File.WriteAllText(file, xml);
+			if (new Browser().Get("/Intranet/modNewsHeadlines.aspx?vw=1&userid=x").Contains(Stub))
+				return;
+			File.SetLastWriteTimeUtc(Path.Combine(root, "001_Intranet", "src", "web.config"), DateTime.UtcNow);
+			for (int i = 0; i < 90 && !new Browser().Get("/Intranet/modNewsHeadlines.aspx?vw=1&userid=x").Contains(Stub); i++)
+				Thread.Sleep(1000);
+		}
+
+		[Fact]
+		public void NewsModuleListsTheFeedsItems()
+		{
+			FeedsAtStubs();
+			var b = new Browser();
+			Assert.Contains(Stub, b.Get("/Intranet/modNewsHeadlines.aspx?vw=1&userid=" + Db.NewUser()));
+			Assert.Contains("Home team wins season opener", b.Post("news", "rd2", "__EVENTTARGET", "rd2"));
+		}
+
+		[Fact]
+		public void WeatherModuleShowsTheForecastForTheUsersZip()
+		{
+			FeedsAtStubs();
+			string user = Db.NewUser();
+			var b = new Browser();
+			Assert.Contains("value=\"94111\"", b.Get("/Intranet/dlgWeather.aspx?vw=1&userid=" + user + "&id=undefined&fn=undefined"));
+			b.Post("txtZip", "10001", "cmdSave", "Save");
+			string html = b.Get("/Intranet/modWeather.aspx?vw=1&userid=" + user);
+			Assert.Contains("<b>New York, NY</b>", html);
+			Assert.Contains("Tue - Showers. High: 50 Low: 41", html);
+			Db.Exec("update user_weatherzip set WeatherZipCode='00000' where UserID=@p0", user);
+			Assert.Contains("Error getting weather!", b.Get("/Intranet/modWeather.aspx?vw=1&userid=" + user));
+		}
+	}
+}
