@@ -29,7 +29,7 @@ namespace Intranet
 			clsDatabaseStuff objDatabase = new clsDatabaseStuff();
 			string userID = MySqlHelper.EscapeString(Request["UserID"] ?? "");
 		
-			 cmd="SELECT UserID FROM admin_security WHERE UserID='" + userID + "' AND PortalID = 10";
+			 cmd="SELECT UserID FROM admin_security WHERE UserID='" + userID + "' AND PortalID = 24";
 			dr = objDatabase.FillDataReader(cmd);
 				
 

@@ -136,7 +136,7 @@ namespace Intranet
 		{
 			if (sType=="Document")
 			{
-				string sNewFile="/Intranet/reports/" +  theFile;
+				string sNewFile="/Intranet/Reports/" +  theFile;
 				string sFileLoc = Server.MapPath(sNewFile);
 				string sLastUpdatedDate = Convert.ToString(System.IO.File.GetLastWriteTime(sFileLoc));
 				return sLastUpdatedDate;

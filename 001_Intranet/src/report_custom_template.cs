@@ -88,7 +88,7 @@ namespace Intranet
 								SqlCommand myCommand2 = new SqlCommand(strSQLCriteria,cn2);								
 								SqlDataReader rs2 = myCommand2.ExecuteReader();
 
-								if (rs["datatype"].ToString()=="datetime")
+								if (rs["datatype"].ToString().ToLower()=="datetime")
 									litCriteria.Text = litCriteria.Text + "<tr>  <td>" + rs["fieldlabel"].ToString() + "</td></tr><tr>	<td><script>DateInput('startdate_begin', true, 'MM-DD-YYYY','01-01-2008')</script><script>DateInput('startdate_begin', true, 'MM-DD-YYYY','01-01-2008')</script></td></tr>";
 								else	
 								{

@@ -68,6 +68,7 @@ namespace IntranetAdmin
 				Session["name"] = this.txtDesc.Text;
 				Session["grp"]= this.txtGroup.Text;
 				Session["type"]=dr["MetricType"].ToString();
+				lstMetricType.Items.FindByValue(Session["type" ].ToString().Replace("(","").Replace(")","")).Selected = true;
 				Session["dbtype"] = dr["DBType"].ToString();
 				Session["svrname"] = dr["ServerName"].ToString();
 				Session["dbname"] =dr["DBName"].ToString();

@@ -193,7 +193,7 @@ namespace IntranetAdmin
 				string fileNameOnly = System.IO.Path.GetFileName(FileName.PostedFile.FileName);// get only the filename without the path
 
 				// Save the file 
-				string strPath = Server.MapPath("/Intranet/Reports/" + fileNameOnly);
+				string strPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + fileNameOnly);
 				FileName.PostedFile.SaveAs(strPath);
 				
 				strSQL = "INSERT INTO data_reports(ReportType,ReportGroup,ReportName,ReportDesc,ReportURL,LastUpdated,Active) VALUES('Document','" + MySqlHelper.EscapeString(txtReportGroup.Text) + "','" + MySqlHelper.EscapeString(txtReportName.Text) + "','" + MySqlHelper.EscapeString(txtReportDesc.Text) + "','" + MySqlHelper.EscapeString(fileNameOnly) + "','" + strDateAndTime + "','Y')";			

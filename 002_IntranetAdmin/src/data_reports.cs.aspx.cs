@@ -25,6 +25,13 @@ namespace IntranetAdmin
 				db.ExecuteSQL(SQL);
 			}
 
+			//finish of the report wizard (reports_addRT3): its draft becomes a built report of the list, once
+			if (Request["fn"] == "preview")
+			{
+				SQL = "INSERT INTO data_reports(ReportType,ReportGroup,ReportName,ReportDesc,ReportURL,LastUpdated,Active,Restricted) SELECT 'Build',ReportGroup,ReportName,ReportDesc,CONCAT(ReportURL,'?workid=',WorkID),now(),Active,Restricted FROM data_tmp_reports t WHERE WorkID=@workid AND NOT EXISTS(SELECT 1 FROM data_reports WHERE ReportURL=CONCAT(t.ReportURL,'?workid=',t.WorkID))";
+				db.ExecuteSQL(SQL, new MySql.Data.MySqlClient.MySqlParameter("@workid", "" + Request["workid"]));
+			}
+
 			//display added/changed messages
 			if (Request["fn"] != null && Request["fn"] =="added") Response.Write("<script>alert('Report added!')</script>");
 			if (Request["fn"] != null && Request["fn"] =="updated") Response.Write("<script>alert('Report updated!')</script>");

@@ -207,7 +207,7 @@ namespace IntranetAdmin
 					else
 					{				
 						strReportName = Path.GetFileName(FileName.PostedFile.FileName);
-						strFilePath = Server.MapPath("/Intranet/Reports/" + strReportName);
+						strFilePath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strReportName);
 						FileName.PostedFile.SaveAs(strFilePath);
 					}
 				}
@@ -270,7 +270,10 @@ namespace IntranetAdmin
 
 			if(rdBuild.Checked == true)
 			{
-				//BUILD	
+				//BUILD: the source chosen in the report wizard stays
+				strSQL = "UPDATE data_reports SET ReportGroup=@group,ReportName=@name,ReportDesc=@desc,LastUpdated=@date,Active=@active WHERE ReportID=@id";
+				objDatabaseStuff.ExecuteSQL(strSQL, new MySqlParameter("@group", txtReportGroup.Text), new MySqlParameter("@name", txtReportName.Text), new MySqlParameter("@desc", txtReportDesc.Text), new MySqlParameter("@date", strDateFixed), new MySqlParameter("@active", strActive), new MySqlParameter("@id", intReportID));
+				Response.Redirect("reports.aspx?userid="+Request["userid"]+"&fn=updated");
 			}
 		}
 

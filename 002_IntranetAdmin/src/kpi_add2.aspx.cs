@@ -245,7 +245,7 @@
         {
             Session["name"] = txtName.Text;
             Session["grp"] = txtGroup.Text;
-            Session["targetop"] = lstTargetGoal.SelectedItem.Text;
+            Session["targetop"] = lstTargetGoal.SelectedItem.Value;
             Session["target"] = txtTargetGoal.Text;
             Session["curval"] = txtCurrentValue.Text;
             Session["uplimit"] = txtUpperLimit.Text;
@@ -264,7 +264,7 @@
         {
             Session["name"] = txtName.Text;
             Session["grp"] = txtGroup.Text;
-            Session["targetop"] = lstTargetGoal.SelectedItem.Text;
+            Session["targetop"] = lstTargetGoal.SelectedItem.Value;
             Session["target"] = txtTargetGoal.Text;
             Session["curval"] = txtCurrentValue.Text;
             Session["uplimit"] = txtUpperLimit.Text;

@@ -121,6 +121,7 @@ namespace IntranetAdmin
 			this.cmdCancel.Click += new System.EventHandler(this.cmdCancel_Click);
 			this.Load += new System.EventHandler(this.Page_Load);
 			this.cmdPrev.Click += new System.Web.UI.ImageClickEventHandler(this.cmdPrev_Click);
+			this.cmdNext.Click += new System.Web.UI.ImageClickEventHandler(this.cmdNext_Click);
 
 		}
 		#endregion
@@ -131,7 +132,15 @@ namespace IntranetAdmin
 
 		}
 
-		
+		// the chosen row goes back to the KPI's page, which stores the query that reads its value
+		private void cmdNext_Click(object sender, System.Web.UI.ImageClickEventArgs e)
+		{
+			if (Request["fn"] == "edit")
+				Response.Redirect("kpi_edit.aspx?fn=next&id=" + Request["id"] + "&qid=" + hdnRowID.Value + "&key=" + Request["key"] + "&userid=" + Request["userid"] + "&vw=" + Request["vw"]);
+			else
+				Response.Redirect("kpi_add.aspx?rt=Y&id=" + hdnRowID.Value + "&key=" + Request["key"] + "&userid=" + Request["userid"] + "&vw=" + Request["vw"]);
+		}
+
 		private void cmdPrev_Click(object sender, System.Web.UI.ImageClickEventArgs e)
 		{
 			Response.Redirect("kpi_addRT2.aspx?fn=" + Request["fn"] + "&key=" + Request["key"] + "&userid=" + Request["userid"] + "&vw=" + Request["vw"] + "");

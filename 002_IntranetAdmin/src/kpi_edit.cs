@@ -359,7 +359,7 @@ namespace IntranetAdmin
 						Session["KPIValueQuery"]  = txtCurrentValue.Text;
 					
 
-						strSQL = "update data_kpi set kpiname='" + SqlText(KPIName) + "',kpigroup='" + SqlText(KPIGroup) + "',upperlimit=" + Upperlimit + ",targetgoaloperator='" + SqlText(lstTargetGoal.SelectedItem.Text) + "',targetgoal='" + SqlText(TargetGoal) + "',ConnString='" + SqlText(Session["connstring"].ToString().Replace("\\","~")) + "',ServerName='" + SqlText(Session["svrname"].ToString().Replace("\\","~")) + "',UserID='" + SqlText(Session["uid"]) + "',Password='" + SqlText(Session["pwd"]) + "',DBName='" + SqlText(Session["dbname"].ToString().Replace("\\","~")) + "',DBType='" + SqlText(Session["dbtype"]) + "',currentval='" + SqlText(Session["KPIValueQuery"].ToString()) + "',normalzonestart=" + Zone1From + ",normalzoneend=" + Zone1To + ",warningzonestart=" + Zone2From + ",warningzoneend=" + Zone2To + ",dangerzonestart=" + Zone3From + ",dangerzoneend=" + Zone3To + ", lastupdated='" + strInputDTFormate + "',active='" + chkStatus + "' where kpiid = '" + SqlText(Request["id"]) + "'";
+						strSQL = "update data_kpi set kpiname='" + SqlText(KPIName) + "',kpigroup='" + SqlText(KPIGroup) + "',upperlimit=" + Upperlimit + ",targetgoaloperator='" + SqlText(lstTargetGoal.SelectedItem.Value) + "',targetgoal='" + SqlText(TargetGoal) + "',ConnString='" + SqlText(Session["connstring"].ToString().Replace("\\","~")) + "',ServerName='" + SqlText(Session["svrname"].ToString().Replace("\\","~")) + "',UserID='" + SqlText(Session["uid"]) + "',Password='" + SqlText(Session["pwd"]) + "',DBName='" + SqlText(Session["dbname"].ToString().Replace("\\","~")) + "',DBType='" + SqlText(Session["dbtype"]) + "',currentval='" + SqlText(Session["KPIValueQuery"].ToString()) + "',normalzonestart=" + Zone1From + ",normalzoneend=" + Zone1To + ",warningzonestart=" + Zone2From + ",warningzoneend=" + Zone2To + ",dangerzonestart=" + Zone3From + ",dangerzoneend=" + Zone3To + ", lastupdated='" + strInputDTFormate + "',active='" + chkStatus + "' where kpiid = '" + SqlText(Request["id"]) + "'";
 						MyData.ExecuteSQL(strSQL);
 
 						Session["name"]  = "";
@@ -417,7 +417,7 @@ namespace IntranetAdmin
 		{
 						Session["name"]  = txtName.Text;
 						Session["grp"]  = txtGroup.Text;
-						Session["targetop"]  = lstTargetGoal.SelectedItem.Text;
+						Session["targetop"]  = lstTargetGoal.SelectedItem.Value;
 						Session["target"]  = txtTargetGoal.Text;
 						Session["curval"]  = txtCurrentValue.Text;
 						Session["uplimit"]  = txtUpperLimit.Text;
@@ -435,7 +435,7 @@ namespace IntranetAdmin
 		{
 						Session["name"]  = txtName.Text;
 						Session["grp"]  = txtGroup.Text;
-						Session["targetop"]  = lstTargetGoal.SelectedItem.Text;
+						Session["targetop"]  = lstTargetGoal.SelectedItem.Value;
 						Session["target"]  = txtTargetGoal.Text;
 						Session["curval"]  = txtCurrentValue.Text;
 						Session["uplimit"]  = txtUpperLimit.Text;

@@ -46,7 +46,7 @@ namespace IntranetAdmin
                 mycmdD2.CommandText = "SELECT MetricID,MetricDesc,MetricValue FROM " + strQuotedTable;
 
                 try {
-                    myReader = mycmdD2.ExecuteReader(System.Data.CommandBehavior.SchemaOnly);
+                    myReader = mycmdD2.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
                     dt = myReader.GetSchemaTable();
                     string strTestD2;
                     strTestD2 = "";
@@ -123,6 +123,11 @@ namespace IntranetAdmin
 
         private void cmdNext_Click(object sender, System.Web.UI.ImageClickEventArgs e)
         {
+            // the chosen row goes back to the metric's page, which stores the query that reads its value
+            if (Request["fn"] == "edit")
+                Response.Redirect("metrics_edit.aspx?fn=next&id=" + Request["id"] + "&qid=" + hdnRowID.Value + "&userid=" + Request["UserID"]);
+            else
+                Response.Redirect("metrics_add.aspx?rt=Y&id=" + hdnRowID.Value + "&userid=" + Request["UserID"]);
         }
 
         private void cmdPrev_Click(object sender, System.Web.UI.ImageClickEventArgs e)

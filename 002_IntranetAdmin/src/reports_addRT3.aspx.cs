@@ -97,7 +97,7 @@ namespace IntranetAdmin
 
 					    if (sTmp.Length>1)
 						    sTmp=" " + sTmp.Substring(0,sTmp.Length-1);
-					    SqlCommand myCmd1 = new SqlCommand("sp_test" + sTmp,myConn1); 
+					    SqlCommand myCmd1 = new SqlCommand(SQL + sTmp,myConn1); 
 					    myCmd1.ExecuteNonQuery();
 					   SqlDataReader myReader1 = myCmd1.ExecuteReader();
 					    DataTable objTable = myReader1.GetSchemaTable();

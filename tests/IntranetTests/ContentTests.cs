@@ -34,22 +34,6 @@ namespace IntranetTests
 			b.Post("SetAccess" + n, "on", "hdnSetAccessChanged" + n, "Y", "cmdSave", "Save");
 		}
 
-		// The page's form posted as multipart with the file sent under the given content type.
-		static string UploadAs(Browser b, string contentType, string fileName, byte[] data, params string[] nameValues)
-		{
-			var fields = Browser.FormFields(b.Html);
-			for (int i = 0; i + 1 < nameValues.Length; i += 2)
-				fields[nameValues[i]] = nameValues[i + 1];
-			var content = new MultipartFormDataContent();
-			foreach (var f in fields)
-				content.Add(new StringContent(f.Value), f.Key);
-			var file = new ByteArrayContent(data);
-			file.Headers.ContentType = new MediaTypeHeaderValue(contentType);
-			content.Add(file, "FileName", fileName);
-			using (var c = new HttpClient())
-				return c.PostAsync(b.Url, content).Result.Content.ReadAsStringAsync().Result;
-		}
-
 		[Fact]
 		public void AnnouncementAndNewsAddedOnTheAdminPagesShowInTheirModules()
 		{
@@ -149,11 +133,11 @@ namespace IntranetTests
 			var b = new Browser();
 			b.Get(A + "PhotoAlbum.aspx?UserID=admin");
 			b.Post("cmdAdd", "Add Photo");
-			string refused = UploadAs(b, "application/octet-stream", app, png, "txtDocumentName", "App", "cmdSave", "Save");
+			string refused = b.UploadAs("application/octet-stream", "FileName", app, png, "txtDocumentName", "App", "cmdSave", "Save");
 			Assert.Contains("Cannot upload application files", refused);
 			Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from content_photoalbum where PhotoLoc=@p0", app)));
 
-			string back = UploadAs(b, "image/png", photo, png, "txtDocumentName", "Pic", "txtDocumentGroup", "Party", "txtDocumentDesc", "cake", "cmdSave", "Save");
+			string back = b.UploadAs("image/png", "FileName", photo, png, "txtDocumentName", "Pic", "txtDocumentGroup", "Party", "txtDocumentDesc", "cake", "cmdSave", "Save");
 			Assert.Contains("Document added", back);
 			Assert.Contains("popImage('PhotoAlbum/" + photo + "','cake')", Module(b, "modPhotoAlbum", user));
 			Assert.Equal(png, b.Bytes(P + "PhotoAlbum/" + photo));

@@ -97,13 +97,22 @@ namespace IntranetTests
 		// The same, as multipart/form-data with one file (name, file name, bytes).
 		public string Upload(string fileField, string fileName, byte[] data, params string[] nameValues)
 		{
+			return UploadAs(null, fileField, fileName, data, nameValues);
+		}
+
+		// The same, the file sent under the given content type (the pages check it).
+		public string UploadAs(string contentType, string fileField, string fileName, byte[] data, params string[] nameValues)
+		{
 			var fields = FormFields(Html);
 			for (int i = 0; i + 1 < nameValues.Length; i += 2)
 				fields[nameValues[i]] = nameValues[i + 1];
 			var content = new MultipartFormDataContent();
 			foreach (var f in fields)
 				content.Add(new StringContent(f.Value), f.Key);
-			content.Add(new ByteArrayContent(data), fileField, fileName);
+			var file = new ByteArrayContent(data);
+			if (contentType != null)
+				file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contentType);
+			content.Add(file, fileField, fileName);
 			return Read(client.PostAsync(FormAction(), content).Result);
 		}
 

@@ -1,0 +1,1 @@
+<%@ Page language="c#" Codebehind="buildKPI.aspx.cs" AutoEventWireup="false" Inherits="Intranet.buildKPI" %>

@@ -1,0 +1,15 @@
+<%@ Page language="c#" Codebehind="dlgMetrics.aspx.cs" AutoEventWireup="false" Inherits="Intranet.dlgMetrics" %>
+<html>
+<head><title>Metrics</title></head>
+<body>
+<form id="frm" method="post" runat="server">
+<b>Metrics shown in the module</b>
+<table cellspacing="0" cellpadding="2" width="100%">
+<asp:Literal id="litReports" runat="server" />
+</table>
+<asp:Literal id="litReportCount" runat="server" />
+<asp:Label id="lblRepCount" runat="server" style="display:none" />
+<asp:Button id="cmdSave" runat="server" Text="Save" /> <input type="button" value="Cancel" onclick="window.close()">
+</form>
+</body>
+</html>

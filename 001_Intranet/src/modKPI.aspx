@@ -1,0 +1,9 @@
+<%@ Page language="c#" Codebehind="modKPI1.aspx.cs" AutoEventWireup="false" Inherits="Intranet.modKPI1" %>
+<html>
+<head><title>Key Performance Indicators</title></head>
+<body>
+<form id="Form1" method="post" runat="server">
+<asp:Literal id="litKPI" runat="server" />
+</form>
+</body>
+</html>
