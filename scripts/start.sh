@@ -41,7 +41,7 @@ fi
 
 # build, and the folders the code writes to
 (cd "$ROOT" && flock "$RUN/build.lock" dotnet build Intranet.sln -nologo -v q >"$RUN/build.log" 2>&1) || { tail -30 "$RUN/build.log"; exit 1; }
-for d in Documents Attachments PMAttachments PhotoAlbum Reports TabContent TabContent/graphics Logo Forms WebMessenger/Cache; do mkdir -p "$ROOT/001_Intranet/src/$d"; done
+for d in Documents Attachments PMAttachments PhotoAlbum Reports TabContent TabContent/graphics Logo Forms; do mkdir -p "$ROOT/001_Intranet/src/$d"; done
 mkdir -p "$ROOT/003_IntranetAppsRequestWorkflow/src/Attachments"
 
 # mail receiver

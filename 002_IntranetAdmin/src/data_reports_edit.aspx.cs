@@ -212,7 +212,7 @@ namespace IntranetAdmin
 					}
 				}
 				
-				strSQL = "UPDATE data_reports SET ReportType='Document',ReportGroup='" + txtReportGroup.Text.Replace("'","''") + "',ReportName='" + txtReportName.Text.Replace("'","''") + "',ReportDesc='" + txtReportDesc.Text.Replace("'","''") + "',ReportURL='" + ("" + strReportName).Replace("'","''") + "',LastUpdated='" + strDateFixed +"',Active='" + strActive + "' WHERE ReportID = " + intReportID;
+				strSQL = "UPDATE data_reports SET ReportType='Document',ReportGroup='" + MySqlHelper.EscapeString(txtReportGroup.Text) + "',ReportName='" + MySqlHelper.EscapeString(txtReportName.Text) + "',ReportDesc='" + MySqlHelper.EscapeString(txtReportDesc.Text) + "',ReportURL='" + MySqlHelper.EscapeString("" + strReportName) + "',LastUpdated='" + strDateFixed +"',Active='" + strActive + "' WHERE ReportID = " + intReportID;
 				
 				try
 				{
@@ -229,7 +229,7 @@ namespace IntranetAdmin
 			if(rdLink.Checked == true)
 			{
 				//LINK REPORT
-				strSQL = "UPDATE data_reports SET ReportType='Link',ReportGroup='" + txtReportGroup.Text.Replace("'","''") + "',ReportName='" + txtReportName.Text.Replace("'","''") + "',ReportDesc='" + txtReportDesc.Text.Replace("'","''") + "',ReportURL='" + txtReportLink.Value.Replace("'","''") + "',LastUpdated='" + strDateFixed +"',Active='" + strActive + "' WHERE ReportID = " + intReportID;
+				strSQL = "UPDATE data_reports SET ReportType='Link',ReportGroup='" + MySqlHelper.EscapeString(txtReportGroup.Text) + "',ReportName='" + MySqlHelper.EscapeString(txtReportName.Text) + "',ReportDesc='" + MySqlHelper.EscapeString(txtReportDesc.Text) + "',ReportURL='" + MySqlHelper.EscapeString(txtReportLink.Value) + "',LastUpdated='" + strDateFixed +"',Active='" + strActive + "' WHERE ReportID = " + intReportID;
 
 				try
 				{
@@ -247,12 +247,12 @@ namespace IntranetAdmin
 			{
 				//OLAP					
 				strSQL = "UPDATE data_reports SET ReportType='OLAP',";
-				strSQL = strSQL + "ReportGroup='" + txtReportGroup.Text.Replace("'","''") + "',";
-				strSQL = strSQL + "ReportName='" + txtReportName.Text.Replace("'","''") + "',";
-				strSQL = strSQL + "ReportDesc='" + txtReportDesc.Text.Replace("'","''") + "',";
-				strSQL = strSQL + "OLAPServer='" + txtOLAPServer.Value.Replace("'","''") + "',";
-				strSQL = strSQL + "OLAPDB='" + txtOLAPDB.Value.Replace("'","''") + "',";
-				strSQL = strSQL + "OLAPCube='" + txtOLAPCube.Value.Replace("'","''") + "',";
+				strSQL = strSQL + "ReportGroup='" + MySqlHelper.EscapeString(txtReportGroup.Text) + "',";
+				strSQL = strSQL + "ReportName='" + MySqlHelper.EscapeString(txtReportName.Text) + "',";
+				strSQL = strSQL + "ReportDesc='" + MySqlHelper.EscapeString(txtReportDesc.Text) + "',";
+				strSQL = strSQL + "OLAPServer='" + MySqlHelper.EscapeString(txtOLAPServer.Value) + "',";
+				strSQL = strSQL + "OLAPDB='" + MySqlHelper.EscapeString(txtOLAPDB.Value) + "',";
+				strSQL = strSQL + "OLAPCube='" + MySqlHelper.EscapeString(txtOLAPCube.Value) + "',";
 				strSQL = strSQL + "ReportURL='" + "view_report_olap.aspx" + "',";
 				strSQL = strSQL + "LastUpdated='" + strDateFixed +"',Active='" + strActive + "' WHERE ReportID = " + intReportID;
 
