@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts the portal: MariaDB on 127.0.0.1:3306 (schema loaded on first run), the SMTP receiver on 127.0.0.1:25,
+# Starts the portal (each server in a session of its own, so it outlives the shell that started it): MariaDB on 127.0.0.1:3306 (schema loaded on first run), the SMTP receiver on 127.0.0.1:25,
 # fastcgi-mono-server4 with the three apps, and nginx on 127.0.0.1:8080. scripts/stop.sh stops them.
 set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
@@ -23,7 +23,7 @@ if [ ! -d "$DB/mysql" ]; then
 	fresh=1
 fi
 if ! alive mariadb; then
-	mariadbd --user=mysql --datadir="$DB" --socket="$DB/mysql.sock" --port=3306 --bind-address=127.0.0.1 \
+	setsid mariadbd --user=mysql --datadir="$DB" --socket="$DB/mysql.sock" --port=3306 --bind-address=127.0.0.1 \
 		--lower-case-table-names=1 --pid-file="$DB/mariadbd.pid" >"$RUN/mariadb.log" 2>&1 &
 	echo $! >"$RUN/mariadb.pid"
 	for i in $(seq 60); do mariadb --socket="$DB/mysql.sock" -uroot -e "select 1" >/dev/null 2>&1 && break; sleep 1; done
@@ -46,7 +46,7 @@ mkdir -p "$ROOT/003_IntranetAppsRequestWorkflow/src/Attachments"
 
 # mail receiver
 if ! alive smtp; then
-	python3 "$ROOT/stubs/smtp_sink.py" 127.0.0.1 25 "$RUN/mail" >"$RUN/smtp.log" 2>&1 &
+	setsid python3 "$ROOT/stubs/smtp_sink.py" 127.0.0.1 25 "$RUN/mail" >"$RUN/smtp.log" 2>&1 &
 	echo $! >"$RUN/smtp.pid"
 fi
 
@@ -55,13 +55,13 @@ if ! alive mono; then
 	# this Mono's OleDb throws "not implemented" even from OleDbConnection's finalizer; the legacy policy keeps that from ending the server
 	sed 's#<configuration>#<configuration><runtime><legacyUnhandledExceptionPolicy enabled="1"/></runtime>#' /etc/mono/config >"$RUN/mono.config"
 	export MONO_IOMAP=all MONO_OPTIONS="--debug --config $RUN/mono.config ${MONO_TRACE:+--trace=E:all}" MONO_EVENTLOG_TYPE=local:$RUN/eventlog
-	fastcgi-mono-server4 --socket=tcp:127.0.0.1:9000 --applications=/Intranet:$ROOT/001_Intranet/src,/IntranetAdmin:$ROOT/002_IntranetAdmin/src,/IntranetApps/RequestWorkflow:$ROOT/003_IntranetAppsRequestWorkflow/src \
+	setsid fastcgi-mono-server4 --socket=tcp:127.0.0.1:9000 --applications=/Intranet:$ROOT/001_Intranet/src,/IntranetAdmin:$ROOT/002_IntranetAdmin/src,/IntranetApps/RequestWorkflow:$ROOT/003_IntranetAppsRequestWorkflow/src \
 		>"$RUN/mono.log" 2>&1 &
 	echo $! >"$RUN/mono.pid"
 fi
 if ! alive nginx; then
 	sed "s#@ROOT@#$ROOT#g; s#@RUN@#$RUN#g" "$ROOT/conf/nginx.conf" >"$RUN/nginx.conf"
-	nginx -c "$RUN/nginx.conf" >"$RUN/nginx.log" 2>&1 &
+	setsid nginx -c "$RUN/nginx.conf" >"$RUN/nginx.log" 2>&1 &
 	echo $! >"$RUN/nginx.pid"
 fi
 for i in $(seq 120); do
