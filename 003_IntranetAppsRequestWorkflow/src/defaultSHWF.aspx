@@ -8,7 +8,7 @@ var uid = '<%= HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request[
 if (!document.frames) document.frames = { fr_modSHAppRequest: parent.parent.frames['fr_modSHAppRequest'] || window };
 function openDlg(url) { window.open(url, '_blank', 'width=780,height=640,scrollbars=yes,resizable=yes'); }
 function addRequest() { openDlg('dlgSHWorkflowAddRequestb.aspx?userid=' + uid); }
-function editRequest(id, tab) { openDlg('dlgSHWorkFlowEditRequest.aspx?id=' + id + '&userid=' + uid + (tab ? '&hdnTab=' + tab : '')); }
+function editRequest(id, tab) { openDlg('dlgSHWorkflowEditRequest.aspx?id=' + id + '&userid=' + uid + (tab ? '&hdnTab=' + tab : '')); }
 function deleteRequest(id) { if (confirm('Delete request ' + id + '?')) location.href = 'defaultSHWF.aspx?fn=deleteRequest&ID=' + id + '&UserID=' + uid; }
 function editTypes() { openDlg('dlgSHWorkflowAdmin.aspx?userid=' + uid); }
 </script>

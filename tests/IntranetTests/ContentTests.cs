@@ -39,14 +39,14 @@ namespace IntranetTests
 		{
 			string user = Db.NewUser(), head = Unique("Head"), news = Unique("News");
 			var b = new Browser();
-			b.Get(A + "Announcements.aspx?UserID=admin");
+			b.Get(A + "announcements.aspx?UserID=admin");
 			Assert.Contains("txtHeading", b.Post("cmdAdd", "Add Announcement"));
 			Assert.Contains("Announcement added", b.Post("lstMonth", "3", "lstDay", "7", "txtHeading", head, "txtText", "one\ntwo", "cmdSave", "Save"));
 			string mod = Module(b, "modAnnouncements", user);
 			Assert.Contains(head, mod);
 			Assert.Contains("one<br>two", mod);
 
-			b.Get(A + "CompanyNews.aspx?UserID=admin");
+			b.Get(A + "companynews.aspx?UserID=admin");
 			b.Post("cmdAdd", "Add News Item");
 			Assert.Contains("News item added", b.Post("txtText", news, "cmdSave", "Save"));
 			Assert.Contains(news, Module(b, "modCompanyNews", user));
@@ -58,7 +58,7 @@ namespace IntranetTests
 			string user = Db.NewUser(), first = Unique("Ev"), second = Unique("Ev");
 			var now = DateTime.Now;
 			var b = new Browser();
-			b.Get(A + "Calendar.aspx?UserID=admin");
+			b.Get(A + "calendar.aspx?UserID=admin");
 			Assert.Equal(now.Month.ToString(), Browser.FormFields(b.Html)["lstMonth"]);
 			foreach (string ev in new[] { first, second })
 			{
@@ -77,7 +77,7 @@ namespace IntranetTests
 		{
 			string granted = Db.NewUser(), other = Db.NewUser(), desc = Unique("Link");
 			var b = new Browser();
-			b.Get(A + "QuickLinks.aspx?UserID=admin");
+			b.Get(A + "quicklinks.aspx?UserID=admin");
 			b.Post("cmdAdd", "Add Quick Link");
 			string list = b.Post("txtDesc", desc, "txtURL", "http://example.com/" + desc, "cmdSave", "Save");
 			string id = Regex.Match(list, "<td>" + desc + "</td>.*?quicklinks_access.aspx\\?ID=(\\d+)", RegexOptions.Singleline).Groups[1].Value;
@@ -93,7 +93,7 @@ namespace IntranetTests
 		{
 			string granted = Db.NewUser(), other = Db.NewUser(), name = Unique("Doc"), file = Unique("f") + ".txt";
 			var b = new Browser();
-			b.Get(A + "ReportsForms.aspx?UserID=admin");
+			b.Get(A + "reportsforms.aspx?UserID=admin");
 			b.Post("cmdAdd", "Add Document");
 			string list = b.Upload("FileName", file, Encoding.ASCII.GetBytes("form"), "txtReportName", name, "txtReportGroup", "HR", "cmdSave", "Save");
 			string id = Regex.Match(list, "<td>" + name + "</td>.*?reportforms-access.aspx\\?ID=(\\d+)", RegexOptions.Singleline).Groups[1].Value;
@@ -131,7 +131,7 @@ namespace IntranetTests
 			string user = Db.NewUser(), photo = Unique("p") + ".png", app = Unique("a") + ".png";
 			byte[] png = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
 			var b = new Browser();
-			b.Get(A + "PhotoAlbum.aspx?UserID=admin");
+			b.Get(A + "photoalbum.aspx?UserID=admin");
 			b.Post("cmdAdd", "Add Photo");
 			string refused = b.UploadAs("application/octet-stream", "FileName", app, png, "txtDocumentName", "App", "cmdSave", "Save");
 			Assert.Contains("Cannot upload application files", refused);

@@ -93,11 +93,11 @@ namespace IntranetTests
 			int id = RequestId(subject);
 
 			// the important dates are the admin's to set; a Power User's later save keeps them
-			b.Get(App + "dlgSHWorkFlowEditRequest.aspx?id=" + id + "&userid=admin");
+			b.Get(App + "dlgSHWorkflowEditRequest.aspx?id=" + id + "&userid=admin");
 			b.Post("datelabel_1", "09-01-2030", "reqduedate", "08-01-2030", "richEdit0", "desc", "richEdit1", "", "cmdSave", "Save");
-			b.Get(App + "dlgSHWorkFlowEditRequest.aspx?id=" + id + "&userid=" + user);
+			b.Get(App + "dlgSHWorkflowEditRequest.aspx?id=" + id + "&userid=" + user);
 			b.Post("lstStatus", "25", "reqduedate", "08-01-2030", "richEdit0", "desc", "richEdit1", "", "cmdSave", "Save");
-			Assert.Contains("<b>9-1-2030", b.Get(App + "dlgSHWorkFlowEditRequest.aspx?id=" + id + "&userid=" + user));
+			Assert.Contains("<b>9-1-2030", b.Get(App + "dlgSHWorkflowEditRequest.aspx?id=" + id + "&userid=" + user));
 
 			Assert.Matches("<td>" + id + "</td><td>" + project + "</td><td>" + subject + "</td><td>" + type + "</td>.*<td>25%</td>",
 				b.Get(App + "defaultSHWF.aspx?UserID=" + user));

@@ -17,7 +17,7 @@ function clearDate(n) {
 }
 function confirmDeleteAttachment(id) {
 	if (confirm('Delete this attachment?'))
-		location.href = 'dlgSHWorkFlowEditRequest.aspx?fn=deleteAttachment&hdnTab=Attachments&delID=' + id + '&id=<%= HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["id"] + "")) %>&userid=<%= HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["userid"] + "")) %>';
+		location.href = 'dlgSHWorkflowEditRequest.aspx?fn=deleteAttachment&hdnTab=Attachments&delID=' + id + '&id=<%= HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["id"] + "")) %>&userid=<%= HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["userid"] + "")) %>';
 }
 </script>
 </head>
