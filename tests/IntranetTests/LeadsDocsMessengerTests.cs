@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Xunit;
 
 namespace IntranetTests
@@ -120,28 +118,9 @@ namespace IntranetTests
 			finally { Db.Exec("update applications set AppURL=@p0 where AppID=1 and AppType='External'", old); }
 		}
 
-		// The feeds' addresses are web.config appSettings; this machine's .run/Intranet.appSettings.config points them at
-		// stubs/. The app reads that file when it starts: if it started before the file was there, restart it once.
-		static void FeedsAtStubs()
-		{
-			string root = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Intranet.sln")))
-				root = Path.GetDirectoryName(root);
-			string file = Path.Combine(root, ".run", "Intranet.appSettings.config");
-			string xml = "<appSettings>\n\t<add key=\"NewsFeedURL\" value=\"" + Browser.Site + "/stubs/news/{0}.xml\" />\n\t<add key=\"WeatherFeedURL\" value=\"" + Browser.Site + "/stubs/weather/{0}.xml\" />\n</appSettings>\n";
-			if (!File.Exists(file) || File.ReadAllText(file) != xml)
-				File.WriteAllText(file, xml);
-			if (new Browser().Get("/Intranet/modNewsHeadlines.aspx?vw=1&userid=x").Contains(Stub))
-				return;
-			File.SetLastWriteTimeUtc(Path.Combine(root, "001_Intranet", "src", "web.config"), DateTime.UtcNow);
-			for (int i = 0; i < 90 && !new Browser().Get("/Intranet/modNewsHeadlines.aspx?vw=1&userid=x").Contains(Stub); i++)
-				Thread.Sleep(1000);
-		}
-
 		[Fact]
 		public void NewsModuleListsTheFeedsItems()
 		{
-			FeedsAtStubs();
 			var b = new Browser();
 			Assert.Contains(Stub, b.Get("/Intranet/modNewsHeadlines.aspx?vw=1&userid=" + Db.NewUser()));
 			Assert.Contains("Home team wins season opener", b.Post("news", "rd2", "__EVENTTARGET", "rd2"));
@@ -150,7 +129,6 @@ namespace IntranetTests
 		[Fact]
 		public void WeatherModuleShowsTheForecastForTheUsersZip()
 		{
-			FeedsAtStubs();
 			string user = Db.NewUser();
 			var b = new Browser();
 			Assert.Contains("value=\"94111\"", b.Get("/Intranet/dlgWeather.aspx?vw=1&userid=" + user + "&id=undefined&fn=undefined"));
