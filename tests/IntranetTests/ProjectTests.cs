@@ -35,9 +35,10 @@ namespace IntranetTests
 			return P + "dlg" + name + ".aspx?vw=1&userid=" + user + "&id=" + HttpUtility.UrlEncode(id) + "&fn=undefined";
 		}
 
-		// A client and a project of the test's own: "project~client~projectid".
+		// A client and a project of the test's own: "project~client~projectid". The task dialogs need a task type to exist.
 		static string Project(string type = "")
 		{
+			Db.Exec("insert ignore into workflow_requesttype(RequestType) values('General')");
 			string client = "Client " + Tag(), project = "Project " + Tag();
 			Db.Exec("insert into pm_client(ClientName) values(@p0)", client);
 			Db.Exec("insert into pm_project(ProjectName, ClientID, ProjectType, StartDate, DueDate) select @p0, ClientID, @p2, now() - interval 10 day, now() + interval 10 day from pm_client where ClientName=@p1", project, client, type);
