@@ -19,11 +19,11 @@ alive() { [ -f "$RUN/$1.pid" ] && kill -0 "$(cat "$RUN/$1.pid")" 2>/dev/null; }
 DB=$RUN/db
 if [ ! -d "$DB/mysql" ]; then
 	mkdir -p "$DB"
-	mysql_install_db --user=root --datadir="$DB" --lower-case-table-names=1 --auth-root-authentication-method=normal >"$RUN/db_install.log" 2>&1
+	mysql_install_db --user="$(id -un)" --datadir="$DB" --lower-case-table-names=1 --auth-root-authentication-method=normal >"$RUN/db_install.log" 2>&1
 	fresh=1
 fi
 if ! alive mariadb; then
-	setsid mariadbd --user=root --datadir="$DB" --socket="$DB/mysql.sock" --port=3306 --bind-address=127.0.0.1 \
+	setsid mariadbd --user="$(id -un)" --datadir="$DB" --socket="$DB/mysql.sock" --port=3306 --bind-address=127.0.0.1 \
 		--lower-case-table-names=1 --pid-file="$DB/mariadbd.pid" >"$RUN/mariadb.log" 2>&1 &
 	echo $! >"$RUN/mariadb.pid"
 	for i in $(seq 60); do mariadb --socket="$DB/mysql.sock" -uroot -e "select 1" >/dev/null 2>&1 && break; sleep 1; done
