@@ -13,11 +13,6 @@ namespace IntranetTests
 		const string Admin = "/IntranetAdmin/";
 		const string Keys = "Key=k&Colors=336699~&UserID=admin";
 
-		static string Unique(string prefix)
-		{
-			return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-		}
-
 		// The top bar (fr_top) that a user sees after logging in.
 		static string TopBar(string user, string password)
 		{
@@ -55,7 +50,7 @@ namespace IntranetTests
 		public void SettingsShowOnTheLoginPageAndTheTopBar()
 		{
 			Db.Activate();
-			string name = Unique("Company "), user = Db.NewUser("pw");
+			string name = Db.Unique("Company "), user = Db.NewUser("pw");
 			var b = new Browser();
 			try
 			{
@@ -100,7 +95,7 @@ namespace IntranetTests
 		public void UserAddedOnUsersAddLogsInAndAGroupChangeShowsOnUserEdit()
 		{
 			Db.Activate();
-			string user = Unique("u"), group = Unique("g");
+			string user = Db.Unique("u"), group = Db.Unique("g");
 			var b = new Browser();
 			b.Get(Admin + "users_add.aspx");
 			Assert.Contains("user_edit.aspx?UserID=" + user + "\"", b.Post("txtUserID", user, "txtFName", "New", "txtLName", "User", "cmdSave", "Save"));
@@ -137,7 +132,7 @@ namespace IntranetTests
 		[Fact]
 		public void ImportAddsTheUsersOfAFileUpToTheLicence()
 		{
-			string a = Unique("i"), c = Unique("i"), d = Unique("i"), group = Unique("g");
+			string a = Db.Unique("i"), c = Db.Unique("i"), d = Db.Unique("i"), group = Db.Unique("g");
 			var b = new Browser();
 			b.Get(Admin + "users_import.aspx");
 			Db.Activate();
@@ -159,7 +154,7 @@ namespace IntranetTests
 		public void ATabWithHtmlContentShowsInTheTopBarAndTabSecurityHidesIt()
 		{
 			Db.Activate();
-			string tab = Unique("Tab"), marker = Unique("content "), allowed = Db.NewUser("pw"), other = Db.NewUser("pw");
+			string tab = Db.Unique("Tab"), marker = Db.Unique("content "), allowed = Db.NewUser("pw"), other = Db.NewUser("pw");
 			try
 			{
 				var b = new Browser();
@@ -189,7 +184,7 @@ namespace IntranetTests
 		[Fact]
 		public void AnExternalAppsAddressIsFramedByItsModule()
 		{
-			string url = "http://127.0.0.1:8080/stubs/" + Unique("app");
+			string url = "http://127.0.0.1:8080/stubs/" + Db.Unique("app");
 			var b = new Browser();
 			try
 			{

@@ -30,8 +30,6 @@ namespace IntranetTests
 			return Convert.ToInt32(Db.Scalar("select ChartID from data_charts where ChartName=@p0", name));
 		}
 
-		static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
-
 		// pixels of colour a to pixels of colour b (RRGGBB) in a PNG
 		static double Ratio(byte[] png, int a, int c)
 		{
@@ -58,7 +56,7 @@ namespace IntranetTests
 		public void PieAndBarFromChartsAddAreListedPreviewedAndDrawnWithTheirValues()
 		{
 			Db.Activate();
-			string admin = Db.NewUser(), viewer = Db.NewUser(), pieName = Unique("Pie"), barName = Unique("Bar");
+			string admin = Db.NewUser(), viewer = Db.NewUser(), pieName = Db.Unique("Pie"), barName = Db.Unique("Bar");
 			var b = new Browser();
 			int pie = Pie(b, admin, pieName);
 			// group 1 adds up to 90, group 2 to 30: its bars cover three times the area
@@ -87,7 +85,7 @@ namespace IntranetTests
 		public void RestrictingAChartToOneUserHidesItFromAnother()
 		{
 			Db.Activate();
-			string admin = Db.NewUser(), allowed = Db.NewUser(), other = Db.NewUser(), name = Unique("Pie");
+			string admin = Db.NewUser(), allowed = Db.NewUser(), other = Db.NewUser(), name = Db.Unique("Pie");
 			var b = new Browser();
 			int pie = Pie(b, admin, name);
 			string mine = "ChartID=" + pie + "'";
@@ -118,7 +116,7 @@ namespace IntranetTests
 		public void EditingAChartKeepsItsSettingsAndInactiveChartsLeaveTheModule()
 		{
 			Db.Activate();
-			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Unique("Line");
+			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Db.Unique("Line");
 			var b = new Browser();
 			int line = Define(b, admin, name, png => png.Length > 0, "ChartType", "rdType2", "BarGraphTitle", name, "BarGraphGroup", "Tests",
 				"BarGraphXAxisLabel", "Month", "BarGraphYAxisLabel", "Visits", "lstLine3D", "3D", "NumBarItems", "3", "NumBarGroups", "1",

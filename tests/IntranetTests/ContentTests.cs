@@ -13,11 +13,6 @@ namespace IntranetTests
 	{
 		const string P = "/Intranet/", A = "/IntranetAdmin/";
 
-		static string Unique(string prefix)
-		{
-			return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
-		}
-
 		static string Module(Browser b, string name, string user)
 		{
 			return b.Get(P + name + ".aspx?vw=1&userid=" + user);
@@ -37,7 +32,7 @@ namespace IntranetTests
 		[Fact]
 		public void AnnouncementAndNewsAddedOnTheAdminPagesShowInTheirModules()
 		{
-			string user = Db.NewUser(), head = Unique("Head"), news = Unique("News");
+			string user = Db.NewUser(), head = Db.Unique("Head"), news = Db.Unique("News");
 			var b = new Browser();
 			b.Get(A + "announcements.aspx?UserID=admin");
 			Assert.Contains("txtHeading", b.Post("cmdAdd", "Add Announcement"));
@@ -55,7 +50,7 @@ namespace IntranetTests
 		[Fact]
 		public void CalendarOpensOnThisMonthAndShowsEveryEventOfADay()
 		{
-			string user = Db.NewUser(), first = Unique("Ev"), second = Unique("Ev");
+			string user = Db.NewUser(), first = Db.Unique("Ev"), second = Db.Unique("Ev");
 			var now = DateTime.Now;
 			var b = new Browser();
 			b.Get(A + "calendar.aspx?UserID=admin");
@@ -75,7 +70,7 @@ namespace IntranetTests
 		[Fact]
 		public void QuickLinkRestrictedToOneUserShowsForThatUserOnly()
 		{
-			string granted = Db.NewUser(), other = Db.NewUser(), desc = Unique("Link");
+			string granted = Db.NewUser(), other = Db.NewUser(), desc = Db.Unique("Link");
 			var b = new Browser();
 			b.Get(A + "quicklinks.aspx?UserID=admin");
 			b.Post("cmdAdd", "Add Quick Link");
@@ -91,7 +86,7 @@ namespace IntranetTests
 		[Fact]
 		public void DocumentRestrictedToOneUserShowsForThatUserOnly()
 		{
-			string granted = Db.NewUser(), other = Db.NewUser(), name = Unique("Doc"), file = Unique("f") + ".txt";
+			string granted = Db.NewUser(), other = Db.NewUser(), name = Db.Unique("Doc"), file = Db.Unique("f") + ".txt";
 			var b = new Browser();
 			b.Get(A + "reportsforms.aspx?UserID=admin");
 			b.Post("cmdAdd", "Add Document");
@@ -109,7 +104,7 @@ namespace IntranetTests
 		[Fact]
 		public void BulletinBoardMessageIsPostedListedOpenedAndDeletedByItsPoster()
 		{
-			string poster = Db.NewUser(), reader = Db.NewUser(), subject = Unique("Subj");
+			string poster = Db.NewUser(), reader = Db.NewUser(), subject = Db.Unique("Subj");
 			var b = new Browser();
 			b.Get(P + "dlgBulletinBoard.aspx?vw=1&userid=" + poster + "&id=undefined&fn=undefined");
 			Assert.Contains("fr_modBulletinBoard", b.Post("Subject", subject, "Details", "lunch at noon", "cmdSave", "Post"));
@@ -128,7 +123,7 @@ namespace IntranetTests
 		[Fact]
 		public void PhotoUploadedShowsInTheAlbumAndApplicationFilesAreRefused()
 		{
-			string user = Db.NewUser(), photo = Unique("p") + ".png", app = Unique("a") + ".png";
+			string user = Db.NewUser(), photo = Db.Unique("p") + ".png", app = Db.Unique("a") + ".png";
 			byte[] png = { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 };
 			var b = new Browser();
 			b.Get(A + "photoalbum.aspx?UserID=admin");

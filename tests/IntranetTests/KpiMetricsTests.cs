@@ -13,8 +13,6 @@ namespace IntranetTests
 	{
 		const int Green = 0xC7F4A8, Yellow = 0xFFFFCC, Red = 0xFF6666;
 
-		static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
-
 		// an admin's new KPI (target "At least 99", zones 0-50, 50-80, 80-100 of 100), previewed then saved; returns its KPIID
 		static int AddKpi(Browser b, string admin, string name, string value)
 		{
@@ -72,7 +70,7 @@ namespace IntranetTests
 		public void KpiAddedByHandShowsInTheModuleWithItsGaugeDrawnFromValueAndZones()
 		{
 			Db.Activate();
-			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Unique("Kpi");
+			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Db.Unique("Kpi");
 			var b = new Browser();
 			int id = AddKpi(b, admin, name, "75");
 
@@ -100,7 +98,7 @@ namespace IntranetTests
 		public void MetricAddedByHandShowsInTheMetricsModule()
 		{
 			Db.Activate();
-			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Unique("Metric");
+			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Db.Unique("Metric");
 			var b = new Browser();
 			AddMetric(b, admin, name);
 			string module = b.Get("/Intranet/modMetrics.aspx?vw=1&userid=" + viewer);
@@ -112,7 +110,7 @@ namespace IntranetTests
 		{
 			Db.Activate();
 			string admin = Db.NewUser(), allowed = Db.NewUser(), other = Db.NewUser(), kpiAdmin = Db.NewUser(), chartAdmin = Db.NewUser();
-			string kpiName = Unique("Kpi"), metricName = Unique("Metric");
+			string kpiName = Db.Unique("Kpi"), metricName = Db.Unique("Metric");
 			Db.Exec("insert into admin_security(UserID, PortalID) values(@p0, 24), (@p1, 10)", kpiAdmin, chartAdmin);
 			var b = new Browser();
 			int kpi = AddKpi(b, admin, kpiName, "30");
@@ -138,7 +136,7 @@ namespace IntranetTests
 		public void EditingAKpiKeepsItsOperatorAndEditingAMetricKeepsItsType()
 		{
 			Db.Activate();
-			string admin = Db.NewUser(), kpiName = Unique("Kpi"), metricName = Unique("Metric");
+			string admin = Db.NewUser(), kpiName = Db.Unique("Kpi"), metricName = Db.Unique("Metric");
 			var b = new Browser();
 			int kpi = AddKpi(b, admin, kpiName, "30");
 			b.Get("/IntranetAdmin/kpi_edit.aspx?ID=" + kpi + "&key=k&vw=1&userid=" + admin);

@@ -10,8 +10,6 @@ namespace IntranetTests
 	{
 		const string Stub = "City council approves new riverside park";	// stubs/news/topstories.xml
 
-		static string Unique() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
-
 		static void LeadsLicensed(string cid) { Db.Exec("update applications set CID=@p0 where AppType='leadtracking'", cid); }
 
 		static string AddLead(Browser b, string user, string company, string status)
@@ -24,7 +22,7 @@ namespace IntranetTests
 		public void LeadAddedWithANoteListsInTheModuleAndItsNotesDisplay()
 		{
 			LeadsLicensed("Y");
-			string user = Db.NewUser(), company = "Acme" + Unique();
+			string user = Db.NewUser(), company = "Acme" + Db.Unique();
 			var b = new Browser();
 			AddLead(b, user, company, "Hot");
 			string cid = Db.Scalar("select ContactID from leadstracking_contacts where UserID=@p0", user).ToString();
@@ -72,7 +70,7 @@ namespace IntranetTests
 		[Fact]
 		public void DocumentAddedListsOnTheTabAndChecksOutAndIn()
 		{
-			string name = "Plan " + Unique(), file = "plan_" + Unique() + ".txt", file2 = "plan_" + Unique() + ".txt";
+			string name = "Plan " + Db.Unique(), file = "plan_" + Db.Unique() + ".txt", file2 = "plan_" + Db.Unique() + ".txt";
 			var b = new Browser();
 			b.Get("/Intranet/documents.aspx?p=1");
 			b.Post("cmdAdd", "Add Document");

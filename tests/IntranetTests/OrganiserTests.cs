@@ -143,7 +143,7 @@ namespace IntranetTests
 		[Fact]
 		public void GuestSeesThePersonalModulesDisabled()
 		{
-			string guest = "guest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			string guest = Db.Unique("guest");
 			var b = new Browser();
 			foreach (string module in new[] { "modTasks", "modContacts", "modFavorites" })
 				Assert.Contains("Feature Disabled for Guest Account", b.Get(P + module + ".aspx?userid=" + guest));

@@ -49,10 +49,16 @@ namespace IntranetTests
 			Exec("update intranet set trialactivated='Y', AccessMode='Y', MActivation='N', LKey=@p0", users.ToString());
 		}
 
+		// A name no other test uses.
+		public static string Unique(string prefix = "", int length = 8)
+		{
+			return prefix + Guid.NewGuid().ToString("N").Substring(0, length);
+		}
+
 		// A user of the test's own, with a name no other test uses.
 		public static string NewUser(string password = "pw", string prefix = "t")
 		{
-			string id = prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+			string id = Unique(prefix, 10);
 			Exec("insert into user_info(UserID, Password, FName, LName) values(@p0, @p1, @p0, 'Test')", id, password);
 			return id;
 		}

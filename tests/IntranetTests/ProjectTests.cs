@@ -19,8 +19,6 @@ namespace IntranetTests
 			Db.Exec("update applications set CID='Y' where AppType='pm'");	// the licensed PM application
 		}
 
-		static string Tag() { return Guid.NewGuid().ToString("N").Substring(0, 8); }
-
 		// A user of the PM application at the level; his name is "<id> Test", his mail <id>@example.test.
 		static string PmUser(string level)
 		{
@@ -39,7 +37,7 @@ namespace IntranetTests
 		static string Project(string type = "")
 		{
 			Db.Exec("insert ignore into workflow_requesttype(RequestType) values('General')");
-			string client = "Client " + Tag(), project = "Project " + Tag();
+			string client = "Client " + Db.Unique(), project = "Project " + Db.Unique();
 			Db.Exec("insert into pm_client(ClientName) values(@p0)", client);
 			Db.Exec("insert into pm_project(ProjectName, ClientID, ProjectType, StartDate, DueDate) select @p0, ClientID, @p2, now() - interval 10 day, now() + interval 10 day from pm_client where ClientName=@p1", project, client, type);
 			return project + "~" + client + "~" + Db.Scalar("select ProjectID from pm_project where ProjectName=@p0", project);
@@ -47,7 +45,7 @@ namespace IntranetTests
 
 		static string Task(string project, string owner, string estimate = null)
 		{
-			string task = "Task " + Tag();
+			string task = "Task " + Db.Unique();
 			Db.Exec("insert into workflow_request(ProjectID, Subject, Status, AssignedTo, RequestDate, DeploymentDate, TimeEstimate) values(@p0, @p1, '0', @p2, now(), now() + interval 5 day, @p3)",
 				project.Split('~')[2], task, owner, estimate);
 			return task;
@@ -78,7 +76,7 @@ namespace IntranetTests
 		[Fact]
 		public void ClientAndProjectAddedListInClientsAndTheApproversAreMailed()
 		{
-			string pu = PmUser("Power User"), client = "Client & Co " + Tag(), project = "Project " + Tag();
+			string pu = PmUser("Power User"), client = "Client & Co " + Db.Unique(), project = "Project " + Db.Unique();
 			var b = new Browser();
 			b.Get(Dialog("AddClient_z", pu));
 			Assert.Contains("fr_modPMClients", b.Post("txtClientName", client, "txtNotes", "new", "cmdSave", "Save"));
@@ -95,7 +93,7 @@ namespace IntranetTests
 		[Fact]
 		public void TaskAndDeliverableAddedListInTheirModules()
 		{
-			string pu = PmUser("Power User"), project = Project(), task = "Task " + Tag(), deliverable = "Deliverable " + Tag();
+			string pu = PmUser("Power User"), project = Project(), task = "Task " + Db.Unique(), deliverable = "Deliverable " + Db.Unique();
 			var b = new Browser();
 			b.Get(Dialog("PMAddTask", pu, project));
 			b.Post("txtSubject", task, "lstAssignedTo", pu + "@example.test", "lstStatus", "20", "reqduedate", "01-20-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
@@ -131,7 +129,7 @@ namespace IntranetTests
 		[Fact]
 		public void AttachmentUploadedOnATaskListsAndOpensInBothTaskDialogs()
 		{
-			string pu = PmUser("Power User"), project = Project(), task = Task(project, ""), file = "att" + Tag() + ".txt";
+			string pu = PmUser("Power User"), project = Project(), task = Task(project, ""), file = "att" + Db.Unique() + ".txt";
 			var p = project.Split('~');
 			var b = new Browser();
 			b.Get(Dialog("PMAttachments", pu, p[0] + "~" + p[1] + "~" + task + "~T~" + p[2] + "~~" + TaskId(task)));
@@ -146,7 +144,7 @@ namespace IntranetTests
 		[Fact]
 		public void TemplateAddsItsTasksToANewProject()
 		{
-			string pu = PmUser("Power User"), type = "Type " + Tag(), project = "Project " + Tag(), t = Tag();
+			string pu = PmUser("Power User"), type = "Type " + Db.Unique(), project = "Project " + Db.Unique(), t = Db.Unique();
 			var b = new Browser();
 			b.Get(Dialog("PTemplates", pu));
 			b.Post("cmdAdd", "Add Project Type");

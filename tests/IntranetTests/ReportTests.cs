@@ -9,8 +9,6 @@ namespace IntranetTests
 	// report wizard reports_addRT2/RT3), opened in the portal (modReports, dlgReports).
 	public class ReportTests
 	{
-		static string Unique(string prefix) { return prefix + Guid.NewGuid().ToString("N").Substring(0, 8); }
-
 		static int Id(string name) { return Convert.ToInt32(Db.Scalar("select ReportID from data_reports where ReportName=@p0", name)); }
 
 		static string Module(string user) { return new Browser().Get("/Intranet/modReports.aspx?vw=1&userid=" + user); }
@@ -46,7 +44,7 @@ namespace IntranetTests
 		[Fact]
 		public void UploadedReportListsInTheModuleAndItsFileOpens()
 		{
-			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Unique("Upload"), file = name + ".txt";
+			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Db.Unique("Upload"), file = name + ".txt";
 			var b = Upload(admin, name, file, "figures of " + name);
 			Assert.Contains(name, b.Html);
 			string row = Regex.Match(Module(viewer), "<tr>(?:(?!</tr>).)*>" + name + "</a>.*?</tr>", RegexOptions.Singleline).Value;
@@ -58,7 +56,7 @@ namespace IntranetTests
 		[Fact]
 		public void ApplicationFileIsRefusedOnEdit()
 		{
-			string admin = Db.NewUser(), name = Unique("Doc"), file = name + ".txt";
+			string admin = Db.NewUser(), name = Db.Unique("Doc"), file = name + ".txt";
 			var b = Upload(admin, name, file, "text");
 			b.Get("/IntranetAdmin/data_reports_edit.aspx?ID=" + Id(name) + "&userid=" + admin);
 			b.Upload("FileName", name + ".exe", new byte[] { 77, 90 }, "cmdSave", "Save");
@@ -69,7 +67,7 @@ namespace IntranetTests
 		[Fact]
 		public void RestrictedReportIsHiddenFromAnotherUser()
 		{
-			string admin = Db.NewUser(), allowed = Db.NewUser(), other = Db.NewUser(), name = Unique("Restricted");
+			string admin = Db.NewUser(), allowed = Db.NewUser(), other = Db.NewUser(), name = Db.Unique("Restricted");
 			int id = AddLink(admin, name, "http://reports.example/" + name);
 			var b = new Browser();
 			b.Get("/IntranetAdmin/reports_access.aspx?ID=" + id + "&userid=" + admin);
@@ -84,7 +82,7 @@ namespace IntranetTests
 		[Fact]
 		public void LinkReportOpensItsAddressAlsoAfterAnEdit()
 		{
-			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Unique("Link"), url = "http://reports.example/" + name;
+			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Db.Unique("Link"), url = "http://reports.example/" + name;
 			int id = AddLink(admin, name, url);
 			Assert.Contains("href=\"" + url + "\">" + name + "</a>", Module(viewer));
 			// a file-share address keeps its backslashes when the edit page saves it
@@ -99,7 +97,7 @@ namespace IntranetTests
 		[Fact]
 		public void DlgReportsChoosesWhichReportsTheModuleShows()
 		{
-			string admin = Db.NewUser(), viewer = Db.NewUser(), kept = Unique("Kept"), dropped = Unique("Dropped");
+			string admin = Db.NewUser(), viewer = Db.NewUser(), kept = Db.Unique("Kept"), dropped = Db.Unique("Dropped");
 			AddLink(admin, kept, "http://reports.example/" + kept);
 			int id = AddLink(admin, dropped, "http://reports.example/" + dropped);
 			var b = new Browser();
@@ -118,7 +116,7 @@ namespace IntranetTests
 		public void WizardReportIsListedOpensItsTemplateAndKeepsEdits()
 		{
 			// the wizard's field step, with the fields that the outside database's table would list (dbtype names none here)
-			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Unique("Built");
+			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Db.Unique("Built");
 			Db.Activate();
 			var b = new Browser();
 			b.Get("/IntranetAdmin/reports_addRT3.aspx?workid=&editor1=%3Cb%3EHead%3C%2Fb%3E&tItem=orders&rsourcetype=table&rname=" + name

@@ -28,7 +28,7 @@ namespace IntranetTests
 
 		static string NewType(params string[] dateLabels)
 		{
-			string type = "type" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			string type = Db.Unique("type");
 			Db.Exec("insert into workflow_requesttype(RequestType) values(@p0)", type);
 			foreach (string label in dateLabels)
 				Db.Exec("insert into workflow_dates(RequestTypeID, DateDesc) select ID, @p1 from workflow_requesttype where RequestType=@p0", type, label);
@@ -56,7 +56,7 @@ namespace IntranetTests
 		{
 			License("Y");
 			string requestor = WorkflowUser("Power User"), owner = WorkflowUser("User"), editor = WorkflowUser("Power User");
-			string type = NewType(), subject = "printer " + Guid.NewGuid().ToString("N");
+			string type = NewType(), subject = Db.Unique("printer ", 32);
 			var b = new Browser();
 			Assert.Contains("/IntranetApps/RequestWorkflow/default.aspx?UserID=" + requestor, b.Get("/Intranet/modAppRequest.aspx?vw=1&userid=" + requestor));
 
@@ -81,7 +81,7 @@ namespace IntranetTests
 		{
 			License("Y");
 			string user = WorkflowUser("Power User");
-			string type = NewType("Kickoff"), project = "proj" + Guid.NewGuid().ToString("N").Substring(0, 8), subject = "sh " + Guid.NewGuid().ToString("N");
+			string type = NewType("Kickoff"), project = Db.Unique("proj"), subject = Db.Unique("sh ", 32);
 			Db.Exec("insert into pm_project(ProjectName) values(@p0)", project);
 			string projectId = Db.Scalar("select ProjectID from pm_project where ProjectName=@p0", project).ToString();
 			var b = new Browser();
@@ -106,7 +106,7 @@ namespace IntranetTests
 		[Fact]
 		public void RequestTypeWithDateLabelsIsOfferedOnTheAddPageAndADuplicateIsRefused()
 		{
-			string user = WorkflowUser("Power User"), type = "type" + Guid.NewGuid().ToString("N").Substring(0, 8);
+			string user = WorkflowUser("Power User"), type = Db.Unique("type");
 			var b = new Browser();
 			b.Get(App + "dlgSHWorkflowAdminAddType.aspx?userid=" + user);
 			Assert.Contains("Request Type added!", b.Post("txtRequestType", type, "txtDateLabel1", "Kickoff", "txtDateLabel2", "Go live", "cmdSave", "Save"));
@@ -121,7 +121,7 @@ namespace IntranetTests
 		[Fact]
 		public void AddingARequestWithoutTheLicenceLeadsToTheLicencePage()
 		{
-			string user = WorkflowUser("Power User"), type = NewType(), subject = "nolicence " + Guid.NewGuid().ToString("N");
+			string user = WorkflowUser("Power User"), type = NewType(), subject = Db.Unique("nolicence ", 32);
 			License("0");
 			try
 			{
