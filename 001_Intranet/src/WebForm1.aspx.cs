@@ -228,7 +228,7 @@ namespace Intranet{
 				if(AdmLevel=="Y")
 				{
 					imgLogo.Text="<span  style='position:relative;top:0px'><table cellpadding=0 cellspacing=0><tr><td style='border-top:0x inset;border-bottom:0px outset;border-left:0px outset;border-right:0px inset;'>" 
-						+"\t<img border=0 src='/Intranet/logo/logo.gif' Width='" + dbread["LogoWidth"].ToString() + "' Height='" + dbread["LogoHeight"].ToString() + "'>" 
+						+"\t<img border=0 src='/Intranet/Logo/logo.gif' Width='" + dbread["LogoWidth"].ToString() + "' Height='" + dbread["LogoHeight"].ToString() + "'>" 
 						+"</tr></table></span>";
 					LogoAlignPos.Text="position:relative;top:+2px";
 
@@ -236,7 +236,7 @@ namespace Intranet{
 				else
 				{
 					imgLogo.Text="<span  style='position:relative;top:-10px'><table cellpadding=0 cellspacing=0><tr><td style='border-top:0px inset;border-bottom:0px outset;border-left:0px outset;border-right:0px inset;'>" 
-						+"\t<img border=0 src='/Intranet/logo/logo.gif' Width='" + dbread["LogoWidth"].ToString() + "' Height='" + dbread["LogoHeight"].ToString() + "'>" 
+						+"\t<img border=0 src='/Intranet/Logo/logo.gif' Width='" + dbread["LogoWidth"].ToString() + "' Height='" + dbread["LogoHeight"].ToString() + "'>" 
 						+"</tr></table></span>";
 					LogoAlignPos.Text="position:relative;top:+10px";
 				}

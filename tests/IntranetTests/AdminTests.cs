@@ -63,7 +63,7 @@ namespace IntranetTests
 				Assert.Contains("Tag " + name, new Browser().Get("/Intranet/login.aspx"));
 				string top = TopBar(user, "pw");
 				Assert.Contains(name, top);
-				Assert.Contains("logo.gif", top);
+				Assert.Contains("src='/Intranet/Logo/logo.gif'", top);
 				Assert.Equal(gif, new Browser().Bytes("/Intranet/Logo/logo.gif"));
 			}
 			finally
