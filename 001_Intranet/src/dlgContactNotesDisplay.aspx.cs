@@ -91,8 +91,8 @@ namespace Intranet
 
 		private void cmdClose_Click(object sender, System.EventArgs e)
 		{
-			Response.Write("<script>window.close()</script>");
 			Response.Write("<script>opener.parent.document.frames['fr_modLeadTracking'].location.href='modLeadTracking.aspx?userid="+ Uri.EscapeDataString(Request["UserID"] ?? "") +"'</script>");
+			Response.Write("<script>window.close()</script>");
 		}
 	}
 }

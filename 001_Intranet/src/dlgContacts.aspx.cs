@@ -116,8 +116,8 @@ namespace Intranet
 					new MySqlParameter("@Phone", txtPhone.Text), new MySqlParameter("@Mobile", txtCell.Text), new MySqlParameter("@Email", txtEmail.Text),
 					new MySqlParameter("@Notes", txtNotes.Text), new MySqlParameter("@ID", Request["ID"]));
 				
-				Response.Write("<script>window.close()</script>");
 				Response.Write("<script>opener.document.frames['fr_modContacts'].location.href='modContacts.aspx?userid="+ Uri.EscapeDataString(Request["UserID"] ?? "") +"'</script>");
+				Response.Write("<script>window.close()</script>");
 			}
 			else
 			{

@@ -131,8 +131,8 @@ namespace Intranet
 								+ "' where ContactID = '" + SqlSafe(Request["ID"]) + "'";
 
 							dbobj.ExecuteSQL(SQL);
-							Response.Write("<script>window.close()</script>");
 							Response.Write("<script>opener.document.frames['fr_modLeadTracking'].location.href='modLeadTracking.aspx?userid=" + ScriptUrlValue(Request["UserID"]) + "'</script>");							
+							Response.Write("<script>window.close()</script>");
 					 	}
 						else
 						{

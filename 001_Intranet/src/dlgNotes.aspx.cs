@@ -91,16 +91,16 @@ namespace Intranet
 				Response.Write ("<script>opener.top.parent.fr_main.closeDialog()</script>");
 				strSql = "update user_notes set NoteText='" + SqlText(txtNotes.Text) + "' where NoteID = " + SqlNumber(Request["ID"]);
 				objDB.ExecuteSQL(strSql);
-				Response.Write ("<script>window.close()</script>");
 				Response.Write ("<script>opener.document.frames['fr_modNotes'].location.href='modNotes.aspx?userid=" + UrlArg(Request["UserID"]) + "'</script>");
+				Response.Write ("<script>window.close()</script>");
 			}
 			else
 			{
 				strSql = "insert into user_notes(UserID,NoteDate,NoteText)"+
 					"values('" + SqlText(Request["UserID"]) + "',now(),'" + SqlText(txtNotes.Text)+ "')";
 				objDB.ExecuteSQL(strSql);
-				Response.Write ("<script>window.close()</script>");
 				Response.Write ("<script>opener.document.frames['fr_modNotes'].location.href='modNotes.aspx?userid=" + UrlArg(Request["UserID"]) + "'</script>");
+				Response.Write ("<script>window.close()</script>");
 				Response.Write ("<script>opener.top.parent.fr_main.closeDialog()</script>");
 			}
 		}

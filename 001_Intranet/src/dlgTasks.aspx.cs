@@ -108,8 +108,8 @@ namespace Intranet
 
                 sqlStmt = "update user_tasks set TaskDesc='" + SqlText(txtTask.Text) + "',DueDate='" + DueDate + "',TaskStatus='" + lstStatus.SelectedItem.Text + "', Priority='" + lstPriority.SelectedItem.Text + "' where TaskID = " + SqlNumber(Request["ID"]);
                 oDS.ExecuteSQL(sqlStmt);
-                Response.Write("<script>window.close()</script>");
                 Response.Write("<script>opener.document.frames['fr_modTasks'].location.href='modTasks.aspx?userid=" + ScriptQueryValue(Request["UserID"]) + "'</script>");
+                Response.Write("<script>window.close()</script>");
 
             }
             else
