@@ -1,6 +1,4 @@
 using System;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -25,27 +23,6 @@ namespace IntranetTests
 			return Convert.ToInt32(Db.Scalar("select count(*) from user_info where UserID != 'Admin' and UserID != 'guest'"));
 		}
 
-		// Posts the last page's form to url as multipart/form-data, the given fields changed, with one file of the
-		// given content type (the pages check it) if data is given; the answer becomes b.Html. Pages that list every
-		// user carry more view state than a url-encoded post takes here.
-		static string Send(Browser b, string url, string type, byte[] data, params string[] nameValues)
-		{
-			var fields = Browser.FormFields(b.Html);
-			for (int i = 0; i + 1 < nameValues.Length; i += 2)
-				fields[nameValues[i]] = nameValues[i + 1];
-			var content = new MultipartFormDataContent();
-			foreach (var f in fields)
-				content.Add(new StringContent(f.Value), f.Key);
-			if (data != null)
-			{
-				var file = new ByteArrayContent(data);
-				file.Headers.ContentType = new MediaTypeHeaderValue(type);
-				content.Add(file, "FileName", "upload");
-			}
-			using (var c = new HttpClient())
-				return b.Html = c.PostAsync(Browser.Site + url, content).Result.Content.ReadAsStringAsync().Result;
-		}
-
 		[Fact]
 		public void SettingsShowOnTheLoginPageAndTheTopBar()
 		{
@@ -57,7 +34,7 @@ namespace IntranetTests
 				b.Get(Admin + "settings.aspx?" + Keys);
 				b.Post("__EVENTTARGET", "chkCustomLogo", "chkCustomLogo", "on");
 				byte[] gif = Convert.FromBase64String("R0lGODlhAQABAIAAAAAAAP///yH5BAEAAAAALAAAAAABAAEAAAIBRAA7");
-				Assert.Contains("logotmp.gif", Send(b, Admin + "settings.aspx?" + Keys, "image/gif", gif, "cmdChangeLogo", "Upload"));
+				Assert.Contains("logotmp.gif", b.UploadTo(Admin + "settings.aspx?" + Keys, "image/gif", "FileName", "upload", gif, "cmdChangeLogo", "Upload"));
 				Assert.Contains("message.aspx?status=y", b.Post("CompanyName", name, "TagLine", "Tag " + name, "cmdSave", "Save"));
 
 				Assert.Contains("Tag " + name, new Browser().Get("/Intranet/login.aspx"));
@@ -83,12 +60,13 @@ namespace IntranetTests
 			var b = new Browser();
 			string url = Admin + "security.aspx?" + Keys;
 			b.Get(url);
-			Send(b, url, null, null, "__EVENTTARGET", "lstEmployee", "lstEmployee", user);
-			Send(b, url, null, null, "hdnTab", "AdminAccess", "chkCharts", "on", "cmdSave", "Save");
+			b.PostTo(url, "__EVENTTARGET", "lstEmployee", "lstEmployee", user);
+			b.PostTo(url, "hdnTab", "AdminAccess", "chkCharts", "on", "cmdSave", "Save");
 			Assert.Equal(10, Convert.ToInt32(Db.Scalar("select PortalID from admin_security where UserID=@p0", user)));
 
-			Assert.Contains("Please enter a valid Key!", Send(b, url, null, null, "hdnTab", "DataAccess", "txtKey", "not a key", "cmdSave", "Save"));
-			Assert.Equal("1000", Db.Scalar("select LKey from intranet"));
+			object key = Db.Scalar("select LKey from intranet");
+			Assert.Contains("Please enter a valid Key!", b.PostTo(url, "hdnTab", "DataAccess", "txtKey", "not a key", "cmdSave", "Save"));
+			Assert.Equal(key, Db.Scalar("select LKey from intranet"));
 		}
 
 		[Fact]
@@ -137,13 +115,13 @@ namespace IntranetTests
 			b.Get(Admin + "users_import.aspx");
 			Db.Activate();
 			string csv = a + ",Ann,Imp,Boss,a@x,1," + group + "\n" + c + ",Cy,Imp,Clerk,c@x,2," + group + "\n";
-			Assert.Contains("added: 2", Send(b, Admin + "users_import.aspx?fn=import", "text/plain", Encoding.ASCII.GetBytes(csv)));
+			Assert.Contains("added: 2", b.UploadTo(Admin + "users_import.aspx?fn=import", "text/plain", "FileName", "upload", Encoding.ASCII.GetBytes(csv)));
 			Assert.Equal(group, Db.Scalar("select GroupDesc from user_info join user_group on user_group.GroupID=user_info.GroupID where UserID=@p0", c));
 
 			Db.Activate(Users());
 			try
 			{
-				string html = Send(b, Admin + "users_import.aspx?fn=import", "text/plain", Encoding.ASCII.GetBytes(d + ",Di,Imp,T,d@x,3," + group + "\n"));
+				string html = b.UploadTo(Admin + "users_import.aspx?fn=import", "text/plain", "FileName", "upload", Encoding.ASCII.GetBytes(d + ",Di,Imp,T,d@x,3," + group + "\n"));
 				Assert.Contains("your license allows", html);
 				Assert.Null(Db.Scalar("select UserID from user_info where UserID=@p0", d));
 			}
@@ -167,7 +145,7 @@ namespace IntranetTests
 				string url = Admin + "tabs_security.aspx?TabID=Tab_" + tab + "&" + Keys;
 				b.Get(url);
 				string n = Regex.Match(b.Html, "name=\"hdnSetAccess(\\d+)\" value=\"~t~" + allowed + "\"").Groups[1].Value;
-				Send(b, url, null, null, "Access", "rdRestricted", "SetAccess" + n, "on", "hdnSetAccessChanged" + n, "Y", "cmdSave", "Save");
+				b.PostTo(url, "Access", "rdRestricted", "SetAccess" + n, "on", "hdnSetAccessChanged" + n, "Y", "cmdSave", "Save");
 				Assert.Contains("Tab_" + tab, TopBar(allowed, "pw"));
 				Assert.DoesNotContain("Tab_" + tab, TopBar(other, "pw"));
 			}
@@ -208,7 +186,7 @@ namespace IntranetTests
 			string url = Admin + "apps_access.aspx?ID=2&UserID=admin";
 			b.Get(url);
 			string n = Regex.Match(b.Html, "name=\"hdnSetAccess(\\d+)\" value=\"" + user + "\"").Groups[1].Value;
-			Send(b, url, null, null, "r" + n, "IsAdmin", "hdnSetAccessChanged" + n, "Y", "cmdSave", "Save");
+			b.PostTo(url, "r" + n, "IsAdmin", "hdnSetAccessChanged" + n, "Y", "cmdSave", "Save");
 			Assert.Equal("Power User", Db.Scalar("select UserLevel from workflow_users where UserID=@p0", user));
 		}
 

@@ -44,7 +44,7 @@ namespace IntranetTests
 		}
 
 		// The state of an activated licence, written by a test's own setup (the shipped seed is not activated).
-		public static void Activate(int users = 1000)
+		public static void Activate(int users = 30000)
 		{
 			Exec("update intranet set trialactivated='Y', AccessMode='Y', MActivation='N', LKey=@p0", users.ToString());
 		}
@@ -109,6 +109,11 @@ namespace IntranetTests
 		// The same, the file sent under the given content type (the pages check it).
 		public string UploadAs(string contentType, string fileField, string fileName, byte[] data, params string[] nameValues)
 		{
+			return UploadTo(FormAction(), contentType, fileField, fileName, data, nameValues);
+		}
+
+		public string UploadTo(string path, string contentType, string fileField, string fileName, byte[] data, params string[] nameValues)
+		{
 			var fields = FormFields(Html);
 			for (int i = 0; i + 1 < nameValues.Length; i += 2)
 				fields[nameValues[i]] = nameValues[i + 1];
@@ -119,7 +124,7 @@ namespace IntranetTests
 			if (contentType != null)
 				file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contentType);
 			content.Add(file, fileField, fileName);
-			return Read(client.PostAsync(FormAction(), content).Result);
+			return Read(client.PostAsync(Absolute(path), content).Result);
 		}
 
 		public byte[] Bytes(string path)
