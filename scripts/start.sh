@@ -5,6 +5,13 @@ set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
 RUN=$ROOT/.run
 mkdir -p "$RUN/nginx_tmp" "$RUN/mail"
+# this machine reaches no outside feed: the news and weather modules read the stand-in feeds in stubs/ (the app reads this file when it starts)
+cat >"$RUN/Intranet.appSettings.config" <<EOF
+<appSettings>
+	<add key="NewsFeedURL" value="http://127.0.0.1:8080/stubs/news/{0}.xml" />
+	<add key="WeatherFeedURL" value="http://127.0.0.1:8080/stubs/weather/{0}.xml" />
+</appSettings>
+EOF
 need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v fastcgi-mono-server4 >/dev/null || need="$need mono-fastcgi-server4"
@@ -23,8 +30,9 @@ if [ ! -d "$DB/mysql" ]; then
 	fresh=1
 fi
 if ! alive mariadb; then
+	# the apps' five connection strings pool up to 100 connections each; the server closes one left idle (a page that failed) after 5 minutes
 	setsid mariadbd --user="$(id -un)" --datadir="$DB" --socket="$DB/mysql.sock" --port=3306 --bind-address=127.0.0.1 \
-		--lower-case-table-names=1 --pid-file="$DB/mariadbd.pid" >"$RUN/mariadb.log" 2>&1 &
+		--lower-case-table-names=1 --pid-file="$DB/mariadbd.pid" --max-connections=1000 --wait-timeout=300 >"$RUN/mariadb.log" 2>&1 &
 	echo $! >"$RUN/mariadb.pid"
 	for i in $(seq 60); do mariadb --socket="$DB/mysql.sock" -uroot -e "select 1" >/dev/null 2>&1 && break; sleep 1; done
 fi

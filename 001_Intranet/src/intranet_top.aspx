@@ -113,14 +113,12 @@ function openIM() {
 </td>
 </tr>
 </table>
-<table id="tblViewsRow" runat="server" width="100%" cellpadding="0" cellspacing="0">
-<tr><td>
 <table cellpadding="1" cellspacing="0" width="100%"><tr>
 <td id="Tab_MyViews" runat="server" nowrap style="border-bottom:1px solid black;font-weight:bold"><a class="TabText" href="">My Views</a></td>
 <asp:Literal id="Tabs" runat="server" />
 <td width="100%" style="border-bottom:1px solid black">&nbsp;</td>
 </tr></table>
-</td></tr>
+<table id="tblViewsRow" runat="server" width="100%" cellpadding="0" cellspacing="0">
 <tr><td>
 <table cellpadding="0" cellspacing="0"><tr>
 <td nowrap><div id="views"><asp:Label id="lblMyViews" runat="server" Text="Views:" /><asp:Literal id="MyViews" runat="server" /></div></td>

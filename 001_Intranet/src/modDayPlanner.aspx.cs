@@ -96,7 +96,7 @@ namespace Intranet
 			
 				ArrayList temp3;
 				temp3 = (ArrayList)objCols[0]; 
-				temp3.Add(dr["StartCode"] + "," + Convert.ToDouble(dr["EndCode"]) + "," + dr["EventDesc"] + "," + dr["EventID"]);
+				temp3.Add(dr["StartCode"] + "," + Convert.ToDouble(dr["EndCode"]) + "," + dr["EventDesc"].ToString().Replace(",", "&#44;") + "," + dr["EventID"]);
 				
 			}
 
@@ -132,7 +132,7 @@ namespace Intranet
 					{
 						ArrayList temp4;
 						temp4 = (ArrayList)objCols[iX]; 
-						temp4.Add(dr["StartCode"] + "," + Convert.ToDouble(dr["EndCode"]) + "," + dr["EventDesc"] + "," + dr["EventID"]);
+						temp4.Add(dr["StartCode"] + "," + Convert.ToDouble(dr["EndCode"]) + "," + dr["EventDesc"].ToString().Replace(",", "&#44;") + "," + dr["EventID"]);
 						break;
 					}
 				}
@@ -147,7 +147,7 @@ namespace Intranet
 					ArrayList temp4;
 					temp4 = (ArrayList)objCols[objCols.Count-1]; 
 				
-					temp4.Add(dr["StartCode"] + "," + Convert.ToDouble(dr["EndCode"])  + "," + dr["EventDesc"] + "," + dr["EventID"]);
+					temp4.Add(dr["StartCode"] + "," + Convert.ToDouble(dr["EndCode"])  + "," + dr["EventDesc"].ToString().Replace(",", "&#44;") + "," + dr["EventID"]);
 				
 				}
 				

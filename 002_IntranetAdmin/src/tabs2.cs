@@ -66,7 +66,7 @@ namespace IntranetAdmin
 
 		private void cmdAdd_Click(object sender, System.EventArgs e)
 		{
-			Response.Redirect("tabs_add.aspx");
+			Response.Redirect("tabs_add.aspx?" + Request.QueryString);
 		}
 	}
 }

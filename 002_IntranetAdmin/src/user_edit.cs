@@ -70,6 +70,7 @@ namespace IntranetAdmin
 						lstPMLevel.SelectedIndex = -1;
 						lstPMLevel.Items.FindByText(dbData["userlevel"].ToString()).Selected = true;
 					}
+					dbData.Close();
 				}
 				catch(Exception ex)
 				{
@@ -144,7 +145,7 @@ namespace IntranetAdmin
 
 				if(chkIsPMUser.Checked)
 				{
-					strSQL = "insert into pm_users(userid,userlevel) values('" + _oldUserID + "','" + SqlEscape(lstPMLevel.SelectedItem.Value) + "')";
+					strSQL = "insert into pm_users(userid,userlevel) values('" + _newUserID + "','" + SqlEscape(lstPMLevel.SelectedItem.Value) + "')";
 					dbConnection.ExecuteSQL(strSQL);
 				}
 			}

@@ -93,6 +93,22 @@ namespace IntranetTests
 		}
 
 		[Fact]
+		public void UserEditGivesItsConnectionsBackAndARenamedPmUserStaysInPm()
+		{
+			string user = Db.NewUser(), renamed = Db.Unique("r");
+			Db.Exec("insert into pm_users(UserID, UserLevel) values(@p0, 'Power User')", user);
+			var b = new Browser();
+			Func<int> threads = () => Convert.ToInt32(Db.Scalar("select variable_value from information_schema.global_status where variable_name='Threads_connected'"));
+			b.Get(Admin + "user_edit.aspx?UserID=" + user);
+			int before = threads();
+			for (int i = 0; i < 10; i++) b.Get(Admin + "user_edit.aspx?UserID=" + user);
+			Assert.True(threads() - before < 5, "user_edit kept its connections");
+
+			b.Post("txtUserID", renamed, "cmdSave", "Save");
+			Assert.Equal("Power User", Db.Scalar("select UserLevel from pm_users where UserID=@p0", renamed));
+		}
+
+		[Fact]
 		public void MoreUsersThanTheLicenceAllowsLeadToTheLicencePageWhichRejectsAWrongKey()
 		{
 			Db.Activate(Users());
@@ -157,6 +173,26 @@ namespace IntranetTests
 				while (!System.IO.Directory.Exists(dir + "/001_Intranet")) dir = System.IO.Path.GetDirectoryName(dir.TrimEnd('/'));
 				System.IO.File.Delete(dir + "/001_Intranet/src/TabContent/" + tab + ".html");
 			}
+		}
+
+		[Fact]
+		public void TabAddedThroughTabsAddTabShowsInTheTopBarItReloads()
+		{
+			Db.Activate();
+			string tab = Db.Unique("Tab"), user = Db.NewUser("pw");
+			try
+			{
+				var b = new Browser();
+				string keys = Browser.FrameSrc(b.Login(user, "pw"), "fr_top").Split('?')[1];
+				b.Get(Admin + "tabs2.aspx?" + keys);
+				b.Post("cmdAdd", "Add tab");
+				string html = b.Post("txtTabLabel", tab, "txtTabLink", "TabContent/none.html", "cmdSave", "Save");
+				string top = b.Get(Regex.Match(html, "fr_top.document.location.href='([^']*)'").Groups[1].Value);
+				Assert.DoesNotContain("Invalid Request!", top);
+				// settabs=off hides the views row only: the tab strip stands before it
+				Assert.InRange(top.IndexOf("id='Tab_" + tab + "'"), 0, top.IndexOf("id=\"tblViewsRow\""));
+			}
+			finally { Db.Exec("delete from intranet_tabs where TabName=@p0", tab); }
 		}
 
 		[Fact]

@@ -93,14 +93,15 @@ namespace IntranetTests
 			string a = Db.NewUser(), c = Db.NewUser();
 			var b = new Browser();
 			string html = b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + a + "&SenderFName=Ann&RecipientUserID=" + c + "&RecipientFName=Cy&RecipientLName=Test");
-			Assert.Contains("m_message_send.aspx?fromFName=<font size=2 color='+tclrR+'>Ann&from=" + a + "&to=" + c + "&msg=", html);
-			b.Get("/Intranet/WebMessenger/m_message_send.aspx?fromFName=Ann&from=" + a + "&to=" + c + "&msg=hello there");
+			// the page's script encodes the name and the message as encodeURIComponent does
+			Assert.Contains("m_message_send.aspx?fromFName='+encodeURIComponent('<font size=2 color='+tclrR+'>Ann')+'&from=" + a + "&to=" + c + "&msg='+encodeURIComponent(", html);
+			b.Get("/Intranet/WebMessenger/m_message_send.aspx?fromFName=Ann&from=" + a + "&to=" + c + "&msg=" + Uri.EscapeDataString("Tom & Jerry: 1+1=2"));
 
 			Assert.Contains("OpenIM('" + c + "','Cy','" + a + "',", b.Get("/Intranet/m_fr_contacts2.aspx?SenderUserID=" + c + "&SenderFname=Cy"));
 			html = b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + c + "&SenderFName=Cy&RecipientUserID=" + a + "&RecipientFName=" + a + "&RecipientLName=Test");
 			string frame = System.Web.HttpUtility.HtmlDecode(Regex.Match(html, "src=\"(im_conversation\\.aspx[^\"]*)\"").Groups[1].Value);
-			Assert.Contains("value=\"Ann>hello there\"", b.Get("/Intranet/WebMessenger/" + frame));
-			Assert.DoesNotContain("hello there", b.Get("/Intranet/WebMessenger/" + frame));
+			Assert.Contains("value=\"Ann>Tom &amp; Jerry: 1+1=2\"", b.Get("/Intranet/WebMessenger/" + frame));
+			Assert.DoesNotContain("Tom &amp; Jerry", b.Get("/Intranet/WebMessenger/" + frame));
 		}
 
 		[Fact]

@@ -128,8 +128,10 @@ namespace IntranetTests
 		public void EventEditorSavesTheRepeatAndDeletes()
 		{
 			string user = Db.NewUser();
-			var b = Appointment(user, "Standup", "Daily");
-			var m = Regex.Match(b.Get(P + "modDayPlanner.aspx?userid=" + user), "OpenDialogWin\\(\"EventsEdit\",550,450,\"[^\"]*\",(\\d+),\"([^\"]*)\"\\)");
+			var b = Appointment(user, "Lunch, team", "Daily");
+			string planner = b.Get(P + "modDayPlanner.aspx?userid=" + user);
+			Assert.Contains("Lunch, team <font", HttpUtility.HtmlDecode(planner));
+			var m = Regex.Match(planner, "OpenDialogWin\\(\"EventsEdit\",550,450,\"[^\"]*\",(\\d+),\"([^\"]*)\"\\)");
 			b.Get(Dialog("EventsEdit", user, m.Groups[1].Value, m.Groups[2].Value));
 			Assert.Equal("Daily", Browser.FormFields(b.Html)["lstRepeat"]);
 			b.PostTo(b.Url.ToString().Replace("fn=" + HttpUtility.UrlEncode(m.Groups[2].Value), "fn=save"), "txtTitle", "Review", "lstRepeat", "Weekly");

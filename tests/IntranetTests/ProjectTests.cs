@@ -91,6 +91,26 @@ namespace IntranetTests
 		}
 
 		[Fact]
+		public void ClientWithoutProjectsListsInClientsWhereItIsEditedAndDeletedAndEveryProjectStillLists()
+		{
+			string pu = PmUser("Power User"), client = "Client " + Db.Unique(), project = Project();
+			var b = new Browser();
+			b.Get(Dialog("AddClient_z", pu));
+			b.Post("txtClientName", client, "txtNotes", "new", "cmdSave", "Save");
+			string cid = Db.Scalar("select ClientID from pm_client where ClientName=@p0", client).ToString();
+			// a project whose client was deleted
+			Db.Exec("delete from pm_client where ClientName=@p0", project.Split('~')[1]);
+			string html = b.Get(P + "modPMClients.aspx?vw=1&userid=" + pu);
+			Assert.Matches("confirmDeleteClient\\(" + cid + "\\)[^<]*<img[^>]*></a></td></tr><tr[^>]*>(?:(?!</tr>).)*No Projects have been added", html);
+			Assert.Contains("ProjectName=" + HttpUtility.UrlEncode(project.Split('~')[0]), html);
+
+			b.Get(Dialog("PMEditClient", pu, cid));
+			b.Post("txtClientName", client + " Ltd", "cmdSave", "Save");
+			Assert.Contains("<b>" + client + " Ltd</b>", b.Get(P + "modPMClients.aspx?vw=1&userid=" + pu));
+			Assert.DoesNotContain("<b>" + client, b.Get(P + "modPMClients.aspx?fn=deleteClient&ID=" + cid + "&userid=" + pu));
+		}
+
+		[Fact]
 		public void TaskAndDeliverableAddedListInTheirModules()
 		{
 			string pu = PmUser("Power User"), project = Project(), task = "Task " + Db.Unique(), deliverable = "Deliverable " + Db.Unique();

@@ -121,8 +121,8 @@ namespace WebMessenger
 				"document.getElementById('contents').innerHTML='<font color='+tclrS+' face=\\''+ document.getElementById('fnt').value+ '\\' size='+document.getElementById('fntSze').value+'>'+document.getElementById('contents').innerHTML+'" + Request["SenderFname"] +
 				"><font color='+tclrS+' face=\\''+ document.getElementById('fnt').value+'\\' size='+document.getElementById('fntSze').value+'>'+vBld+vUnd+vItl+document.getElementById('txtMessage').value+'<br>';" +
 				"try{contents.doScroll('scrollbarPageDown')}catch(e){scrollDiv()};" +
-				"frames['fr_send'].location.href='m_message_send.aspx?fromFName=<font size=2 color='+tclrR+'>" + Request["SenderFName"] +
-				"&from=" + Request["SenderUserID"]+ "&to=" + Request["RecipientUserID"]+ "&msg=<font color='+tclrR+' face=\\''+ document.getElementById('fnt').value+'\\' size='+document.getElementById('fntSze').value+'>'+vBld+vUnd+vItl+document.getElementById('txtMessage').value;" +
+				"frames['fr_send'].location.href='m_message_send.aspx?fromFName='+encodeURIComponent('<font size=2 color='+tclrR+'>" + Request["SenderFName"] +
+				"')+'&from=" + Request["SenderUserID"]+ "&to=" + Request["RecipientUserID"]+ "&msg='+encodeURIComponent('<font color='+tclrR+' face=\\''+ document.getElementById('fnt').value+'\\' size='+document.getElementById('fntSze').value+'>'+vBld+vUnd+vItl+document.getElementById('txtMessage').value);" +
 				"document.getElementById('txtMessage').value='';document.getElementById('txtMessage').focus();}else{ document.getElementById('txtMessage').focus()}";
 		
 		
