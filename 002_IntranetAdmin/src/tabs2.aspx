@@ -9,7 +9,7 @@
 <asp:BoundColumn DataField="TabID" HeaderText="ID" />
 <asp:BoundColumn DataField="TabDesc" HeaderText="Tab" />
 <asp:BoundColumn DataField="Page" HeaderText="Page" />
-<asp:HyperLinkColumn Text="Delete" DataNavigateUrlField="TabID" DataNavigateUrlFormatString="tabs2.aspx?fn=delete&amp;TabID={0}" />
+<asp:TemplateColumn><ItemTemplate><a href='tabs2.aspx?fn=delete&amp;TabID=<%# DataBinder.Eval(Container.DataItem, "TabID") %>&amp;Key=<%# Server.UrlEncode(Request["Key"]) %>&amp;Colors=<%# Server.UrlEncode(Request["Colors"]) %>&amp;UserID=<%# Server.UrlEncode(Request["UserID"]) %>'>Delete</a></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>
 <asp:Button id="cmdAdd" runat="server" Text="Add tab" />

@@ -184,7 +184,12 @@ namespace IntranetTests
 			{
 				var b = new Browser();
 				string keys = Browser.FrameSrc(b.Login(user, "pw"), "fr_top").Split('?')[1];
+				// two deletes in the window, one after the other, keep its keys for Add tab and its Save
+				Db.Exec("insert into intranet_tabs (TabName, TabDesc) values (concat(@p0, 'del'), 'a'), (concat(@p0, 'del'), 'b')", tab);
 				b.Get(Admin + "tabs2.aspx?" + keys);
+				foreach (object id in new[] { Db.Scalar("select min(TabID) from intranet_tabs where TabName=concat(@p0, 'del')", tab), Db.Scalar("select max(TabID) from intranet_tabs where TabName=concat(@p0, 'del')", tab) })
+					b.Get(System.Web.HttpUtility.HtmlDecode(Regex.Match(b.Html, "href='(tabs2.aspx\\?fn=delete&amp;TabID=" + id + "&amp;[^']*)'").Groups[1].Value));
+				Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from intranet_tabs where TabName=concat(@p0, 'del')", tab)));
 				b.Post("cmdAdd", "Add tab");
 				string html = b.Post("txtTabLabel", tab, "txtTabLink", "TabContent/none.html", "cmdSave", "Save");
 				string top = b.Get(Regex.Match(html, "fr_top.document.location.href='([^']*)'").Groups[1].Value);
@@ -192,7 +197,7 @@ namespace IntranetTests
 				// settabs=off hides the views row only: the tab strip stands before it
 				Assert.InRange(top.IndexOf("id='Tab_" + tab + "'"), 0, top.IndexOf("id=\"tblViewsRow\""));
 			}
-			finally { Db.Exec("delete from intranet_tabs where TabName=@p0", tab); }
+			finally { Db.Exec("delete from intranet_tabs where TabName in (@p0, concat(@p0, 'del'))", tab); }
 		}
 
 		[Fact]
