@@ -226,6 +226,7 @@ namespace Intranet
 
 					if (RTQuery != "")
 					{
+						myreader.Close();
 						query = RTQuery;
 						OleDbConnection conn = new OleDbConnection ();
 						OleDbCommand Command = new OleDbCommand();
@@ -625,6 +626,7 @@ namespace Intranet
 				int colour = 0;
 				if (RTQuery != "")
 				{
+					myreader.Close();
 					query = RTQuery;
 					OleDbConnection conn = new OleDbConnection ();
 					OleDbCommand Command = new OleDbCommand();
