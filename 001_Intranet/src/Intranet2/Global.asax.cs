@@ -60,24 +60,35 @@ namespace Intranet2 {
                 else
                 {
                     //send to html
-                    Response.Write ("<font face=verdana size=2>We apologize, but an unrecoverable error has occurred. <br>Please contact your administrator for assistance.  <br><br><b>Page:</b> " + Session["PageErrorOccured"] + "<br><b>Error Message:</b> " + Session["ErrorMsg"]);
+                    Response.Write ("<font face=verdana size=2>We apologize, but an unrecoverable error has occurred. <br>Please contact your administrator for assistance.  <br><br><b>Page:</b> " + Server.HtmlEncode(Session["PageErrorOccured"].ToString()) + "<br><b>Error Message:</b> " + Server.HtmlEncode(Session["ErrorMsg"].ToString()));
                     System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + Session["ErrorMsg"] + "\nSOURCE: " + (String)Session["ExceptionType"] + "\nFORM: " + (String)Session["PageErrorOccured"], System.Diagnostics.EventLogEntryType.Error );    
                 
                 }
 			}
 			catch (Exception)
 			{
-                if (Session["ErrorMsg"].ToString().StartsWith("Database is down, contact your administrator"))
+                Server.ClearError();
+                string errorMsg = SessionText("ErrorMsg");
+                string exceptionType = SessionText("ExceptionType");
+                string pageErrorOccured = SessionText("PageErrorOccured");
+                if (errorMsg.StartsWith("Database is down, contact your administrator"))
                 {
                     Response.Write("<font face=verdana size=2><script>try{loading.style.display='none'}catch(e){}</script><font style='font-family:arial;font-size:14px'><b><html><body><form name=frm>Intranet is busy. Please try again later. <br><br><a href='' style='font-family:arial;font-size:11px;color:blue' onclick='document.frm.submit();return false'>Click here to try again</a></form></body></html>" );
-                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + Session["ErrorMsg"] + "\nSOURCE: " + Session["ExceptionType"] + "\nFORM: " + Session["PageErrorOccured"], System.Diagnostics.EventLogEntryType.Error );    
+                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + errorMsg + "\nSOURCE: " + exceptionType + "\nFORM: " + pageErrorOccured, System.Diagnostics.EventLogEntryType.Error );    
                 }
                 else
                 {
-                    Response.Write ("<font face=verdana size=2>We apologize, but an unrecoverable error has occurred. <br>Please contact your administrator for assistance.  <br><br><b>Page:</b> " + Session["PageErrorOccured"] + "<br><b>Error Message:</b> " + Session["ErrorMsg"]);
-                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + Session["ErrorMsg"] + "\nSOURCE: " + Session["ExceptionType"] + "\nFORM: " + Session["PageErrorOccured"], System.Diagnostics.EventLogEntryType.Error );    
+                    Response.Write ("<font face=verdana size=2>We apologize, but an unrecoverable error has occurred. <br>Please contact your administrator for assistance.  <br><br><b>Page:</b> " + Server.HtmlEncode(pageErrorOccured) + "<br><b>Error Message:</b> " + Server.HtmlEncode(errorMsg));
+                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + errorMsg + "\nSOURCE: " + exceptionType + "\nFORM: " + pageErrorOccured, System.Diagnostics.EventLogEntryType.Error );    
                 }
 			}
+		}
+
+		private string SessionText(string key) {
+			System.Web.SessionState.HttpSessionState s = Context.Session;
+			if (s == null || s[key] == null)
+				return "";
+			return s[key].ToString();
 		}
 
 		protected void Session_End(Object sender, EventArgs e) {
