@@ -58,6 +58,12 @@ namespace Intranet{
 			return MySqlHelper.EscapeString(value);
 		}
 
+		private static string UrlArg(string value)
+		{
+			if(value==null) return value;
+			return HttpUtility.UrlEncode(value).Replace("'","%27");
+		}
+
 		private void Page_Load(object sender, System.EventArgs e) {
 			// Put user code to initialize the page here
 			clsDatabaseStuff o1=new clsDatabaseStuff();
@@ -113,9 +119,17 @@ namespace Intranet{
 			}
 			catch(Exception e1){}
 
-			Tab_MyViews.Attributes.Add("onclick","setTab('Tab_MyViews','content_myviews.aspx?Key=" + Request["Key"] + "&UserID=" + Request["UserID"] + "&Colors=" + Request["Colors"] + "'); views.style.visibility='';return false");
+			Tab_MyViews.Attributes.Add("onclick","setTab('Tab_MyViews','content_myviews.aspx?Key=" + UrlArg(Request["Key"]) + "&UserID=" + UrlArg(Request["UserID"]) + "&Colors=" + UrlArg(Request["Colors"]) + "'); views.style.visibility='';return false");
             
 			if(Request["fn"]!=null && Request["fn"]=="deleteTab") {
+				dbread=o1.FillDataReader("SELECT UserID FROM admin_security WHERE UserID = '" + SqlEscape(Request["UserID"]) + "' AND PortalID = 0");
+				bool canEditTabs=dbread.Read();
+				dbread.Close();
+				if(!canEditTabs)
+				{
+					Response.Write("Invalid Request!");
+					Response.End();
+				}
 				tblViewsRow.Style.Add("display","none");
 				Response.Write("<script>try{parent.fr_main.document.location='/IntranetAdmin/message.aspx?status=y&msg=Tab has been deleted!'} catch(e){}</script>");
 				query="SELECT TabID FROM intranet_tabs WHERE TabName = '" + SqlEscape(Request["TabID"].Replace("Tab_","")) + "'";
@@ -320,20 +334,20 @@ namespace Intranet{
 			{
 				if(Request["vw"]==null)
 				{
-					viewsList=viewsList + "&nbsp;<a style='text-decoration:none' id=v_" + dbread["ViewID"] + " href='' class='ViewsText' onclick=" + ql + "setView('" + dbread["ViewID"] + "');parent.fr_main.document.frm.vw1.value='" + dbread["ViewID"] + "';parent.fr_main.document.frm.action='content_myviews.aspx?key=" + Request["Key"] + "&userid=" + Request["UserID"] + "&colors=" + Request["Colors"] + "&vw=" + dbread["ViewID"] + "';" +
+					viewsList=viewsList + "&nbsp;<a style='text-decoration:none' id=v_" + dbread["ViewID"] + " href='' class='ViewsText' onclick=" + ql + "setView('" + dbread["ViewID"] + "');parent.fr_main.document.frm.vw1.value='" + dbread["ViewID"] + "';parent.fr_main.document.frm.action='content_myviews.aspx?key=" + UrlArg(Request["Key"]) + "&userid=" + UrlArg(Request["UserID"]) + "&colors=" + UrlArg(Request["Colors"]) + "&vw=" + dbread["ViewID"] + "';" +
 						"        \t\t  parent.fr_main.document.frm.submit();return false " + ql + "><img align='middle' src='graphics/view_off2b.gif'  border='0'>&nbsp;" + dbread["ViewDesc"].ToString().Replace("~s~","") + "&nbsp;&nbsp;</a>";
 					viewsList=viewsList + "<font color=silver size=1>|</font>";
 				}else
 				
 					if(Convert.ToInt16(Request["vw"]) == Convert.ToInt16(dbread["ViewID"]))
 					{
-						viewsList=viewsList + "&nbsp;<a style='text-decoration:none' id=v_" + dbread["ViewID"] + " href='' class='ViewsText' onclick=" + ql + "setView('" + dbread["ViewID"] + "');parent.fr_main.document.frm.vw1.value='" + dbread["ViewID"] + "';parent.fr_main.document.frm.action='content_myviews.aspx?key=" + Request["Key"] + "&userid=" + Request["UserID"] + "&colors=" + Request["Colors"] + "&vw=" + dbread["ViewID"] + "';" +
+						viewsList=viewsList + "&nbsp;<a style='text-decoration:none' id=v_" + dbread["ViewID"] + " href='' class='ViewsText' onclick=" + ql + "setView('" + dbread["ViewID"] + "');parent.fr_main.document.frm.vw1.value='" + dbread["ViewID"] + "';parent.fr_main.document.frm.action='content_myviews.aspx?key=" + UrlArg(Request["Key"]) + "&userid=" + UrlArg(Request["UserID"]) + "&colors=" + UrlArg(Request["Colors"]) + "&vw=" + dbread["ViewID"] + "';" +
 							"        \t\t  parent.fr_main.document.frm.submit();return false " + ql + "><img align='middle' src='graphics/view_on2.gif'  border='0'>&nbsp;" + dbread["ViewDesc"].ToString().Replace("~s~","") + "&nbsp;&nbsp;</a>&nbsp;";
 						viewsList=viewsList + "<font color=silver size=1>|</font>";
 					}
 				else
 					{
-						viewsList=viewsList + "&nbsp;<a style='text-decoration:none' id=v_" + dbread["ViewID"] + " href='' class='ViewsText' onclick=" + ql + "setView('" + dbread["ViewID"] + "');parent.fr_main.document.frm.vw1.value='" + dbread["ViewID"] + "';parent.fr_main.document.frm.action='content_myviews.aspx?key=" + Request["Key"] + "&userid=" + Request["UserID"] + "&colors=" + Request["Colors"] + "&vw=" + dbread["ViewID"] + "';" +
+						viewsList=viewsList + "&nbsp;<a style='text-decoration:none' id=v_" + dbread["ViewID"] + " href='' class='ViewsText' onclick=" + ql + "setView('" + dbread["ViewID"] + "');parent.fr_main.document.frm.vw1.value='" + dbread["ViewID"] + "';parent.fr_main.document.frm.action='content_myviews.aspx?key=" + UrlArg(Request["Key"]) + "&userid=" + UrlArg(Request["UserID"]) + "&colors=" + UrlArg(Request["Colors"]) + "&vw=" + dbread["ViewID"] + "';" +
 							"        \t\t  parent.fr_main.document.frm.submit();return false " + ql + "><img align='middle' src='graphics/view_off2b.gif'  border='0'>&nbsp;" + dbread["ViewDesc"].ToString().Replace("~s~","") + "&nbsp;&nbsp;</a>&nbsp;";
 						viewsList=viewsList + "<font color=silver size=1>|</font>";
 					}
