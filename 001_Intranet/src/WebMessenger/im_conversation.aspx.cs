@@ -31,6 +31,13 @@ namespace WebMessenger
 			//Read from cache file (if it exists)
 	
 			string cachePath = AppDomain.CurrentDomain.SetupInformation.CachePath;
+
+			char[] pathChars = new char[] {'\\', '/', ':'};
+			if ((Request["from"] != null && Request["from"].IndexOfAny(pathChars) >= 0) ||
+				(Request["to"] != null && Request["to"].IndexOfAny(pathChars) >= 0))
+			{
+				return;
+			}
 			
 
 			for (int i = 1; i < 11;i++)
