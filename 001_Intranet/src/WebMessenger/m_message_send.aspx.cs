@@ -20,13 +20,15 @@ namespace WebMessenger
   
 
                               String cachePath = AppDomain.CurrentDomain.SetupInformation.CachePath;
+                              String fromName = System.IO.Path.GetFileName(Request["from"]);
+                              String toName = System.IO.Path.GetFileName(Request["to"]);
 			
-                              while (System.IO.File.Exists(cachePath + "\\" + Request["from"] + "_" + Request["to"] + "" + x + ".txt"))
+                              while (System.IO.File.Exists(cachePath + "\\" + fromName + "_" + toName + "" + x + ".txt"))
 							{
 							x = x + 1;
 							}
 
-							System.IO.StreamWriter objWriter = new System.IO.StreamWriter(cachePath + "\\" + Request["from"] + "_" + Request["to"] + "" + x + ".txt",true);
+							System.IO.StreamWriter objWriter = new System.IO.StreamWriter(cachePath + "\\" + fromName + "_" + toName + "" + x + ".txt",true);
 			
 			
 							objWriter.WriteLine(Request["fromFName"] + ">" + Request["msg"]);
