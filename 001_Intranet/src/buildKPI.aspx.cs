@@ -76,6 +76,9 @@ namespace Intranet
                 catch (Exception ex2)
                 {
                     m_CurrentVal = "<FONT COLOR=RED>DB Error!</FONT>";
+                    rs.Close();
+                    Response.Write(m_CurrentVal);
+                    Response.End();
                 }
             }
             else
