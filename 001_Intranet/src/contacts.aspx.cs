@@ -56,7 +56,7 @@ namespace Intranet
 										
 										//Check in cache folder for conversation files.......Each file represents a conversation
 										
-										string[] fileNames = System.IO.Directory.GetFiles(cachePath +"\\" ,"*_" + Request["SenderUserID"] + "1.txt");
+										string[] fileNames = (Request["SenderUserID"] ?? "").IndexOfAny(new char[] {'\\', '/', ':'}) >= 0 ? new string[0] : System.IO.Directory.GetFiles(cachePath +"\\" ,"*_" + Request["SenderUserID"] + "1.txt");
 										
 										int k = fileNames.Length;
 										
@@ -105,7 +105,7 @@ namespace Intranet
 													senderfname.Value = Request["SenderFname"].ToString();
 													senderuserid.Value = Request["SenderUserID"].ToString();
 													recipientuserid.Value =	convFriend;
-													tmpLit.Text = "<script>parent.OpenIM('" + Request["SenderUserID"] + "','" + Request["SenderFname"] + "','"+ 
+													tmpLit.Text = "<script>parent.OpenIM('" + JsEncode(Request["SenderUserID"]) + "','" + JsEncode(Request["SenderFname"]) + "','"+ 
 														convFriend + "','" + myReader["Fname"] + "','" + myReader["Lname"] + 
 														"')</script>";
 
@@ -137,6 +137,20 @@ namespace Intranet
 				default  : return "<img align='absmiddle' src='graphics/person.gif' width=16 height=16 border=0 alt=>";
 			}
 
+		}
+
+		private static string JsEncode(object value)
+		{
+			string s = value == null ? "" : value.ToString();
+			System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
+			foreach (char c in s)
+			{
+				if (char.IsLetterOrDigit(c) || c == ' ' || c == '_' || c == '-' || c == '.' || c == '@')
+					sb.Append(c);
+				else
+					sb.Append("\\u").Append(((int)c).ToString("x4"));
+			}
+			return sb.ToString();
 		}
 
 		#region Web Form Designer generated code
