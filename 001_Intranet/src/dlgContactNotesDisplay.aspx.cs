@@ -33,8 +33,8 @@ namespace Intranet
 			{
 				if(Request["fn"] == "delete")
 				{
-				SqlStr = "delete from leadstracking_notes where noteid=@ID";
-				clsDB.ExecuteSQL(SqlStr, new MySqlParameter("@ID", Request["ID"]));
+				SqlStr = "delete from leadstracking_notes where noteid=@ID AND UserID = @UserID AND ContactID = @CID";
+				clsDB.ExecuteSQL(SqlStr, new MySqlParameter("@ID", Request["ID"]), new MySqlParameter("@UserID", UserID), new MySqlParameter("@CID", Request["cid"]));
 				}
 
 			}
