@@ -71,7 +71,8 @@ namespace Intranet
 			{
 				strSQL = "UPDATE User_Favorites SET FavoriteDesc = '" + MySqlHelper.EscapeString(FavoriteName.Text) + "', "  +
 					" FavoriteURL = '" + MySqlHelper.EscapeString(strURL) + "'" +
-					"  WHERE FavoriteID = '" + MySqlHelper.EscapeString(Request["ID"] ?? "") + "'";
+					"  WHERE FavoriteID = '" + MySqlHelper.EscapeString(Request["ID"] ?? "") + "'" +
+					"  AND UserID = '" + MySqlHelper.EscapeString(Request["UserID"] ?? "") + "'";
 			}
 			else
 			{
