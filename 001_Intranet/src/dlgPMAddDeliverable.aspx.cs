@@ -151,7 +151,9 @@ namespace Intranet
 			}
 			catch(Exception)
 			{
-				// do nothing as this will likely be a duplicate
+				// the deliverable was not saved, so keep the dialog open
+				Response.Write ("<script>alert('The deliverable could not be saved.');</script>");
+				return;
 			}
 				
 			Response.Write ("<script>opener.document.frames['fr_modPMClients'].location.href='modPMDeliverables.aspx?userid=" + UrlArg(Request["userid"]) + "&ProjectID=" + UrlArg(strProjectID) + "&ClientName=" + UrlArg(strClientName) + "&ProjectName=" + UrlArg(strProjectName) + "&TaskName=" + UrlArg(strTaskName) + "&TaskID=" + UrlArg(strTaskID) + "';window.close()</script>");
