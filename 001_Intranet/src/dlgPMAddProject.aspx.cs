@@ -281,7 +281,13 @@ namespace Intranet
 					{
 						continue;
 					}
-					string ShortName = Path.GetFileName(myFile.PostedFile.FileName);
+					string ShortName = Path.GetFileName(myFile.PostedFile.FileName).TrimEnd('.', ' ');
+					string Ext = Path.GetExtension(ShortName).ToLower();
+					if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".asax",".axd",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".master",".cer",".shtml",".stm",".php",".exe",".dll",".bat",".cmd"}, Ext) >= 0)
+					{
+						continue;
+					}
+					ShortName = Guid.NewGuid().ToString("N") + "_" + ShortName;
 					string FullName = Server.MapPath("Attachments/" + ShortName);
 					myFile.PostedFile.SaveAs(FullName);
 					
@@ -364,7 +370,7 @@ namespace Intranet
 			catch (Exception )
 			{
 			}
-			Response.Write(@"<script>opener.document.frames['fr_modPMClients'].location.href='modPMClients.aspx?userid=" + Request["userid"] + "';window.close()</script>");
+			Response.Write(@"<script>opener.document.frames['fr_modPMClients'].location.href='modPMClients.aspx?userid=" + HttpUtility.UrlEncode(Request["userid"]) + "';window.close()</script>");
 		}
 
 		protected string GetAvailableTeamMembers()
