@@ -261,6 +261,11 @@ namespace Intranet
 						continue;
 					}
 					string ShortName = Path.GetFileName(myFile.PostedFile.FileName);
+					if(IsBlockedExtension(ShortName))
+					{
+						continue;
+					}
+					ShortName = RequestID + "_" + ShortName;
 					string FullName = Server.MapPath("Attachments/" + ShortName);
 					myFile.PostedFile.SaveAs(FullName);
 					
@@ -280,12 +285,25 @@ namespace Intranet
 					string sError = ex.Message;
 				}
 			}
-			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + Request["userid"] + 
-			               "&ClientName=" + Server.UrlEncode(ClientName) + 
-			               "&ProjectName=" + Server.UrlEncode(Clientid) + 
-			               "&ProjectID=" + ProjectID + 
+			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + JsUrl(Request["userid"]) + 
+			               "&ClientName=" + JsUrl(ClientName) + 
+			               "&ProjectName=" + JsUrl(Clientid) + 
+			               "&ProjectID=" + JsUrl(ProjectID) + 
 			               "';window.close()</script>");
 
+		}
+
+		private string JsUrl(string s)
+		{
+			return Server.UrlEncode(s == null ? "" : s).Replace("'", "%27");
+		}
+
+		private bool IsBlockedExtension(string name)
+		{
+			string n = name.Split(':')[0].TrimEnd('.', ' ');
+			string ext = Path.GetExtension(n).ToLower();
+			string[] blocked = new string[] {".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".soap", ".rem", ".config", ".cs", ".vb", ".dll", ".exe", ".bat", ".cmd", ".cer", ".cdx", ".asa", ".shtml", ".shtm", ".stm", ".php", ".pl", ".cgi", ".cshtml", ".vbhtml", ".master", ".skin", ".browser", ".htr", ".idc"};
+			return Array.IndexOf(blocked, ext) >= 0;
 		}
 		
 		
