@@ -118,8 +118,8 @@ namespace Intranet
 
 					litAttachments.Text =  litAttachments.Text + "<tr><td>" +
 
-						"<a target=_blank href='PMAttachments/" + drTemp["attachmentloc"].ToString() + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
-						drTemp["attachmentloc"].ToString() + 
+						"<a target=_blank href='PMAttachments/" + HttpUtility.HtmlEncode(HttpUtility.UrlPathEncode(drTemp["attachmentloc"].ToString())) + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
+						HttpUtility.HtmlEncode(drTemp["attachmentloc"].ToString()) + 
 
 						"</a></td>" +			
 
@@ -190,7 +190,13 @@ namespace Intranet
 					if (contentType == "application/octet-stream") continue; // Skip the file box if it is empty
 
 					string fn = System.IO.Path.GetFileName(csFileName.PostedFile.FileName);
+					if (IsBlockedAttachmentType(fn)) continue;
 					string SaveLocation	 = Server.MapPath("PMAttachments/" + fn);
+					if (File.Exists(SaveLocation))
+					{
+						fn = Guid.NewGuid().ToString("N") + "_" + fn;
+						SaveLocation = Server.MapPath("PMAttachments/" + fn);
+					}
                     				
 					csFileName.PostedFile.SaveAs(SaveLocation);
 
@@ -216,8 +222,15 @@ namespace Intranet
 				}
 			}
 			
-			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMDeliverables.aspx?userid=" +  Request["userid"] +  "&ProjectID=" + csProjectID + "&TaskID=" + csTaskID + "&ClientName=" +
+			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMDeliverables.aspx?userid=" +  Server.UrlEncode(Request["userid"]) +  "&ProjectID=" + Server.UrlEncode(csProjectID) + "&TaskID=" + Server.UrlEncode(csTaskID) + "&ClientName=" +
 				Server.UrlEncode(csClientName) + "&ProjectName=" + Server.UrlEncode(csProjectName) + "&TaskName=" +	Server.UrlEncode(csTaskName) + "';window.close()</script>");
+		}
+
+		private static bool IsBlockedAttachmentType(string fileName)
+		{
+			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".master", ".cs", ".vb", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".cer", ".php", ".exe", ".dll" };
+			string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLower();
+			return Array.IndexOf(blocked, ext) >= 0;
 		}
 	}
 }
