@@ -72,7 +72,7 @@ namespace Intranet
 
 			}
 
-			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMClients.aspx?userid=" + Request["userid"] +  "';window.close()</script>");
+			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMClients.aspx?userid=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["userid"])) +  "';window.close()</script>");
 		}
 	}
 }
