@@ -180,9 +180,9 @@ namespace Intranet
 				string whatever2						= "";
 			}
 
-			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMDeliverables.aspx?userid=" +  Request["userid"] + "&ProjectID=" + csProjectID +
-				"&TaskID=" + csTaskID + "&ClientName=" + Server.UrlEncode(csClientName) + "&ProjectName=" + Server.UrlEncode(csProjectName) + "&TaskName=" +
-				Server.UrlEncode(csTaskName) + "';window.close()</script>");
+			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMDeliverables.aspx?userid=" +  HttpUtility.JavaScriptStringEncode(Server.UrlEncode(Request["userid"])) + "&ProjectID=" + HttpUtility.JavaScriptStringEncode(Server.UrlEncode(csProjectID)) +
+				"&TaskID=" + HttpUtility.JavaScriptStringEncode(Server.UrlEncode(csTaskID)) + "&ClientName=" + HttpUtility.JavaScriptStringEncode(Server.UrlEncode(csClientName)) + "&ProjectName=" + HttpUtility.JavaScriptStringEncode(Server.UrlEncode(csProjectName)) + "&TaskName=" +
+				HttpUtility.JavaScriptStringEncode(Server.UrlEncode(csTaskName)) + "';window.close()</script>");
 		}
 	}
 }
