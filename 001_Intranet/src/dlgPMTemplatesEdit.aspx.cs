@@ -1,6 +1,7 @@
 namespace Intranet
 {
     using System;
+    using System.Collections.Generic;
     using System.Web;
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
@@ -90,6 +91,12 @@ namespace Intranet
             sqlStmt = "update workflow_requesttype set requesttype = '" + txtRequestType.Text.Replace("'", "") + "' where id = " + SqlNumber(Request["id"]);
             oDS.ExecuteSQL(sqlStmt);
 
+            List<string> oldTasks = new List<string>();
+            MySqlDataReader dr = oDS.FillDataReader("select taskdesc from pm_projecttasks where projectid = " + SqlNumber(Request["id"]));
+            while (dr.Read())
+                oldTasks.Add(dr["taskdesc"].ToString());
+            dr.Close();
+
             sqlStmt = "delete from pm_projecttasks where projectid = " + SqlNumber(Request["id"]);
             oDS.ExecuteSQL(sqlStmt);
 
@@ -104,8 +111,10 @@ namespace Intranet
                         {
                             oDS.ExecuteSQL(sqlStmt);
                         }
-                        catch (Exception ee)
+                        catch (Exception)
                         {
+                            RestoreTasks(oDS, oldTasks);
+                            throw;
                         }
                     }
                 }
@@ -113,6 +122,13 @@ namespace Intranet
 
             
             Response.Redirect("dlgPTemplates.aspx?userid=" + Request["UserID"]);
+        }
+
+        private void RestoreTasks(clsDatabaseStuff oDS, List<string> tasks)
+        {
+            oDS.ExecuteSQL("delete from pm_projecttasks where projectid = " + SqlNumber(Request["id"]));
+            foreach (string task in tasks)
+                oDS.ExecuteSQL("insert into pm_projecttasks(ProjectID,TaskDesc)  values(@ProjectID,@TaskDesc)", new MySqlParameter("@ProjectID", Request["id"]), new MySqlParameter("@TaskDesc", task));
         }
 
         private static string SqlText(string value)
