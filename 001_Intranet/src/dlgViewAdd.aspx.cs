@@ -53,7 +53,7 @@ namespace Intranet
             sqlStmt = "SELECT Max(ViewID) FROM user_views where UserID = '" + SqlText(UserID) + "'";
             dr = oDS.FillDataReader(sqlStmt);
             dr.Read();
-            int newViewID = Convert.ToInt16(dr[0]) + 1;
+            int newViewID = (dr.IsDBNull(0) ? 0 : Convert.ToInt16(dr[0])) + 1;
             dr.Close();
 
             sqlStmt = "INSERT INTO user_views(UserID,ViewID,ViewName,ViewDesc) " +
