@@ -52,7 +52,7 @@ namespace Intranet
             sqlStmt = "DELETE FROM user_views WHERE UserID = '" + SqlText(UserID) + "' AND ViewID = " + Convert.ToInt16(Request["vw"]);
             oDS.ExecuteSQL(sqlStmt);
 
-            sqlStmt = "DELETE FROM user_portals WHERE ViewID = " + Convert.ToInt16(Request["vw"]);
+            sqlStmt = "DELETE FROM user_portals WHERE UserID = '" + SqlText(UserID) + "' AND ViewID = " + Convert.ToInt16(Request["vw"]);
             oDS.ExecuteSQL(sqlStmt);
 
             sqlStmt = "SELECT ViewID FROM user_views WHERE UserID = '" + SqlText(UserID) + "'" +
@@ -60,9 +60,14 @@ namespace Intranet
                 " ORDER BY  ViewID DESC ";
 
             dr = oDS.FillDataReader(sqlStmt);
-            dr.Read();
-            firstView = Convert.ToInt16(dr["ViewID"]);
-            dr.Close();
+            try
+            {
+                firstView = dr.Read() ? Convert.ToInt16(dr["ViewID"]) : 0;
+            }
+            finally
+            {
+                dr.Close();
+            }
 
 
             Response.Write("<script>opener.parent.fr_main.location='content_myviews.aspx?Key=" + ScriptQueryValue(Request["Key"]) + "&UserID=" + ScriptQueryValue(UserID) + "&Colors=" + ScriptQueryValue(Request["Colors"]) + "&fn=delete&vw=" + firstView + "';window.close()</script>");
