@@ -75,10 +75,13 @@ namespace Intranet
                 portalnums= portalnums + pid + ",";
             }
             dr.Close();
-            portalnums = portalnums.Substring(0, portalnums.Length - 1);
+            if (portalnums.Length > 0)
+            {
+                portalnums = portalnums.Substring(0, portalnums.Length - 1);
 
-            sqlString = "delete from user_portals where viewid=" + ViewID + " and portalid not in(" + portalnums + ")";
-            oDS.ExecuteSQL(sqlString);
+                sqlString = "delete from user_portals where viewid=" + ViewID + " and portalid not in(" + portalnums + ")";
+                oDS.ExecuteSQL(sqlString);
+            }
 
             
             sqlString="select userid from user_info where userid <> 'admin'";
