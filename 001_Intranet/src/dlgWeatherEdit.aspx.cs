@@ -92,7 +92,7 @@ namespace Intranet
             ds.ExecuteSQL(sqlStr);
                     
         
-            Response.Write("<script>opener.document.frames['fr_modWeather'].location.href='modWeather.aspx?userid=" + Request["UserID"] + "'</script>");
+            Response.Write("<script>opener.document.frames['fr_modWeather'].location.href='modWeather.aspx?userid=" + HttpUtility.UrlEncode(Request["UserID"] ?? "").Replace("'", "%27") + "'</script>");
             Response.Write("<script>window.close()</script>");
         }
     }
