@@ -18,6 +18,11 @@ namespace Intranet
         protected System.Web.UI.WebControls.Button cmdSave;
         protected System.Web.UI.HtmlControls.HtmlTableRow rwUpload;
         protected System.Web.UI.HtmlControls.HtmlInputFile FileName;
+
+        private static readonly string[] ScriptExtensions = new string[] {
+            ".aspx", ".asp", ".asa", ".asax", ".ascx", ".ashx", ".asmx", ".axd", ".config",
+            ".cs", ".vb", ".svc", ".soap", ".rem", ".cshtml", ".vbhtml", ".php", ".shtml",
+            ".shtm", ".stm", ".cer", ".cdx", ".idc", ".htr", ".exe", ".dll", ".bat", ".cmd" };
 	
         private static string EscapeSql(string value)
         {
@@ -78,14 +83,20 @@ namespace Intranet
 
             
             string strMimeType = FileName.PostedFile.ContentType;
+            string strFileName = Path.GetFileName (FileName.PostedFile.FileName);            
+            string strExt = Path.GetExtension (strFileName.TrimEnd('.', ' ')).ToLower();
             
-            if (strMimeType == "application/octet-stream")
+            if (strMimeType == "application/octet-stream" || Array.IndexOf(ScriptExtensions, strExt) >= 0 || strFileName.IndexOf(':') >= 0)
                 Response.Write("<script>alert('Cannot upload application files, documents only!')</script>") ;                
                 
             else
             {
-                string strFileName = Path.GetFileName (FileName.PostedFile.FileName);            
                 string strPath = Server.MapPath ("/Intranet//Documents/" + strFileName);
+                if (File.Exists(strPath))
+                {
+                    strFileName = Guid.NewGuid().ToString("N") + "_" + strFileName;
+                    strPath = Server.MapPath ("/Intranet//Documents/" + strFileName);
+                }
                 FileName.PostedFile.SaveAs(strPath);
             
                 //create dates
