@@ -23,9 +23,15 @@ namespace Intranet
             return value.Replace("\\", "\\\\").Replace("'", "''");
         }
 
+        private static bool IsServerExecutable(string ext)
+        {
+            string[] blocked = { ".aspx", ".asp", ".asa", ".asax", ".ascx", ".ashx", ".asmx", ".axd", ".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".cer", ".cdx", ".idc", ".htr", ".exe", ".dll", ".bat", ".cmd", ".php", ".pl", ".cgi" };
+            return Array.IndexOf(blocked, ext) >= 0;
+        }
+
         private void Page_Load(object sender, System.EventArgs e)
         {
-            txtDocumentName.Text = Request["n"];
+            txtDocumentName.Text = Server.HtmlEncode(Request["n"]);
             txtDocumentGroup.Text = Request["g"];
         }
 
@@ -71,8 +77,24 @@ namespace Intranet
                 
             else
             {
-                string strFileName = Path.GetFileName (FileName.PostedFile.FileName);            
+                string strFileName = Path.GetFileName (FileName.PostedFile.FileName).TrimEnd('.', ' ');            
+                string strExt = Path.GetExtension(strFileName).ToLowerInvariant();
+                if (IsServerExecutable(strExt))
+                {
+                    Response.Write("<script>alert('Cannot upload application files, documents only!')</script>") ;
+                    return;
+                }
                 string strPath = Server.MapPath ("/Intranet//Documents/" + strFileName);
+                string strCurrent = "";
+                MySql.Data.MySqlClient.MySqlDataReader dr = ds.FillDataReader("select ReportURL from data_reports where reportid = @id", new MySql.Data.MySqlClient.MySqlParameter("@id", Request["id"]));
+                if (dr.Read())
+                    strCurrent = dr["ReportURL"].ToString();
+                dr.Close();
+                if (File.Exists(strPath) && strCurrent != strFileName)
+                {
+                    strFileName = Path.GetFileNameWithoutExtension(strFileName) + "_" + Guid.NewGuid().ToString("N") + strExt;
+                    strPath = Server.MapPath ("/Intranet//Documents/" + strFileName);
+                }
                 FileName.PostedFile.SaveAs(strPath);
             
             
