@@ -54,7 +54,7 @@ namespace Intranet
 			// Put user code to initialize the page here
 			cmdSave.Attributes.Add("onclick", "validate();return false");
 			if (Request["fn"] =="save") saveEvent();  
-			if (!IsPostBack) lblDate.Text = Request["ID"];
+			if (!IsPostBack) lblDate.Text = Server.HtmlEncode(Request["ID"]);
 		
 		}
 
