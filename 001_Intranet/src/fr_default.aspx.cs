@@ -47,9 +47,9 @@ namespace Intranet
             }
             else
             {   
-                litTopID.Text = Request["UserID"] ;
-                litMainID.Text = Request["UserID"];
-                litTopColors.Text = Request["Colors"] ;
+                litTopID.Text = HttpUtility.HtmlEncode(Request["UserID"]) ;
+                litMainID.Text = HttpUtility.HtmlEncode(Request["UserID"]);
+                litTopColors.Text = HttpUtility.HtmlEncode(Request["Colors"]) ;
                 litTopKey.Text = strKey;
                 litMainKey.Text = strKey;
             }
