@@ -160,7 +160,7 @@ namespace Intranet{
 				else
 				{
 					imgLogo.Text="<table cellpadding=0 cellspacing=0><tr><td style='border-top:1px inset;border-bottom:1px outset;border-left:2px outset;border-right:1px inset;'>" 
-						+"\t<img border=0 src='file:///" + Server.MapPath("/Intranet/Logo/logo.lgo").ToString().Replace("\\","/") + "' Width='" + logowd + "' Height='" + logoht + "'>" 
+						+"\t<img border=0 src='/Intranet/Logo/logo.lgo' Width='" + logowd + "' Height='" + logoht + "'>" 
 						+"</tr></table>";
 			
 				}
