@@ -60,8 +60,6 @@ namespace Intranet
 				}
 				else if (strUserID == "")
 				{
-					Session["LoggedIn"] = "Y";
-
 					string SQL;
 					string SQLconnect= "server="+dbServer+";Timeout=4;Connect Timeout=10;database="+dbName+";User ID="+uid+";PWD="+pwd+"";
 
@@ -78,6 +76,7 @@ namespace Intranet
 					{
 						reader.Close();
 						conn.Close();
+						Session["LoggedIn"] = "Y";
 						Server.Transfer("/intranet/fr_default.aspx?enc=n&UserID=guestbanker1280x768&Colors="+strColor2+"~"+strColor2);
 						Response.End();
 					}
@@ -95,6 +94,7 @@ namespace Intranet
 					{
 						reader.Close();
 						conn.Close();
+						Session["LoggedIn"] = "Y";
 						Server.Transfer("/intranet/fr_default.aspx?enc=n&UserID=guestsupervisor1280x768&Colors="+strColor2+"~"+strColor2);
 						Response.End();
 					}
@@ -113,6 +113,7 @@ namespace Intranet
 					{
 						reader.Close();
 						conn.Close();
+						Session["LoggedIn"] = "Y";
 						Server.Transfer("/intranet/fr_default.aspx?enc=n&UserID=guestmanager1280x768&Colors="+strColor2+"~"+strColor2);
 						Response.End();
 					}
