@@ -191,6 +191,10 @@ namespace Intranet
 													
 								
 							}
+							catch(System.Threading.ThreadAbortException)
+							{
+								throw;
+							}
 							catch(Exception)
 							{
 								Session["LoggedIn"] = "Y";
@@ -228,8 +232,7 @@ namespace Intranet
 				else
 				{
 					imgLogo.Text = "<table cellpadding=0 cellspacing=0><tr><td style='border-top:1px inset;border-bottom:1px outset;border-left:2px outset;border-right:1px inset;'>"+
-						"	<img border=0 src='file:///" +
-						Server.MapPath("/Intranet/Logo/logo.lgo").Replace("\\","/") + "' Width='" +
+						"	<img border=0 src='/Intranet/Logo/logo.lgo' Width='" +
 						strLogoWidth + "' Height='" +
 						strLogoHeight + "'></tr></table>";
 				}
