@@ -68,7 +68,7 @@ namespace Intranet
 						
 					//Check in cache folder for conversation files.......Each file represents a conversation
 						
-					string[] fileNames = System.IO.Directory.GetFiles(cachePath + "\\","*_" + Request["SenderUserID"] + "1.txt");
+					string[] fileNames = (Request["SenderUserID"] ?? "").IndexOfAny(new char[] {'\\', '/', ':'}) >= 0 ? new string[0] : System.IO.Directory.GetFiles(cachePath + "\\","*_" + Request["SenderUserID"] + "1.txt");
 						
 					int k = fileNames.Length;
 						
@@ -119,8 +119,8 @@ namespace Intranet
 								senderfname.Value = Request["SenderFname"].ToString();
 								senderuserid.Value = Request["SenderUserID"].ToString();
 								recipientuserid.Value =	convFriend;
-								tmpLit.Text = "<script>OpenIM('" + Request["SenderUserID"] + "','" + Request["SenderFname"] + "','"+ 
-									convFriend + "','" + myReader["Fname"] + "','" + myReader["Lname"] + 
+								tmpLit.Text = "<script>OpenIM('" + HttpUtility.JavaScriptStringEncode(Request["SenderUserID"]) + "','" + HttpUtility.JavaScriptStringEncode(Request["SenderFname"]) + "','"+ 
+									HttpUtility.JavaScriptStringEncode(convFriend) + "','" + HttpUtility.JavaScriptStringEncode(myReader["Fname"].ToString()) + "','" + HttpUtility.JavaScriptStringEncode(myReader["Lname"].ToString()) + 
 									"')</script>";
 								}
 									
@@ -136,13 +136,13 @@ namespace Intranet
 					"if (document.all || document.layers) {\tw = screen.Width;\th = screen.Height;}" +
 					"var popW = 250, popH = 300;" +
 					"var leftPos = (w-popW)/2, topPos = (h-popH)/2;\t\t\t" +
-					"window.open('m_edit_contacts.aspx?userid=" + Request["SenderUserID"] + "','','scrollbars=no,resizable=no,status=no,width=250,height=300,,top=' + topPos + ',left=' + leftPos);}</script>"; 
+					"window.open('m_edit_contacts.aspx?userid=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["SenderUserID"])) + "','','scrollbars=no,resizable=no,status=no,width=250,height=300,,top=' + topPos + ',left=' + leftPos);}</script>"; 
 
 				litJS2.Text = "<script>function doNothing(){return}</script>";
 
-				litJS2.Text = litJS2.Text + "<script>function offline(){window.location.href='m_offline.aspx?UserID=" + Request["SenderUserID"] + "';setInterval('doNothing()',92500)}</script>";
+				litJS2.Text = litJS2.Text + "<script>function offline(){window.location.href='m_offline.aspx?UserID=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["SenderUserID"])) + "';setInterval('doNothing()',92500)}</script>";
 
-				litJS2.Text = litJS2.Text + "<script>function IMOffline(){window.location.href='m_offline.aspx?UserID=" + Request["SenderUserID"] + "';}</script>";
+				litJS2.Text = litJS2.Text + "<script>function IMOffline(){window.location.href='m_offline.aspx?UserID=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["SenderUserID"])) + "';}</script>";
 
 				}
 
