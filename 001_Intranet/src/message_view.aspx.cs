@@ -43,10 +43,10 @@ namespace Intranet
 				MyDataReader=DatabaseStuff.FillDataReader(mySQL);
 				if (MyDataReader.Read())
 				{
-					lblName.Text=MyDataReader["FName"].ToString() + " " + MyDataReader["LName"].ToString();
+					lblName.Text=HttpUtility.HtmlEncode(MyDataReader["FName"].ToString() + " " + MyDataReader["LName"].ToString());
 					lblPostDate.Text=MyDataReader["MessageDate"].ToString();
-					lblSubject.Text=MyDataReader["Subject"].ToString();
-					lblMessage.Text=MyDataReader["Detail"].ToString();
+					lblSubject.Text=HttpUtility.HtmlEncode(MyDataReader["Subject"].ToString());
+					lblMessage.Text=HttpUtility.HtmlEncode(MyDataReader["Detail"].ToString());
 
 					//Show Delete button only if the logged-in user posted this message
 					if (MyDataReader["UserID"].ToString().ToUpper() ==this.Request["UserID"].ToString().ToUpper())
@@ -90,7 +90,8 @@ namespace Intranet
 			string mySQL;
 
 			clsDatabaseStuff DatabaseStuff = new clsDatabaseStuff();
-			mySQL="DELETE FROM Content_BulletinBoard WHERE MessageID = " + SqlNumber(this.Request["MessageID"]);
+			mySQL="DELETE FROM Content_BulletinBoard WHERE MessageID = " + SqlNumber(this.Request["MessageID"]) +
+				" AND UserID = '" + MySqlHelper.EscapeString(Convert.ToString(this.Request["UserID"])) + "'";
 			DatabaseStuff.ExecuteSQL(mySQL);
 
 			Page.Response.Write("<script>opener.parent.document.frames['fr_modBulletinBoard'].location.href='modBulletinBoard.aspx?userid=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["UserID"])) + "'</script>");
