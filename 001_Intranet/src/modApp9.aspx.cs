@@ -29,7 +29,7 @@ namespace Intranet
 				MySqlDataReader dr = dbs.FillDataReader(strsql);
 				dr.Read();
          if(dr["appurl"].ToString().EndsWith(".asp") || dr["appurl"].ToString().EndsWith(".aspx"))
-				   litAppSource.Text = dr["appurl"].ToString() + "?userid=" + Request["userid"];
+				   litAppSource.Text = dr["appurl"].ToString() + "?userid=" + HttpUtility.UrlEncode(Request["userid"]);
          else
 					litAppSource.Text = dr["appurl"].ToString();
 
