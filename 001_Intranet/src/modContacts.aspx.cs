@@ -27,7 +27,8 @@ namespace Intranet
 			{
 				int contactId;
 				int.TryParse(Request["ID"], out contactId);
-				strSQL ="delete from user_contacts where contactid=" + contactId;
+				strSQL ="delete from user_contacts where contactid=" + contactId +
+					" and UserID = '" + MySqlHelper.EscapeString(Request["UserID"] ?? "") + "'";
 				dbs.ExecuteSQL(strSQL);
 			}
 			////get all the contacts for the users
