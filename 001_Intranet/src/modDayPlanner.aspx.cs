@@ -213,7 +213,7 @@ namespace Intranet
 						{
 							dTimeStart=Convert.ToDouble(TimeStartString);
 							sTimeEnd =workerArray[1];
-							sTitle =workerArray[2];
+							sTitle =HttpUtility.HtmlEncode(workerArray[2].Replace("&#44;", ","));
 							sID =workerArray[3];
 							if(TimeStartString.IndexOf(".") != -1)
 							{
