@@ -26,7 +26,7 @@ namespace Intranet
 			clsDatabaseStuff objDatabase = new clsDatabaseStuff();
 
 			dr = objDatabase.FillDataReader("SELECT FavoriteDesc,FavoriteURL FROM User_Favorites WHERE UserID = '" + MySqlHelper.EscapeString(Request["UserID"] ?? "") + "'");
-			if(Request["UserID"].StartsWith("guest"))
+			if((Request["UserID"] ?? "").StartsWith("guest"))
 			{
 				litFavorites.Text="<table cellpadding=3 width=100%><tr><td><table><tr><td valign=top><img src='graphics/exclamation.jpg'></td><td><font color=red><b>Feature Disabled for Guest Account!</td></tr><tr><td valign=top></td><td style='font-size:10px'>Add links, reports or favorite websites to your personlaized favorites list! You must sign up for an account to use this feature. Contact phonebank for more help</td></tr></table></td></tr></table>";
 			}
