@@ -44,7 +44,7 @@ namespace Intranet
 					if (grptmp !=grp ) 
 					{
 						//craete html that draws the tab
-						lstr="<tr height=20 bgColor='#e0e7fb'><td  style='BORDER-TOP: white 1px solid; BORDER-LEFT: medium none; BORDER-BOTTOM: 1px inset' class=border2 align='left'  colSpan='2'>&nbsp;<font face=verdana size=1> "+ dr["DocumentGroup"].ToString() + "</b></td></tr>";
+						lstr="<tr height=20 bgColor='#e0e7fb'><td  style='BORDER-TOP: white 1px solid; BORDER-LEFT: medium none; BORDER-BOTTOM: 1px inset' class=border2 align='left'  colSpan='2'>&nbsp;<font face=verdana size=1> "+ AttrEncode(dr["DocumentGroup"].ToString()) + "</b></td></tr>";
 						grp=grptmp;
 						grptmp=dr["DocumentGroup"].ToString();
 						//return it to the screen
@@ -54,8 +54,8 @@ namespace Intranet
 					numrows+=1;
 					sColor="#f6f6f6";
 					lstr ="<tr bgColor='#f6f6f6'><td width=10 bgColor=" + sColor + " \talign='middle' valign=top><IMG  alt='' src='graphics/tabs.gif'  border='0'></td><td width=100% bgColor= " +
-								sColor + " ><a title='" + dr["DocumentDesc"].ToString()  + "' target=_blank href='Documents/" + dr["DocumentLoc"].ToString()  + "' " +
-								"style='color:blue;text-decoration:underline'>" + dr["DocumentName"].ToString() + "</a></td></tr>";
+								sColor + " ><a title='" + AttrEncode(dr["DocumentDesc"].ToString())  + "' target=_blank href='Documents/" + AttrEncode(dr["DocumentLoc"].ToString())  + "' " +
+								"style='color:blue;text-decoration:underline'>" + AttrEncode(dr["DocumentName"].ToString()) + "</a></td></tr>";
 					//return it to the screen
 					litForms.Text = litForms.Text + lstr;
 				}
@@ -65,6 +65,11 @@ namespace Intranet
 					litForms.Text = "<table cellpadding=4 width=100%><tr><td><font style='font-family:verdana;font-size:11px;color:black'>No forms or documents have been added to the album. Check back soon...</font></td></tr></table>";
 			}
 
+		}
+
+		private static string AttrEncode(string s)
+		{
+			return HttpUtility.HtmlEncode(s).Replace("'", "&#39;");
 		}
 
 		#region Web Form Designer generated code
