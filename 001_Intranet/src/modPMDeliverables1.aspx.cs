@@ -70,11 +70,6 @@ namespace Intranet
             clsDatabaseStuff conn = new clsDatabaseStuff();
             String sSQL = "";
             litNoRecs.Text = "";
-            if(Request["fn"] == "deleteDeliverable")
-            {
-                sSQL = "delete from  pm_deliverables where deliverableid = '" + Esc(Request["ID"]) + "'";
-                conn.ExecuteSQL(sSQL);
-            }
 
             //get the user type to determine whether they can add and edit
             String szUserID = Request["UserID"];
@@ -131,12 +126,18 @@ namespace Intranet
             ViewState["usertype"] = usertype;
             ViewState["username"] = username;
 
+            if(Request["fn"] == "deleteDeliverable" && (usertype == "Power User" || usertype == "User"))
+            {
+                sSQL = "delete from  pm_deliverables where deliverableid = '" + Esc(Request["ID"]) + "'";
+                conn.ExecuteSQL(sSQL);
+            }
+
             //Only do this the first time the screen is loaded
             if(!IsPostBack)		// If it's NOT a PostBack then 
             {
-                lblClientName.Text = Server.HtmlDecode(Request["ClientName"]);
-                lblProjectName.Text = Server.HtmlDecode(Request["ProjectName"]);
-                lblTaskName.Text = Server.HtmlDecode(Request["TaskName"] );
+                lblClientName.Text = Server.HtmlEncode(Server.HtmlDecode(Request["ClientName"]));
+                lblProjectName.Text = Server.HtmlEncode(Server.HtmlDecode(Request["ProjectName"]));
+                lblTaskName.Text = Server.HtmlEncode(Server.HtmlDecode(Request["TaskName"] ));
                 //fill the grid with datestuff
                 sSQL = "SELECT COUNT(pm_deliverable_attachment.deliverableid) as ACount,pm_Deliverables.DeliverableID,deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, if(pm_Deliverables.StartDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.StartDate,'%m/%d/%Y')) as startdate,if(pm_Deliverables.DueDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.DueDate,'%m/%d/%Y')) as duedate,pm_Deliverables.Owner,pm_Deliverables.OwnerOther,CONVERT(pm_Deliverables.Status,signed) as Status,	pm_Deliverables.ScopeAdherence,pm_Deliverables.ScheduleAdherence,pm_Deliverables.BudgetAdherence,pm_Deliverables.ChangeOrder,pm_Deliverables.Comments  FROM pm_Deliverables left join pm_deliverable_attachment on pm_Deliverables.DeliverableID = pm_deliverable_attachment.DeliverableID " 
                     + " group by deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, "
@@ -191,10 +192,10 @@ namespace Intranet
             else		// If it IS a PostBack then
             {
                 //reget date fields (dynjs resets and doesnt hold the values)
-                litStartDate_begin.Text = "DateInput('startdate_begin', true, 'MM-DD-YYYY','" +Request["startdate_begin"]+"')";
-                litStartDate_end.Text = "DateInput('startdate_end', true, 'MM-DD-YYYY','"+Request["startdate_end"]+"')";
-                litDueDate_begin.Text = "DateInput('duedate_begin', true, 'MM-DD-YYYY','"+Request["duedate_begin"]+"')";
-                litDueDate_end.Text = "DateInput('duedate_end', true, 'MM-DD-YYYY','"+Request["duedate_end"]+"')";
+                litStartDate_begin.Text = "DateInput('startdate_begin', true, 'MM-DD-YYYY','" +HttpUtility.JavaScriptStringEncode(Request["startdate_begin"])+"')";
+                litStartDate_end.Text = "DateInput('startdate_end', true, 'MM-DD-YYYY','"+HttpUtility.JavaScriptStringEncode(Request["startdate_end"])+"')";
+                litDueDate_begin.Text = "DateInput('duedate_begin', true, 'MM-DD-YYYY','"+HttpUtility.JavaScriptStringEncode(Request["duedate_begin"])+"')";
+                litDueDate_end.Text = "DateInput('duedate_end', true, 'MM-DD-YYYY','"+HttpUtility.JavaScriptStringEncode(Request["duedate_end"])+"')";
             }
         }
         public String SQLWhere = "";
