@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
@@ -232,7 +233,7 @@ namespace Intranet
                             group = r["EventDate"].ToString();
                         }
 
-                        e.Cell.Text = e.Cell.Text + "<a href='details' onclick='return false' onmouseover=" + strQuote + "ddrivetip('<table><tr><td valign=top><b>Project:</b></td><td>" + r["ProjectName"].ToString() + "</td></tr><tr><td valign=top><b>Task:</b></td><td>" + r["EventText"].ToString() + "</td></tr><tr><td valign=top><b>Owner:</b></td><td>" + r["owner"].ToString() + "</td></tr>";
+                        e.Cell.Text = e.Cell.Text + "<a href='details' onclick='return false' onmouseover=" + strQuote + "ddrivetip('<table><tr><td valign=top><b>Project:</b></td><td>" + TipEncode(r["ProjectName"].ToString()) + "</td></tr><tr><td valign=top><b>Task:</b></td><td>" + TipEncode(r["EventText"].ToString()) + "</td></tr><tr><td valign=top><b>Owner:</b></td><td>" + TipEncode(r["owner"].ToString()) + "</td></tr>";
 
 
                         DateTime today;
@@ -270,7 +271,7 @@ namespace Intranet
                         e.Cell.Text = e.Cell.Text + "<tr><td valign=top><b>Status:</b></td><td>" + dueStatus + "</td></tr>'";
 
 
-                        e.Cell.Text = e.Cell.Text + ")" + strQuote + " onmouseout='hideddrivetip()'><table bgcolor=aliceblue style='border-top:1px solid black;border-right:1px solid black;border-left:1px solid black;border-bottom:1px solid black;' bgcolor=white border=0 cellpadding=3 font style='font-size:10px' cellspacing=0><tr><td>" + r["EventText"].ToString() + "&nbsp;<font color=maroon>(" + r["Owner"].ToString() + ")</td></tr></table></a><table cellpadding=0 cellspacing=0><tr><td><font style='font-size:1px'>&nbsp;</font></td></tr></table>";
+                        e.Cell.Text = e.Cell.Text + ")" + strQuote + " onmouseout='hideddrivetip()'><table bgcolor=aliceblue style='border-top:1px solid black;border-right:1px solid black;border-left:1px solid black;border-bottom:1px solid black;' bgcolor=white border=0 cellpadding=3 font style='font-size:10px' cellspacing=0><tr><td>" + HttpUtility.HtmlEncode(r["EventText"].ToString()) + "&nbsp;<font color=maroon>(" + HttpUtility.HtmlEncode(r["Owner"].ToString()) + ")</td></tr></table></a><table cellpadding=0 cellspacing=0><tr><td><font style='font-size:1px'>&nbsp;</font></td></tr></table>";
 
 
 
@@ -281,6 +282,12 @@ namespace Intranet
         }
 		
 		DataSet ds = new DataSet();
+
+		private static string TipEncode(string s)
+		{
+			string inner = HttpUtility.HtmlEncode(s).Replace("'", "&#39;").Replace("\\", "&#92;");
+			return HttpUtility.HtmlEncode(inner);
+		}
 		
 
 		
