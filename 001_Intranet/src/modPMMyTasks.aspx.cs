@@ -185,6 +185,16 @@ namespace Intranet
 
 		}
 
+        private static string CellText(string s)
+        {
+            return HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(s));
+        }
+
+        private static string TipText(string s)
+        {
+            return HttpUtility.HtmlAttributeEncode(CellText(s).Replace("\\", "\\\\").Replace("'", "\\'"));
+        }
+
         public void SetItem(Object sender, System.Web.UI.WebControls.DataGridItemEventArgs e)
         {
             string strQuote;
@@ -196,7 +206,7 @@ namespace Intranet
             {
 
 
-                ((System.Web.UI.WebControls.TableCell)(e.Item.Cells[1])).Text = "<b>Project:</b>&nbsp;" + e.Item.Cells[5].Text + "<br><a href='details' onclick='return false' onmouseover=" + strQuote + "ddrivetip('<table><tr><td valign=top><b>Project:</b></td><td>" + e.Item.Cells[5].Text + "</td></tr><tr><td valign=top><b>Task:</b></td><td>" + e.Item.Cells[1].Text + "</td></tr><tr><td valign=top><b>Requestor:</b></td><td>" + e.Item.Cells[7].Text + "</td></tr><tr><td valign=top><b>Owner:</b></td><td>" + e.Item.Cells[6].Text + "</td></tr><tr><td valign=top><b>Type:</b></td><td>" + e.Item.Cells[8].Text + "</td></tr><tr><td valign=top><b>Request Date:</b></td><td>" + e.Item.Cells[9].Text + "</td></tr></table>')" + strQuote  +  " onmouseout='hideddrivetip()'>" + e.Item.Cells[1].Text + "</a>";
+                ((System.Web.UI.WebControls.TableCell)(e.Item.Cells[1])).Text = "<b>Project:</b>&nbsp;" + CellText(e.Item.Cells[5].Text) + "<br><a href='details' onclick='return false' onmouseover=" + strQuote + "ddrivetip('<table><tr><td valign=top><b>Project:</b></td><td>" + TipText(e.Item.Cells[5].Text) + "</td></tr><tr><td valign=top><b>Task:</b></td><td>" + TipText(e.Item.Cells[1].Text) + "</td></tr><tr><td valign=top><b>Requestor:</b></td><td>" + TipText(e.Item.Cells[7].Text) + "</td></tr><tr><td valign=top><b>Owner:</b></td><td>" + TipText(e.Item.Cells[6].Text) + "</td></tr><tr><td valign=top><b>Type:</b></td><td>" + TipText(e.Item.Cells[8].Text) + "</td></tr><tr><td valign=top><b>Request Date:</b></td><td>" + TipText(e.Item.Cells[9].Text) + "</td></tr></table>')" + strQuote  +  " onmouseout='hideddrivetip()'>" + CellText(e.Item.Cells[1].Text) + "</a>";
 
 
 
@@ -213,7 +223,7 @@ namespace Intranet
 				today = DateTime.Now;
 				nearing = DateTime.Now;
 				if (e.Item.Cells[4].Text == "&nbsp;") return;	// a task with no due date
-				due = Convert.ToDateTime(e.Item.Cells[4].Text);
+				if (!DateTime.TryParse(e.Item.Cells[4].Text, out due)) return;
 				int remain;
 				remain = due.Subtract(nearing).Days;
 
