@@ -35,6 +35,14 @@ namespace Intranet
 			return number.ToString();
 		}
 
+		private static string ToJsDate(string value)
+		{
+			DateTime date;
+			if (DateTime.TryParse(value, out date))
+				return date.Month + "-" + date.Day + "-" + date.Year;
+			return "";
+		}
+
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			//declarations
@@ -43,29 +51,6 @@ namespace Intranet
 			string sql="";
 			
 			litForms.Text="";
-			//if deleteTask then delete all attachments and deliverables and workflow references
-			if (Request["fn"] == "deleteTask")
-			{
-				sql="delete from  workflow_request where requestid = " +  ToSqlNumber(Request["ID"]) ;
-				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
-				
-				sql="delete from pm_task_attachment where taskid = " +  ToSqlNumber(Request["ID"]) ;
-				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
-				
-				sql="delete from  workflow_RequestHistory where requestid = " +  ToSqlNumber(Request["ID"]) ;
-				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
-				
-				sql="delete from  workflow_RequestNotes where requestid = " +  ToSqlNumber(Request["ID"]) ;
-				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
-				
-				sql="delete from pm_deliverable_attachment 	where deliverableid in" +
-					"(select deliverableid from pm_deliverables where taskid = " + ToSqlNumber(Request["ID"]) +")";
-				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
-				
-				sql="delete from pm_deliverables where taskid = " +  ToSqlNumber(Request["ID"]) ;
-				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
-				
-			}
 			
 			//get user type
 			string userid = Request["UserID"];
@@ -117,10 +102,34 @@ namespace Intranet
 			this.ViewState["usertype"] = usertype;	
 			this.ViewState["username"] = username;	
 
+			//if deleteTask then delete all attachments and deliverables and workflow references
+			if (Request["fn"] == "deleteTask" && usertype == "Power User")
+			{
+				sql="delete from  workflow_request where requestid = " +  ToSqlNumber(Request["ID"]) ;
+				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
+				
+				sql="delete from pm_task_attachment where taskid = " +  ToSqlNumber(Request["ID"]) ;
+				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
+				
+				sql="delete from  workflow_RequestHistory where requestid = " +  ToSqlNumber(Request["ID"]) ;
+				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
+				
+				sql="delete from  workflow_RequestNotes where requestid = " +  ToSqlNumber(Request["ID"]) ;
+				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
+				
+				sql="delete from pm_deliverable_attachment 	where deliverableid in" +
+					"(select deliverableid from pm_deliverables where taskid = " + ToSqlNumber(Request["ID"]) +")";
+				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
+				
+				sql="delete from pm_deliverables where taskid = " +  ToSqlNumber(Request["ID"]) ;
+				try{ods.ExecuteSQL(sql);}catch(Exception ex){}
+				
+			}
+
 			if (!IsPostBack)
 			{
-				lblClientName.Text = Server.HtmlDecode(Request["ClientName"]);
-				lblProjectName.Text = Server.HtmlDecode(Request["ProjectName"]);
+				lblClientName.Text = Server.HtmlEncode(Server.HtmlDecode(Request["ClientName"]));
+				lblProjectName.Text = Server.HtmlEncode(Server.HtmlDecode(Request["ProjectName"]));
 
 				sql="SELECT COUNT(Distinct pm_task_attachment.AttachmentID) AS ACount,  COUNT(distinct pm_deliverables.DeliverableID) AS DCount,  workflow_request.RequestID AS TaskID, workflow_request.ProjectID,   "; 
 				sql = sql+"workflow_request.Subject as TaskDesc,  if(workflow_request.RequestDate='0000-00-00 00:00:00','01/01/2008',date_format(workflow_request.RequestDate,'%m/%d/%Y')) as startdate, ";
@@ -194,10 +203,10 @@ namespace Intranet
 			else
 			{
 				//set calendars on next load
-				this.litStartDate_begin.Text="DateInput('startdate_begin', true, 'MM-DD-YYYY','"+Request["startdate_begin"]+"')";
-				this.litStartDate_end.Text="DateInput('startdate_end', true, 'MM-DD-YYYY','"+Request["startdate_end"]+"')";
-				this.litDueDate_begin.Text="DateInput('duedate_begin', true, 'MM-DD-YYYY','"+Request["duedate_begin"]+"')";
-				this.litDueDate_end.Text="DateInput('duedate_end', true, 'MM-DD-YYYY','"+Request["duedate_end"]+"')";
+				this.litStartDate_begin.Text="DateInput('startdate_begin', true, 'MM-DD-YYYY','"+ToJsDate(Request["startdate_begin"])+"')";
+				this.litStartDate_end.Text="DateInput('startdate_end', true, 'MM-DD-YYYY','"+ToJsDate(Request["startdate_end"])+"')";
+				this.litDueDate_begin.Text="DateInput('duedate_begin', true, 'MM-DD-YYYY','"+ToJsDate(Request["duedate_begin"])+"')";
+				this.litDueDate_end.Text="DateInput('duedate_end', true, 'MM-DD-YYYY','"+ToJsDate(Request["duedate_end"])+"')";
 			}	
 		}
 		#region Web Form Designer generated code
