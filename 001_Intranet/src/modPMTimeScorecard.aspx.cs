@@ -75,7 +75,7 @@ namespace Intranet
 					strClient = objRst["clientname"]+"";
                     if (strClient != strHiddenClient)
                     {
-                        strVar = "<tr bgcolor='#d7dfe1' height=25><td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + objRst["clientname"] + "</b></td></tr>";
+                        strVar = "<tr bgcolor='#d7dfe1' height=25><td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(objRst["clientname"] + "") + "</b></td></tr>";
                         strHiddenClient = strClient;
                         strClient = objRst["clientname"]+"";
                         litKPI.Text += strVar;
@@ -88,7 +88,7 @@ namespace Intranet
                             sqlStmt = "SELECT   pm_project.ProjectName,ifnull(SUM(workflow_request.Time),0) AS 'ActualTime',ifnull(SUM(timeestimate),0) as EstimatedTime, ( ifnull(SUM(workflow_request.Time),0)    -  ifnull(SUM(timeestimate),0) )   as variancehours, pm_client.ClientName  FROM         workflow_request  INNER JOIN pm_project ON workflow_request.ProjectID = pm_project.ProjectID INNER JOIN pm_client ON pm_project.ClientID = pm_client.ClientID   WHERE (workflow_request.status='100' or workflow_request.status='Complete')   and projectname = '" + MySqlHelper.EscapeString(objRst["Projectname"] + "") + "' GROUP BY workflow_request.ProjectID, pm_project.ProjectName ";
                             objRst2 = objData.FillDataReader(sqlStmt);
                             objRst2.Read();
-                            strVar = "<tr bgcolor='#e4e4e4'><td width=45% colspan='1' style='BORDER-BOTTOM:1px outset'><b><font color=#3e3e3e>Project:</b>&nbsp;" + objRst["projectname"] + "</td><td style='BORDER-BOTTOM:1px outset' align='center' width='10%' valign='center'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>&nbsp;</b></font></td><td style='BORDER-BOTTOM:1px outset' align='center' width='10%' valign='center'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>" + objRst2["EstimatedTime"] + "</b></font></td><td style='BORDER-BOTTOM:1px outset' align='center' width='10%' valign='center'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>" + objRst2["ActualTime"] + "</b></font></td>	<td style='BORDER-BOTTOM:1px outset' align='center' width='10%'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>" + objRst2["varianceHours"] + "</b></font></td><td style='display:none;BORDER-BOTTOM:1px outset' align='center' width='10%'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>Variance<br>(%)<br></b></font></td></tr>";
+                            strVar = "<tr bgcolor='#e4e4e4'><td width=45% colspan='1' style='BORDER-BOTTOM:1px outset'><b><font color=#3e3e3e>Project:</b>&nbsp;" + HttpUtility.HtmlEncode(objRst["projectname"] + "") + "</td><td style='BORDER-BOTTOM:1px outset' align='center' width='10%' valign='center'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>&nbsp;</b></font></td><td style='BORDER-BOTTOM:1px outset' align='center' width='10%' valign='center'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>" + objRst2["EstimatedTime"] + "</b></font></td><td style='BORDER-BOTTOM:1px outset' align='center' width='10%' valign='center'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>" + objRst2["ActualTime"] + "</b></font></td>	<td style='BORDER-BOTTOM:1px outset' align='center' width='10%'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>" + objRst2["varianceHours"] + "</b></font></td><td style='display:none;BORDER-BOTTOM:1px outset' align='center' width='10%'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>Variance<br>(%)<br></b></font></td></tr>";
                             objRst2.Close();
                             strHiddenProject = strProject;
                             strProject = objRst["projectname"] + "";
@@ -108,23 +108,23 @@ namespace Intranet
                     {
                         if (Convert.ToInt32(objRst["variance"]) > 3)
                         {
-                            strVar = "<tr bgColor='#ff4a4a'>	<td >" + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                            strVar = "<tr bgColor='#ff4a4a'>	<td >" + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                         }
                         else if (Convert.ToInt32(objRst["variance"]) >= 2 && Convert.ToInt32(objRst["variance"]) <= 3)
                         {
-                            strVar = "<tr bgColor='#ffff80'>	<td >" + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                            strVar = "<tr bgColor='#ffff80'>	<td >" + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                         }
                         else if (Convert.ToInt32(objRst["variance"]) < -1)
                         {
-                            strVar = "<tr bgColor='#9bff9b'>	<td >" + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                            strVar = "<tr bgColor='#9bff9b'>	<td >" + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                         }
                         else if (Convert.ToInt32(objRst["variance"]) == 0 && Convert.ToInt32(objRst["ActualTime"]) == 0)
                         {
-                            strVar = "<tr bgColor='#cccc99'>	<td >" + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                            strVar = "<tr bgColor='#cccc99'>	<td >" + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                         }
                         else
                         {
-                            strVar = "<tr bgColor='white'>	<td >" + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                            strVar = "<tr bgColor='white'>	<td >" + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                         }
                         if (Convert.ToInt32(objRst["variance"]) < 0)
                         {
@@ -193,7 +193,7 @@ namespace Intranet
 			strClient = objRst["clientname"]+"";
             if (strClient != strHiddenClient)
             {
-                strVar = "<tr bgcolor='#d7dfe1' height=25><td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + objRst["clientname"] + "</b></td></tr>";
+                strVar = "<tr bgcolor='#d7dfe1' height=25><td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(objRst["clientname"] + "") + "</b></td></tr>";
                 strHiddenClient = strClient;
                 strClient = objRst["clientname"]+"";
                 litKPI.Text += strVar;
@@ -211,23 +211,23 @@ namespace Intranet
             {
                 if (Convert.ToInt32(objRst["variance"]) > 3)
                 {
-                    strVar = "<tr bgColor='#ff4a4a'>	<td >" + objRst["projectname"] + " - " + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                    strVar = "<tr bgColor='#ff4a4a'>	<td >" + HttpUtility.HtmlEncode(objRst["projectname"] + "") + " - " + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                 }
                 else if (Convert.ToInt32(objRst["variance"]) >= 2 && Convert.ToInt32(objRst["variance"]) <= 3)
                 {
-                    strVar = "<tr bgColor='#ffff80'>	<td >" + objRst["projectname"] + " - " + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                    strVar = "<tr bgColor='#ffff80'>	<td >" + HttpUtility.HtmlEncode(objRst["projectname"] + "") + " - " + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                 }
                 else if (Convert.ToInt32(objRst["variance"]) < -1)
                 {
-                    strVar = "<tr bgColor='#9bff9b'>	<td >" + objRst["projectname"] + " - " + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                    strVar = "<tr bgColor='#9bff9b'>	<td >" + HttpUtility.HtmlEncode(objRst["projectname"] + "") + " - " + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                 }
                 else if (Convert.ToInt32(objRst["variance"]) == 0 && Convert.ToInt32(objRst["ActualTime"]) == 0)
                 {
-                    strVar = "<tr bgColor='#cccc99'>	<td >" + objRst["projectname"] + " - " + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                    strVar = "<tr bgColor='#cccc99'>	<td >" + HttpUtility.HtmlEncode(objRst["projectname"] + "") + " - " + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                 }
                 else
                 {
-                    strVar = "<tr bgColor='white'>	<td >" + objRst["projectname"] + " - " + objRst["subject"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + objRst["AssignedTo"] + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
+                    strVar = "<tr bgColor='white'>	<td >" + HttpUtility.HtmlEncode(objRst["projectname"] + "") + " - " + HttpUtility.HtmlEncode(objRst["subject"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + HttpUtility.HtmlEncode(objRst["AssignedTo"] + "") + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["EstimatedTime"]) + "</td>	<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(objRst["ActualTime"]) + "</td>";
                 }
                 if (Convert.ToInt32(objRst["variance"]) < 0)
                 {
