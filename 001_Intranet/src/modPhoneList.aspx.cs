@@ -43,6 +43,7 @@ namespace Intranet
 			MySqlDataReader DataReader = DBActions.FillDataReader(SQL);
 			dg.DataSource = DataReader;
 			dg.DataBind();
+			DataReader.Close();
 			sortField = e.SortExpression;
 
 		}
