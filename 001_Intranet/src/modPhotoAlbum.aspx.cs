@@ -20,6 +20,12 @@ namespace Intranet
 			return false;
 		}
 
+		private static string JsEncode(string s)
+		{
+			// popImage writes the value as HTML, from a JS string, inside the href attribute
+			return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(s)));
+		}
+
 		#region " Windows Form Designer generated code "
 
 		private void Page_Load(object sender, System.EventArgs e)
@@ -39,7 +45,7 @@ namespace Intranet
 				while (DataReader.Read()){
 					grp =  ((Object)DataReader["PhotoGroup"]).ToString();
 					if (grp != prevgrp){
-						tmpRowHTML = "<table width=99% cellspacing=0 cellpadding=0><tr height=20 bgColor='#e0e7fb'><td  style='BORDER-TOP: white 1px solid; BORDER-LEFT: medium none; BORDER-BOTTOM: 1px inset' class=border2 align='left'  colSpan='2'>&nbsp;<font face=verdana size=1> " + ((Object)DataReader["PhotoGroup"]).ToString() + "</b></td></tr></table>";
+						tmpRowHTML = "<table width=99% cellspacing=0 cellpadding=0><tr height=20 bgColor='#e0e7fb'><td  style='BORDER-TOP: white 1px solid; BORDER-LEFT: medium none; BORDER-BOTTOM: 1px inset' class=border2 align='left'  colSpan='2'>&nbsp;<font face=verdana size=1> " + HttpUtility.HtmlEncode(((Object)DataReader["PhotoGroup"]).ToString()) + "</b></td></tr></table>";
 						prevgrp = grp;
 						grp = ((Object)DataReader["PhotoGroup"]).ToString();
 						litForms.Text = litForms.Text + tmpRowHTML;
@@ -50,7 +56,7 @@ namespace Intranet
 					}else{
 						desc = ((Object)DataReader["PhotoDesc"]).ToString()  ;	
 					}
-					tmpRowHTML = "<span ><a href=" + dblQuotes + "javascript:popImage('PhotoAlbum/" +  ((Object)DataReader["PhotoLoc"]).ToString()  + "','" + desc + "')" + dblQuotes + ">" + "<img  border=1 width=70 height=50 src='PhotoAlbum/" +  ((Object)DataReader["PhotoLoc"]).ToString() + "'></a>&nbsp;</span>";
+					tmpRowHTML = "<span ><a href=" + dblQuotes + "javascript:popImage('PhotoAlbum/" +  JsEncode(((Object)DataReader["PhotoLoc"]).ToString())  + "','" + JsEncode(desc) + "')" + dblQuotes + ">" + "<img  border=1 width=70 height=50 src=" + dblQuotes + "PhotoAlbum/" +  HttpUtility.HtmlEncode(((Object)DataReader["PhotoLoc"]).ToString()) + dblQuotes + "></a>&nbsp;</span>";
 					litForms.Text = litForms.Text + tmpRowHTML;
 
 				}
