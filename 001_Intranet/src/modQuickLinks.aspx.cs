@@ -33,7 +33,7 @@ namespace Intranet
             if (fAccess == "Y")
                 sqlStmt = "SELECT QuickLinkID,Substring(QuickLinkDesc,1,50) As QuickLinkDesc,QuickLinkURL FROM content_quicklinks order by QuickLinkDesc";
             else
-                sqlStmt = "select quicklinkurl,content_quicklinks.QuickLinkID,content_quicklinks.QuickLinkGroup,content_quicklinks.QuickLinkDesc from   content_quicklinks LEFT JOIN user_quicklinks_exclude ON user_quicklinks_exclude.QuickLinkID=content_quicklinks.QuickLinkID and user_quicklinks_exclude.UserID='" + strUserID + "' WHERE    (restricted='N' OR (Restricted='Y' AND content_quicklinks.QuickLinkID IN(SELECT QuickLinkID FROM     user_quicklinks_access WHERE user_quicklinks_access.UserID LIKE '" + strUserID + "'))) and content_quicklinks.QuickLinkID NOT IN(SELECT QuickLinkID FROM user_quicklinks_exclude WHERE user_quicklinks_exclude.UserID LIKE '" + strUserID + "') ORDER By QuickLinkGroup,QuickLinkDesc";
+                sqlStmt = "select quicklinkurl,content_quicklinks.QuickLinkID,content_quicklinks.QuickLinkGroup,content_quicklinks.QuickLinkDesc from   content_quicklinks LEFT JOIN user_quicklinks_exclude ON user_quicklinks_exclude.QuickLinkID=content_quicklinks.QuickLinkID and user_quicklinks_exclude.UserID='" + strUserID + "' WHERE    (restricted='N' OR (Restricted='Y' AND content_quicklinks.QuickLinkID IN(SELECT QuickLinkID FROM     user_quicklinks_access WHERE user_quicklinks_access.UserID = '" + strUserID + "'))) and content_quicklinks.QuickLinkID NOT IN(SELECT QuickLinkID FROM user_quicklinks_exclude WHERE user_quicklinks_exclude.UserID = '" + strUserID + "') ORDER By QuickLinkGroup,QuickLinkDesc";
 			objRst = objData.FillDataReader(sqlStmt);
             
 			rptQuickLinks.DataSource = objRst;
