@@ -129,6 +129,7 @@ namespace Intranet
 							strKPI = "<tr bgcolor='#d7dfe1' height=25><td colspan='6' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(myDataReader["clientname"].ToString()) + "</b></td></tr>";
 							strClientHolder2 = strClientHolder;
 							strClientHolder = myDataReader["clientname"].ToString();
+							strProjectHolder2 = "nothing";
 							litKPI.Text = litKPI.Text + strKPI;
 						}
 					// Rows with an empty project name add no project header and go under the last
@@ -233,6 +234,7 @@ namespace Intranet
 							strKPI = "<tr bgcolor='#d7dfe1' height=25><td colspan='6' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(myDataReader["clientname"].ToString()) + "</b></td></tr>";
 							strClientHolder2 = strClientHolder;
 							strClientHolder = myDataReader["clientname"].ToString();
+							strProjectHolder2 = "nothing";
 							litKPI.Text = litKPI.Text + strKPI;
 						}
 					if (myDataReader["projectname"].ToString() != "")
