@@ -100,7 +100,7 @@ namespace Intranet
 
 			OleDbConnection theConn = new OleDbConnection();
 			OleDbCommand theCmd = new OleDbCommand();
-			OleDbDataReader theRS;
+			OleDbDataReader theRS = null;
 
 			string strConn = "Provider=SQLOLEDB;Data Source=dashboard-db.example;" + "User ID=YOUR_USER_ID;Password=YOUR_PASSWORD;Initial Catalog=Dashboard;Connect Timeout=1";
 
@@ -140,6 +140,8 @@ namespace Intranet
 					strCategory = " Skillsetname LIKE '%nbbc%' ";
 				else if(this.lstCategory.SelectedItem.Text == "OCS")
 					strCategory = " Skillsetname LIKE '%ocs%' ";
+				else if(this.lstCategory.SelectedItem.Text == "CMS")
+					strCategory = " Skillsetname LIKE '%cms%' ";
 
 
 				string strSkillset="";
@@ -179,6 +181,12 @@ namespace Intranet
 			catch (Exception Ex)
 			{
 					
+			}
+			finally
+			{
+				if(theRS != null)
+					theRS.Close();
+				theConn.Close();
 			}
 		}
 
