@@ -126,6 +126,7 @@ namespace Intranet
 					SqlDataAdapter da = new SqlDataAdapter();
 					da.SelectCommand = new SqlCommand(strSQL,cn);
 					da.Fill(ds, "CardTest");	
+					cn.Close();
 					dgLocal.DataSource = ds;
 					dgLocal.AutoGenerateColumns = false;
 					foreach (DataColumn dc in ds.Tables[0].Columns)
