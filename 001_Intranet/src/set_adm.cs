@@ -29,10 +29,22 @@ namespace Intranet
 			string strSQL = "";
 			clsDatabaseStuff db = new clsDatabaseStuff();
 
-			string values = Request["UserID"].ToString();
+			string values = Request["UserID"];
+			if (values == null)
+				return;
 			string[] parts;
 			string color;
 			parts = values.Split('~');
+			if (parts.Length < 2)
+				return;
+			MySqlDataReader rsAdm = db.FillDataReader("SELECT Admin FROM user_info WHERE UserID = @UserID", new MySqlParameter("@UserID", parts[0]));
+			bool isAdmin = rsAdm.Read() && rsAdm["Admin"].ToString() == "Y";
+			rsAdm.Close();
+			if (!isAdmin)
+			{
+				Response.StatusCode = 403;
+				return;
+			}
 			color = parts[1];			
 			strSQL = "update intranet set adminhelpbox = '" + EscapeSql(color) + "'";					
 			db.ExecuteSQL(strSQL);	
