@@ -69,7 +69,7 @@ namespace Intranet
 			
 			if (File.Exists(Server.MapPath("/Intranet/Logo/logo.lgo")))
 				imgLogo.Text="<table cellpadding=0 cellspacing=0><tr><td style='border-top:1px inset;border-bottom:1px outset;border-left:2px outset;border-right:1px inset;'>" + 
-					"	<img border=0 src='file:///" + Server.MapPath("/Intranet/Logo/logo.lgo").Replace("\\","/") + "' Width='" + rs["LogoWidth"].ToString() + "' Height='" + rs["LogoHeight"].ToString() + "'></tr></table>";
+					"	<img border=0 src='/Intranet/Logo/logo.lgo' Width='" + rs["LogoWidth"].ToString() + "' Height='" + rs["LogoHeight"].ToString() + "'></tr></table>";
 			else
 				imgLogo.Text="<img src=graphics/logo-right2.gif border=0 >";
 
@@ -80,6 +80,15 @@ namespace Intranet
 		{
 			string strSQL = "";
 			clsDatabaseStuff db=new clsDatabaseStuff();
+			MySqlDataReader rsUser = db.FillDataReader("SELECT Password FROM user_info WHERE UserID = @UserID", new MySqlParameter("@UserID", Request["UserID"]));
+			bool canSet = rsUser.Read() && rsUser["Password"].ToString().Length < 1;
+			rsUser.Close();
+			if (!canSet)
+			{
+				lblError.Text = "Password cannot be set for this user.";
+				lblError.Visible = true;
+				return;
+			}
 			strSQL ="UPDATE user_info SET Password = '" + EscapeSql(txtPassword.Text) + "' WHERE UserID = '" + EscapeSql(Request["UserID"]) + "'";
 			db.ExecuteSQL(strSQL);			
 						
