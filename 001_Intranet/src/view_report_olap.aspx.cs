@@ -82,7 +82,7 @@ namespace Intranet
 				}
 				else //Updates Existing Record
 				{
-					mySQL="delete from data_reports_olapviews where reportid = " + SqlNumber(Request["ReportID"]) + " and viewname = '" + SqlText(Request["OrigViewName"]) + "'";
+					mySQL="delete from data_reports_olapviews where reportid = " + SqlNumber(Request["ReportID"]) + " and viewname = '" + SqlText(Request["OrigViewName"]) + "' and owner = '" + SqlText(mySession) + "'";
 					DatabaseStuff.ExecuteSQL(mySQL);
 
 					mySQL= "INSERT INTO data_reports_olapviews(ReportID,Owner,Public,ViewName,ViewDesc,Presentation) "
@@ -115,12 +115,12 @@ namespace Intranet
 				//Populate Select
 				mySelectSQL= mySelectSQL + "<option value=" + myDQ
 					+ (Server.HtmlEncode(MyDataReader["Presentation"].ToString())) + myDQ + ">" 
-					+ MyDataReader["ViewName"] + "</option>";
+					+ Server.HtmlEncode(MyDataReader["ViewName"].ToString()) + "</option>";
 
 				//Populate View Info
-				mySelectInfo=mySelectInfo + "<input type=hidden name=Desc" + count + " value='" + MyDataReader["ViewDesc"] + "'>" +
-					"<input type=hidden name=Owner" + count + " value='" + MyDataReader["Owner"] + "'>"
-					+ "<input type=hidden name=PublicView" + count + " value='" + MyDataReader["Public"] + "'>";
+				mySelectInfo=mySelectInfo + "<input type=hidden name=Desc" + count + " value='" + Server.HtmlEncode(MyDataReader["ViewDesc"].ToString()).Replace("'", "&#39;") + "'>" +
+					"<input type=hidden name=Owner" + count + " value='" + Server.HtmlEncode(MyDataReader["Owner"].ToString()).Replace("'", "&#39;") + "'>"
+					+ "<input type=hidden name=PublicView" + count + " value='" + Server.HtmlEncode(MyDataReader["Public"].ToString()).Replace("'", "&#39;") + "'>";
 
 				count = count+1;
 			}
