@@ -50,7 +50,7 @@ namespace IntranetAdmin
 			try
 			{						
 				Exception exc = Server.GetLastError();
-				if (exc != null)
+				if (exc != null && exc.InnerException != null)
 					exc = exc.InnerException;
 				
 				Session["ErrorMsg"] = exc.Message;
@@ -65,11 +65,20 @@ namespace IntranetAdmin
 			}
 			catch (Exception)
 			{			
+				Server.ClearError();
 				Response.Write("<font face=verdana size=2>We apologize, but an unrecoverable error has occurred. " + 
 					"<br>Please contact your administrator for assistance.  " +
-					"<br><br><b>Page:</b> " + Session["PageErrorOccured"] +
-					"<br><b>Error Message:</b> " + Session["ErrorMsg"]);
+					"<br><br><b>Page:</b> " + SessionText("PageErrorOccured") +
+					"<br><b>Error Message:</b> " + SessionText("ErrorMsg"));
 			}
+		}
+
+		private string SessionText(string key)
+		{
+			System.Web.SessionState.HttpSessionState s = Context.Session;
+			if (s == null || s[key] == null)
+				return "";
+			return s[key].ToString();
 		}
 
 		protected void Session_End(Object sender, EventArgs e)
