@@ -94,6 +94,7 @@ using System.Data.OleDb;
 					OleDbDataAdapter da = new OleDbDataAdapter(myOleDbCommand);
 				
 					da.Fill(ds,"tablename");
+					myOleDbConnection.Close();
                 
 					lstTables.DataTextField = "TABLE_NAME";
 					lstTables.DataSource = ds;
