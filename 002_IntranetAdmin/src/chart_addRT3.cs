@@ -144,9 +144,9 @@ if(!IsPostBack)
 				 Rcnt++;
 				 HColor = "#f4f4f4";
 				if(Request["ctype"]=="p")
-				strFL = strFL + "<tr  class='TableContent' bgColor='#e7e7e7'><td width=10px bgColor= " + HColor  + "  valign=middle></td><td width=90  bgColor= " + HColor  + ">" + myOleDbDataReader[0] + "</td><td    bgColor= " + HColor + " >" + myOleDbDataReader[1] + "</td></tr>";
+				strFL = strFL + "<tr  class='TableContent' bgColor='#e7e7e7'><td width=10px bgColor= " + HColor  + "  valign=middle></td><td width=90  bgColor= " + HColor  + ">" + HttpUtility.HtmlEncode(Convert.ToString(myOleDbDataReader[0])) + "</td><td    bgColor= " + HColor + " >" + HttpUtility.HtmlEncode(Convert.ToString(myOleDbDataReader[1])) + "</td></tr>";
 					else
-				strFL = strFL + "<tr  class='TableContent' bgColor='#e7e7e7'><td width=10px bgColor= " + HColor  + "  valign=middle></td><td width=90  bgColor= " + HColor  + ">" + myOleDbDataReader[0] + "</td><td    bgColor= " + HColor + " >" + myOleDbDataReader[1] + "</td></tr>";
+				strFL = strFL + "<tr  class='TableContent' bgColor='#e7e7e7'><td width=10px bgColor= " + HColor  + "  valign=middle></td><td width=90  bgColor= " + HColor  + ">" + HttpUtility.HtmlEncode(Convert.ToString(myOleDbDataReader[0])) + "</td><td    bgColor= " + HColor + " >" + HttpUtility.HtmlEncode(Convert.ToString(myOleDbDataReader[1])) + "</td></tr>";
 				}
 					Favorites.Text = Favorites.Text + strFL;
 
