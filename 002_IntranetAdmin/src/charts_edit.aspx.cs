@@ -461,6 +461,8 @@ namespace IntranetAdmin {
 							}
 							catch (Exception)
 							{
+								myCon.Close();
+								throw;
 							}
 
 						}
@@ -576,6 +578,8 @@ namespace IntranetAdmin {
 							}
 							catch (Exception)
 							{
+								myCon.Close();
+								throw;
 							}
 
 						}
@@ -829,6 +833,8 @@ namespace IntranetAdmin {
 					for (int i2 = 1; i2 <= Convert.ToInt16(Request["NumBarItems"]); i2++)
 						if (Request["Item" + i2 + "Group" + i + "Value"] != "")
 							ks += Request["Item" + i2 + "Group" + i + "Value"] + ",";
+						else if (Request["Item" + i2 + "Label"] != "")
+							ks += "0,";
 
 					ks = ks.Substring(0, ks.Length-1);
 
