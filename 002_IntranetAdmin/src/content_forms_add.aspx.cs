@@ -64,13 +64,13 @@ namespace IntranetAdmin
 
             string filetype = (String) FileName.PostedFile.ContentType ;
 
-			if (filetype == "application/octet-stream")
+			if (filetype == "application/octet-stream" || IsServerScript(FileName.PostedFile.FileName))
 			{
 				Response.Write("<script>alert('Cannot upload application files, documents only!')</script>");
 			}
 			else
 			{
-				string filename = (String) Path.GetFileName(FileName.PostedFile.FileName );
+				string filename = Guid.NewGuid().ToString("N") + "_" + (String) Path.GetFileName(FileName.PostedFile.FileName );
 				string savepath = clsDatabaseStuff.MapPortalPath("/Intranet//Documents/" + filename); 
 				FileName.PostedFile.SaveAs(savepath);
 			
@@ -86,6 +86,14 @@ namespace IntranetAdmin
 				
 				Response.Redirect("companyforms.aspx?fn=added");
 			}
+		}
+
+		private static bool IsServerScript(string name)
+		{
+			string n = Path.GetFileName(name).TrimEnd('.', ' ').ToLower();
+			if (n.IndexOf(':') >= 0) return true;
+			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".axd", ".asa", ".cer", ".cs", ".vb", ".config", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".php", ".shtml", ".shtm", ".stm", ".exe", ".dll", ".bat", ".cmd", ".ps1" };
+			return Array.IndexOf(blocked, Path.GetExtension(n)) >= 0;
 		}
 	}
 }
