@@ -70,6 +70,14 @@ namespace IntranetAdmin
 		}
 		#endregion
 
+		private static bool IsBlockedExtension(string ext)
+		{
+			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".axd", ".asa", ".cer", ".cdx",
+				".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".php",
+				".exe", ".dll", ".bat", ".cmd", ".ps1", ".vbs", ".shtml", ".stm" };
+			return Array.IndexOf(blocked, ext) >= 0;
+		}
+
 		private void cmdCancel_Click(object sender, System.EventArgs e)
 		{
 			Response.Redirect("companyforms.aspx");
@@ -86,13 +94,15 @@ namespace IntranetAdmin
             {
                 string filetype = (String)FileName.PostedFile.ContentType;
 
-                if (filetype == "application/octet-stream")
+                string ext = Path.GetExtension(Path.GetFileName(FileName.PostedFile.FileName).TrimEnd('.', ' ')).ToLowerInvariant();
+
+                if (filetype == "application/octet-stream" || IsBlockedExtension(ext))
                 {
                     Response.Write("<script>alert('Cannot upload application files, documents only!')</script>");
                     return;
                 }
 
-                filename = (String)Path.GetFileName(FileName.PostedFile.FileName);
+                filename = Guid.NewGuid().ToString("N") + "_" + (String)Path.GetFileName(FileName.PostedFile.FileName);
                 string savepath = clsDatabaseStuff.MapPortalPath("/Intranet//Documents/" + filename);
                 
                 FileName.PostedFile.SaveAs(savepath);
