@@ -105,6 +105,7 @@ namespace IntranetAdmin
             try {
                 objDB.ExecuteSQL(strSQL);
             } catch (Exception) {
+                throw;
             }
 
             Session["name"] = "";
