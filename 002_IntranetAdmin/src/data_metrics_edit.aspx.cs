@@ -173,6 +173,17 @@ namespace IntranetAdmin
 				"',DBType='" + EscapeSql(Session["dbtype"]) +
 				"',Active='" + Active +
 				"' WHERE MetricID = '" + EscapeSql(Request["ID"]) + "'";
+
+			try
+			{
+				db.ExecuteSQL( strSQL );
+			}
+			catch (Exception ee)
+			{
+				string x="";
+				x=ee.Message;
+				throw;
+			}
 		
 
 			Session["name"] = "";
@@ -186,15 +197,6 @@ namespace IntranetAdmin
 			Session["pwd"] = "";
 			Session["connstring"] ="";
 			
-			try
-			{
-				db.ExecuteSQL( strSQL );
-			}
-			catch (Exception ee)
-			{
-				string x="";
-				x=ee.Message;
-			}
 
 
 			Response.Redirect("metrics.aspx?fn=updated&UserID=" +Request["UserID"]);
