@@ -191,6 +191,12 @@ namespace IntranetAdmin
 				
 				// Extract the file name
 				string fileNameOnly = System.IO.Path.GetFileName(FileName.PostedFile.FileName);// get only the filename without the path
+				string ext = System.IO.Path.GetExtension(fileNameOnly.TrimEnd('.', ' ')).ToLower();
+				if (Array.IndexOf(new string[] {".aspx",".asp",".asa",".ascx",".ashx",".asmx",".asax",".axd",".cer",".cdx",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".soap",".rem",".master",".skin",".exe",".dll",".bat",".cmd",".php",".shtml",".shtm",".stm",".htr"}, ext) >= 0)
+				{
+					Response.Write("<script>alert('Select a valid document file!')</script>");
+					return ;
+				}
 
 				// Save the file 
 				string strPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + fileNameOnly);
@@ -198,7 +204,7 @@ namespace IntranetAdmin
 				
 				strSQL = "INSERT INTO data_reports(ReportType,ReportGroup,ReportName,ReportDesc,ReportURL,LastUpdated,Active) VALUES('Document','" + MySqlHelper.EscapeString(txtReportGroup.Text) + "','" + MySqlHelper.EscapeString(txtReportName.Text) + "','" + MySqlHelper.EscapeString(txtReportDesc.Text) + "','" + MySqlHelper.EscapeString(fileNameOnly) + "','" + strDateAndTime + "','Y')";			
 				try { objGeneric.ExecuteSQL(strSQL); }
-				catch (Exception) {}
+				catch (Exception) { System.IO.File.Delete(strPath); Response.Write("<script>alert('Error: the report could not be added.')</script>"); return; }
 				Response.Redirect ("reports.aspx?userid=" + Request["userid"] + "&fn=added");
 			}
 
@@ -207,7 +213,7 @@ namespace IntranetAdmin
 			{
 				strSQL = "INSERT INTO data_reports(ReportType,ReportGroup,ReportName,ReportDesc,ReportURL,LastUpdated,Active) VALUES('Link','" + MySqlHelper.EscapeString(txtReportGroup.Text) + "','" + MySqlHelper.EscapeString(txtReportName.Text) + "','" + MySqlHelper.EscapeString(txtReportDesc.Text) + "','" + MySqlHelper.EscapeString(txtReportLink.Value) + "','" + strDateAndTime + "','Y')";
 				try { objGeneric.ExecuteSQL(strSQL); }
-				catch (Exception) {}
+				catch (Exception) { Response.Write("<script>alert('Error: the report could not be added.')</script>"); return; }
 				Response.Redirect ("reports.aspx?userid=" + Request["userid"] + "&fn=added");
 			}
 
@@ -216,7 +222,7 @@ namespace IntranetAdmin
 			{
 				strSQL = "INSERT INTO data_reports(ReportType,ReportGroup,ReportName,ReportDesc,ReportURL,LastUpdated,Active,OLAPServer,OLAPDB,OLAPCube) VALUES('OLAP','" + MySqlHelper.EscapeString(txtReportGroup.Text) + "','" + MySqlHelper.EscapeString(txtReportName.Text) + "','" + MySqlHelper.EscapeString(txtReportDesc.Text) + "','view_report_olap.aspx','" + strDateAndTime + "','Y','" + MySqlHelper.EscapeString(txtOLAPServer.Value) + "','" + MySqlHelper.EscapeString(txtOLAPDB.Value) + "','" + MySqlHelper.EscapeString(txtOLAPCube.Value) +	"')";
 				try { objGeneric.ExecuteSQL(strSQL); }
-				catch (Exception) {}
+				catch (Exception) { Response.Write("<script>alert('Error: the report could not be added.')</script>"); return; }
 				Response.Redirect ("reports.aspx?userid=" + Request["userid"] + "&fn=added");
 			}
 		}
@@ -239,7 +245,7 @@ namespace IntranetAdmin
 			if (DatabaseType.SelectedItem.Text == "Access")
 				sqlDatabaseConnection.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + txtDBName.Text + ";Persist Security Info=False";						
 			if (DatabaseType.SelectedItem.Text == "Oracle")
-				sqlDatabaseConnection.ConnectionString = "Provider=\\OraOLEDB.Oracle.1\\;User ID=" + txtUserID.Text + ";Password=" + txtPassword.Text + ";;Connection Timeout=1;Data Source=" + txtServerName.Text + ";Persist Security Info=False";
+				sqlDatabaseConnection.ConnectionString = "Provider=OraOLEDB.Oracle.1;User ID=" + txtUserID.Text + ";Password=" + txtPassword.Text + ";;Connection Timeout=1;Data Source=" + txtDBName.Text + ";Persist Security Info=False";
 			
 			try
 			{
@@ -254,7 +260,7 @@ namespace IntranetAdmin
 			}
 
 			if (stat == "")
-				Response.Redirect ("reports_addRT2.aspx?workid=" + Request["workid"] + "&editor1=" + Server.UrlEncode(Request["editor1"]) + "&connstring=" + sqlDatabaseConnection.ConnectionString + "&rdesc=" + txtReportDesc.Text.Replace("'","") + "&rgroup=" + txtReportGroup.Text.Replace("'","") + "&rname=" + txtReportName.Text.Replace("'","") + "&dbtype=" + DatabaseType.SelectedItem.Text + "&svrname=" + txtServerName.Text.Replace("~","\\") + "&dbname=" + txtDBName.Text.Replace("~","\\") + "&uid=" + txtUserID.Text + "&pwd=" + txtPassword.Text + "&userid=" + Request["userid"] + "&id=" + Request["id"] + "&fn=" + Request["fn"]);
+				Response.Redirect ("reports_addRT2.aspx?workid=" + Server.UrlEncode(Request["workid"]) + "&editor1=" + Server.UrlEncode(Request["editor1"]) + "&connstring=" + Server.UrlEncode(sqlDatabaseConnection.ConnectionString) + "&rdesc=" + Server.UrlEncode(txtReportDesc.Text.Replace("'","")) + "&rgroup=" + Server.UrlEncode(txtReportGroup.Text.Replace("'","")) + "&rname=" + Server.UrlEncode(txtReportName.Text.Replace("'","")) + "&dbtype=" + Server.UrlEncode(DatabaseType.SelectedItem.Text) + "&svrname=" + Server.UrlEncode(txtServerName.Text.Replace("~","\\")) + "&dbname=" + Server.UrlEncode(txtDBName.Text.Replace("~","\\")) + "&uid=" + Server.UrlEncode(txtUserID.Text) + "&pwd=" + Server.UrlEncode(txtPassword.Text) + "&userid=" + Server.UrlEncode(Request["userid"]) + "&id=" + Server.UrlEncode(Request["id"]) + "&fn=" + Server.UrlEncode(Request["fn"]));
 		}
 		#endregion
 	}
