@@ -199,7 +199,8 @@ namespace IntranetAdmin
 					strReportName = this.lblSelectedFile.Text;
 				else
 				{
-					if(strFileName1 == "application/octet-stream" || MimeMapping.GetMimeMapping(Path.GetFileName(FileName.PostedFile.FileName)) == "application/octet-stream")
+					string ext = Path.GetExtension(Path.GetFileName(FileName.PostedFile.FileName).TrimEnd('.', ' ')).ToLower();
+					if(strFileName1 == "application/octet-stream" || Array.IndexOf(new string[] {".aspx",".asp",".asa",".ascx",".ashx",".asmx",".asax",".axd",".cer",".cdx",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".soap",".rem",".master",".skin",".exe",".dll",".bat",".cmd",".php",".shtml",".shtm",".stm",".htr"}, ext) >= 0 || MimeMapping.GetMimeMapping(Path.GetFileName(FileName.PostedFile.FileName)) == "application/octet-stream")
 					{
 						Response.Write("<script>alert('Cannot upload application files, documents only!')</script>");
 						return;
@@ -221,6 +222,8 @@ namespace IntranetAdmin
 				catch(Exception ex)
 				{
 					
+					Response.Write("<script>alert('Report could not be saved.')</script>");
+					return;
 				}
 
 				Response.Redirect("reports.aspx?userid="+Request["userid"]+"&fn=updated");
@@ -238,6 +241,8 @@ namespace IntranetAdmin
 				catch(Exception ex)
 				{
 					
+					Response.Write("<script>alert('Report could not be saved.')</script>");
+					return;
 				}
 
 				Response.Redirect("reports.aspx?userid="+Request["userid"]+"&fn=updated");	
@@ -263,6 +268,8 @@ namespace IntranetAdmin
 				catch(Exception ex)
 				{
 					
+					Response.Write("<script>alert('Report could not be saved.')</script>");
+					return;
 				}
 
 				Response.Redirect("reports.aspx?userid="+Request["userid"]+"&fn=updated");	
