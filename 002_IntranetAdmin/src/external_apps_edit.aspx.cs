@@ -26,7 +26,7 @@ namespace IntranetAdmin
 		{
                     if (!IsPostBack)
                     {
-                        lblAppNum.Text = Request["ID"];
+                        lblAppNum.Text = HttpUtility.HtmlEncode(Request["ID"]);
                         clsDatabaseStuff myDB = new clsDatabaseStuff();
                         MySql.Data.MySqlClient.MySqlDataReader rdr;
                         String sSQL = "";
