@@ -63,9 +63,14 @@ namespace IntranetAdmin
 			return fullPath;
 		}
 
+		private string UrlParam(string value)
+		{
+			return Server.UrlEncode(value == null ? "" : value).Replace("'", "%27");
+		}
+
 		private void cmdPreview_ServerClick(object sender, System.EventArgs e)
 		{
-			Response.Redirect("preview.aspx?elm1=" + Request["elm1"]);		
+			Response.Redirect("preview.aspx?elm1=" + Server.UrlEncode(Request["elm1"]));		
 			Response.Write(Request["elm1"]);
 
 		}
@@ -122,7 +127,7 @@ namespace IntranetAdmin
 				db.ExecuteSQL(strSQL);
 		    }
 
-			Response.Write("<script>opener.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Request["Colors"] + "&Key=" + Request["Key"] + "&fn=setTab&TabName=Tab_" + Server.UrlEncode(tmpTabName) + "&userid=" + Request["UserID"] + 
+			Response.Write("<script>opener.document.location.href='/Intranet/intranet_top.aspx?Colors=" + UrlParam(Request["Colors"]) + "&Key=" + UrlParam(Request["Key"]) + "&fn=setTab&TabName=Tab_" + Server.UrlEncode(tmpTabName) + "&userid=" + UrlParam(Request["UserID"]) + 
 				"';        opener.parent.fr_main.location.href='/Intranet/TabContent/" + tmpFileName + "';        window.close()</script>");
 
 		}
