@@ -81,7 +81,7 @@
                 string grp = Request["txtGroup"];
                 string targtgoalop = Request["lstTargetGoal"];
                 double uplimit = 0;
-                if (Request["txtUpperLimit"] != "") uplimit = Convert.ToDouble(Request["txtUpperLimit"]);
+                if (Request["txtUpperLimit"] != "") uplimit = SqlNumber(Request["txtUpperLimit"]);
                 string targetgoalop = Request["lstTargetGoal"];
                 string targt = Request["txtTargetGoal"];
                 string curval = "0";
@@ -115,17 +115,17 @@
                     curval = Request["txtCurrentValue"];
                 }
                 double z1frm = 0;
-                if (Request["txtZone1From"] != "") z1frm = Convert.ToDouble(Request["txtZone1From"]);
+                if (Request["txtZone1From"] != "") z1frm = SqlNumber(Request["txtZone1From"]);
                 double z1to = 0;
-                if (Request["txtZone1To"] != "") z1to = Convert.ToDouble(Request["txtZone1To"]);
+                if (Request["txtZone1To"] != "") z1to = SqlNumber(Request["txtZone1To"]);
                 double z2frm = 0;
-                if (Request["txtZone2From"] != "") z2frm = Convert.ToDouble(Request["txtZone2From"]);
+                if (Request["txtZone2From"] != "") z2frm = SqlNumber(Request["txtZone2From"]);
                 double z2to = 0;
-                if (Request["txtZone2To"] != "") z2to = Convert.ToDouble(Request["txtZone2To"]);
+                if (Request["txtZone2To"] != "") z2to = SqlNumber(Request["txtZone2To"]);
                 double z3frm = 0;
-                if (Request["txtZone3From"] != "") z3frm = Convert.ToDouble(Request["txtZone3From"]);
+                if (Request["txtZone3From"] != "") z3frm = SqlNumber(Request["txtZone3From"]);
                 double z3to = 0;
-                if (Request["txtZone3To"] != "") z3to = Convert.ToDouble(Request["txtZone3To"]);
+                if (Request["txtZone3To"] != "") z3to = SqlNumber(Request["txtZone3To"]);
 
                 strSQL = "delete from data_tmp_kpi where UserID = '" + SqlText(Request["userid"]) + "'";
                 oDB.ExecuteSQL(strSQL);
@@ -133,7 +133,7 @@
                 oDB.ExecuteSQL(strSQL);
 
                 litJS.Text = "setPreview2()";
-                litJS2.Text = "kpi_preview.aspx?userid=" + Request["userid"];
+                litJS2.Text = "kpi_preview.aspx?userid=" + HttpUtility.UrlEncode(Request["userid"]);
             }
             else
                 litJS2.Text = "/Intranet/blank.html";
@@ -164,27 +164,27 @@
             string grp = Request["txtGroup"];
             string targtgoalop = Request["lstTargetGoal"];
             double uplimit = 0;
-            if (Request["txtUpperLimit"] != "") uplimit = Convert.ToDouble(Request["txtUpperLimit"]);
+            if (Request["txtUpperLimit"] != "") uplimit = SqlNumber(Request["txtUpperLimit"]);
             string targetgoalop = Request["lstTargetGoal"];
             string targt = Request["txtTargetGoal"];
             double curval = 0;
             if (Request["txtCurrentValue"].ToString() != "" && Request["txtCurrentValue"].ToString() != "DBValue Selected")
             {
-                curval = Convert.ToDouble(Request["txtCurrentValue"]);
+                curval = SqlNumber(Request["txtCurrentValue"]);
             }
 
             double z1frm = 0;
-            if (Request["txtZone1From"] != "") z1frm = Convert.ToDouble(Request["txtZone1From"]);
+            if (Request["txtZone1From"] != "") z1frm = SqlNumber(Request["txtZone1From"]);
             double z1to = 0;
-            if (Request["txtZone1To"] != "") z1to = Convert.ToDouble(Request["txtZone1To"]);
+            if (Request["txtZone1To"] != "") z1to = SqlNumber(Request["txtZone1To"]);
             double z2frm = 0;
-            if (Request["txtZone2From"] != "") z2frm = Convert.ToDouble(Request["txtZone2From"]);
+            if (Request["txtZone2From"] != "") z2frm = SqlNumber(Request["txtZone2From"]);
             double z2to = 0;
-            if (Request["txtZone2To"] != "") z2to = Convert.ToDouble(Request["txtZone2To"]);
+            if (Request["txtZone2To"] != "") z2to = SqlNumber(Request["txtZone2To"]);
             double z3frm = 0;
-            if (Request["txtZone3From"] != "") z3frm = Convert.ToDouble(Request["txtZone3From"]);
+            if (Request["txtZone3From"] != "") z3frm = SqlNumber(Request["txtZone3From"]);
             double z3to = 0;
-            if (Request["txtZone3To"] != "") z3to = Convert.ToDouble(Request["txtZone3To"]);
+            if (Request["txtZone3To"] != "") z3to = SqlNumber(Request["txtZone3To"]);
 
             strSQL = "delete from data_tmp_kpi where UserID = '" + SqlText(Request["userid"]) + "'";
             oDB.ExecuteSQL(strSQL);
@@ -205,6 +205,8 @@
             {
                 string err = ex.Message;
                 string errid = "";
+                Response.Write("<script>alert('Error: the KPI could not be added.')</script>");
+                return;
             }
 
 
