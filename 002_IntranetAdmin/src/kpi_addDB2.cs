@@ -94,7 +94,14 @@ namespace IntranetAdmin
 						System.Data.DataSet dsGetRecords = new System.Data.DataSet();
 						System.Data.OleDb.OleDbDataAdapter da = new System.Data.OleDb.OleDbDataAdapter(cmd);
 
-							da.Fill(dsGetRecords, "tablename");
+							try
+							{
+								da.Fill(dsGetRecords, "tablename");
+							}
+							finally
+							{
+								cn.Close();
+							}
 
 						lstTables.DataTextField = "TABLE_NAME";
 						lstTables.DataSource = dsGetRecords;
