@@ -70,7 +70,7 @@ namespace IntranetAdmin
 							{
 								strBGcolor = "#E7E7E7";
 	
-								strRes = strRes + "<tr  class='TableContent' bgColor='#e7e7e7'><td width=10px bgColor= " + strBGcolor + "  valign=middle><input type='radio' name='Reports' onclick='hdnRowID.value=" + ORdr[0] + "'> </td><td width=90  bgColor= " + strBGcolor + ">" + ORdr[0] + "</td><td    bgColor= " + strBGcolor + " >" + ORdr[1] + "</td><td    bgColor= " + strBGcolor + " >" + ORdr[2] + "</td></tr>";
+								strRes = strRes + "<tr  class='TableContent' bgColor='#e7e7e7'><td width=10px bgColor= " + strBGcolor + "  valign=middle><input type='radio' name='Reports' onclick='hdnRowID.value=&quot;" + JsAttr(ORdr[0]) + "&quot;'> </td><td width=90  bgColor= " + strBGcolor + ">" + HttpUtility.HtmlEncode(Convert.ToString(ORdr[0])) + "</td><td    bgColor= " + strBGcolor + " >" + HttpUtility.HtmlEncode(Convert.ToString(ORdr[1])) + "</td><td    bgColor= " + strBGcolor + " >" + HttpUtility.HtmlEncode(Convert.ToString(ORdr[2])) + "</td></tr>";
 
 
 							}
@@ -86,6 +86,7 @@ namespace IntranetAdmin
 					}
 					catch (System.Exception exp)
 					{
+						conn.Close();
 						if(exp.Message.ToString().StartsWith("SELECT permission denied"))
 						{
 							Response.Write("<script>alert('Must grant SELECT permissions for the base table!')</script>");	
@@ -139,6 +140,13 @@ namespace IntranetAdmin
 				Response.Redirect("kpi_edit.aspx?fn=next&id=" + Request["id"] + "&qid=" + hdnRowID.Value + "&key=" + Request["key"] + "&userid=" + Request["userid"] + "&vw=" + Request["vw"]);
 			else
 				Response.Redirect("kpi_add.aspx?rt=Y&id=" + hdnRowID.Value + "&key=" + Request["key"] + "&userid=" + Request["userid"] + "&vw=" + Request["vw"]);
+		}
+
+		private static string JsAttr(object v)
+		{
+			string s = Convert.ToString(v);
+			s = s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("'", "\\'").Replace("\r", "\\r").Replace("\n", "\\n");
+			return HttpUtility.HtmlEncode(s).Replace("'", "&#39;");
 		}
 
 		private void cmdPrev_Click(object sender, System.Web.UI.ImageClickEventArgs e)
