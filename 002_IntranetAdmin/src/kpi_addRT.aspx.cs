@@ -70,7 +70,7 @@
                 }
 
                 lblError.Visible = false;
-                if (Session["dbtype"] != null) if (Session["dbtype"].ToString() != "") DatabaseType.Items.FindByText(Session["dbtype"].ToString()).Selected = true;
+                if (Session["dbtype"] != null) if (Session["dbtype"].ToString() != "") { DatabaseType.ClearSelection(); DatabaseType.Items.FindByText(Session["dbtype"].ToString()).Selected = true; }
                 if (Session["svrname"] != null) if (Session["svrname"].ToString() != "") txtServerName.Text = Session["svrname"].ToString().Replace("~", @"\");
                 if (Session["dbname"] != null) if (Session["dbname"].ToString() != "") txtDBName.Text = Session["dbname"].ToString().Replace("~", @"\");
                 if (Session["uid"] != null) if (Session["uid"].ToString() != "") txtUserID.Text = Session["uid"].ToString();
@@ -176,11 +176,11 @@
             if (DatabaseType.SelectedItem.Text == "Oracle")
             {
                 OleDbConnectionStringBuilder csb = new OleDbConnectionStringBuilder();
-                csb.Provider = "\\OraOLEDB.Oracle.1\\";
+                csb.Provider = "OraOLEDB.Oracle.1";
                 csb["User ID"] = txtUserID.Text;
                 csb["Password"] = txtPassword.Text;
                 csb["Connection Timeout"] = 1;
-                csb.DataSource = txtServerName.Text;
+                csb.DataSource = txtDBName.Text;
                 csb.PersistSecurityInfo = false;
                 myConn.ConnectionString = csb.ConnectionString;
             }
