@@ -44,6 +44,13 @@ namespace IntranetAdmin
 			return value.ToString().Replace("\\", "\\\\").Replace("'", "''");
 		}
 
+		private static double SqlNumber(string value)
+		{
+			double number = 0;
+			double.TryParse(value, out number);
+			return number;
+		}
+
 		private static string KPIValueQuery(string id)
 		{
 			decimal kpiId = decimal.Parse(id, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture);
@@ -162,7 +169,7 @@ namespace IntranetAdmin
 					double Upperlimit=0.0;
 
 					if(Request["txtUpperLimit"] != "")
-						Upperlimit = Convert.ToDouble(Request["txtUpperLimit"]);
+						Upperlimit = SqlNumber(Request["txtUpperLimit"]);
 
 					string strTargetGoalOp = Request["lstTargetGoal"];
 					string TargetGoal = Request["txtTargetGoal"];
@@ -211,29 +218,29 @@ namespace IntranetAdmin
 
 					double Zone1From=0.0;
 					if(Request["txtZone1From"] != "")
-						Zone1From = Convert.ToDouble(Request["txtZone1From"]);
+						Zone1From = SqlNumber(Request["txtZone1From"]);
 
 					double Zone1To=0.0;
 					if(Request["txtZone1To"] != "")
-						Zone1To = Convert.ToDouble(Request["txtZone1To"]);
+						Zone1To = SqlNumber(Request["txtZone1To"]);
 
 
 					double Zone2From=0.0;
 					if(Request["txtZone2From"] != "")
-						Zone2From = Convert.ToDouble(Request["txtZone2From"]);
+						Zone2From = SqlNumber(Request["txtZone2From"]);
 
 					double Zone2To=0.0;
 					if(Request["txtZone2To"] != "")
-						Zone2To = Convert.ToDouble(Request["txtZone2To"]);
+						Zone2To = SqlNumber(Request["txtZone2To"]);
 
 
 					double Zone3From=0.0;
 					if(Request["txtZone3From"] != "")
-						Zone3From = Convert.ToDouble(Request["txtZone3From"]);
+						Zone3From = SqlNumber(Request["txtZone3From"]);
 
 					double Zone3To=0.0;
 					if(Request["txtZone3To"] != "")
-						Zone3To = Convert.ToDouble(Request["txtZone3To"]);
+						Zone3To = SqlNumber(Request["txtZone3To"]);
 
 					strSQL = "delete from data_tmp_kpi where UserID = '" + SqlText(Request["userid"]) + "'";
 					MyData.ExecuteSQL(strSQL);
@@ -243,7 +250,7 @@ namespace IntranetAdmin
 
 
 			litJS.Text = "setPreview2()";
-			litJS2.Text = "kpi_preview.aspx?userid=" + Request["userid"] + "&vw=" + Request["vw"] + "&key=" + Request["key"] + "";
+			litJS2.Text = "kpi_preview.aspx?userid=" + HttpUtility.UrlEncode(Request["userid"]) + "&vw=" + HttpUtility.UrlEncode(Request["vw"]) + "&key=" + HttpUtility.UrlEncode(Request["key"]) + "";
 
 				}
 					else
@@ -302,7 +309,7 @@ namespace IntranetAdmin
 				double Upperlimit=0.0;
 
 				if(Request["txtUpperLimit"] != "")
-				  Upperlimit = Convert.ToDouble(Request["txtUpperLimit"]);
+				  Upperlimit = SqlNumber(Request["txtUpperLimit"]);
 
 
 				string strTargetGoalOp = Request["lstTargetGoal"];
@@ -310,27 +317,27 @@ namespace IntranetAdmin
 
 				double Zone1From=0.0;
 				if(Request["txtZone1From"] != "")
-					Zone1From = Convert.ToDouble(Request["txtZone1From"]);
+					Zone1From = SqlNumber(Request["txtZone1From"]);
 
 				double Zone1To=0.0;
 				if(Request["txtZone1To"] != "")
-					Zone1To = Convert.ToDouble(Request["txtZone1To"]);
+					Zone1To = SqlNumber(Request["txtZone1To"]);
 
 				double Zone2From=0.0;
 				if(Request["txtZone2From"] != "")
-				   Zone2From = Convert.ToDouble(Request["txtZone2From"]);
+				   Zone2From = SqlNumber(Request["txtZone2From"]);
 
 				double Zone2To=0.0;
 				if(Request["txtZone2To"] != "")
-				   Zone2To = Convert.ToDouble(Request["txtZone2To"]);
+				   Zone2To = SqlNumber(Request["txtZone2To"]);
 
 				double Zone3From=0.0;
 				if(Request["txtZone3From"] != "")
-					Zone3From = Convert.ToDouble(Request["txtZone3From"]);
+					Zone3From = SqlNumber(Request["txtZone3From"]);
 
 				double Zone3To=0.0;
 				if(Request["txtZone3To"] != "")
-					Zone3To = Convert.ToDouble(Request["txtZone3To"]);
+					Zone3To = SqlNumber(Request["txtZone3To"]);
 
 				String chkStatus;
 
