@@ -37,8 +37,8 @@ namespace IntranetAdmin
             {
 
 
-                KPI.Text = KPI.Text + "<table width=100% border=0 align=center><tr><td>&nbsp;</td><td align=center><font style='font-family:Arial;font-size:13;color:#2e2985'><b>" + MyDataReader["KPIName"].ToString() +"</td></tr>";
-                KPI.Text = KPI.Text + "<tr><td>&nbsp;</td><td align=center><font style='font-family:Arial;font-size:11;color:#2e2985'>Target Goal: " + MyDataReader["TargetGoalOperator"].ToString() + " " + MyDataReader["TargetGoal"].ToString() +  "</td></tr>";
+                KPI.Text = KPI.Text + "<table width=100% border=0 align=center><tr><td>&nbsp;</td><td align=center><font style='font-family:Arial;font-size:13;color:#2e2985'><b>" + HttpUtility.HtmlEncode(MyDataReader["KPIName"].ToString()) +"</td></tr>";
+                KPI.Text = KPI.Text + "<tr><td>&nbsp;</td><td align=center><font style='font-family:Arial;font-size:11;color:#2e2985'>Target Goal: " + HttpUtility.HtmlEncode(MyDataReader["TargetGoalOperator"].ToString()) + " " + HttpUtility.HtmlEncode(MyDataReader["TargetGoal"].ToString()) +  "</td></tr>";
                 KPI.Text = KPI.Text + "<tr><td>&nbsp;</td><td align=center><img src='kpi_image.aspx?userid=" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlEncode(Request["userid"])) + "'></td></tr></table>";
             
             }
