@@ -73,6 +73,7 @@ namespace IntranetAdmin
                     System.Data.DataSet ds = new System.Data.DataSet();
                     System.Data.OleDb.OleDbDataAdapter ad = new System.Data.OleDb.OleDbDataAdapter(da);
                     ad.Fill(ds, "tablename");
+                    cnTran.Close();
                     lstTables.DataTextField = "TABLE_NAME";
                     lstTables.DataSource = ds;
                     lstTables.DataBind();
