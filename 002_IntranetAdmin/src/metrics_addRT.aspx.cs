@@ -64,8 +64,10 @@ namespace IntranetAdmin
                 }
                 this.lblError.Visible = false;
 
-                if (Session["dbtype"] != null && Session["dbtype"].ToString() != "")
+                if (Session["dbtype"] != null && Session["dbtype"].ToString() != "") {
+                    this.DatabaseType.ClearSelection();
                     this.DatabaseType.Items.FindByText(Session["dbtype"].ToString()).Selected = true;
+                }
                 if (Session["svrname"] != null && Session["svrname"].ToString() != "")
                     this.txtServerName.Text = Session["svrname"].ToString().Replace("~", "\\");
                 if (Session["dbname"] != null && Session["dbname"].ToString() != "")
@@ -167,11 +169,11 @@ namespace IntranetAdmin
             // Oracle
             if (DatabaseType.SelectedItem.Text == "Oracle") {
                 System.Data.OleDb.OleDbConnectionStringBuilder csbOracle = new System.Data.OleDb.OleDbConnectionStringBuilder();
-                csbOracle.Provider = "\\OraOLEDB.Oracle.1\\";
+                csbOracle.Provider = "OraOLEDB.Oracle.1";
                 csbOracle["User ID"] = txtUserID.Text;
                 csbOracle["Password"] = txtPassword.Text;
                 csbOracle["Connection Timeout"] = "1";
-                csbOracle.DataSource = txtServerName.Text;
+                csbOracle.DataSource = txtDBName.Text;
                 csbOracle.PersistSecurityInfo = false;
                 cnDB.ConnectionString = csbOracle.ConnectionString;
             }
