@@ -59,7 +59,7 @@ namespace IntranetAdmin
 					
 						// insert a subtitle row
 						DataRow nr = ds.Tables[0].NewRow();
-						nr["PhotoGroup"] = ds.Tables[0].Rows[i]["PhotoGroup"].ToString() + "<font>&nbsp;</font>";
+						nr["PhotoGroup"] = HttpUtility.HtmlEncode(ds.Tables[0].Rows[i]["PhotoGroup"].ToString()) + "<font>&nbsp;</font>";
 						nr["PhotoName"] = "SubHead";
 
 						ds.Tables[0].Rows.InsertAt(nr, i);
