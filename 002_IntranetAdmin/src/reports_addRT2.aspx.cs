@@ -210,6 +210,7 @@ namespace IntranetAdmin
 				OleDbDataAdapter myOracledapt=new OleDbDataAdapter(myOracleCommand);
 
 				myOracledapt.Fill(myOracleds,"tablename");
+				myOracleConn.Close();
 				lstTables.DataTextField="TABLE_NAME";
 				lstTables.DataSource=myOracleds;
 				lstTables.DataBind();
@@ -280,7 +281,7 @@ namespace IntranetAdmin
 		{
 
 
-			Response.Redirect("reports_add.aspx?workid=" + Request["workid"] + "&editor1=" + Server.UrlEncode(Request["editor1"]) + "&rname=" + Request["rname"] + "&rgroup=" + Request["rgroup"] + "&rdesc=" + Request["rdesc"] + "&dbtype=" + Request["dbtype"] + "&svrname=" + Request["svrname"] + "&dbname=" + Request["dbname"] + "&uid=" + Request["uid"] + "&pwd=" + Request["pwd"] + "&rd=rt&fn=" + Request["fn"] + "&id=" + Request["id"] + "&userID=" + Request["UserID"]);				
+			Response.Redirect("reports_add.aspx?workid=" + Server.UrlEncode(Request["workid"]) + "&editor1=" + Server.UrlEncode(Request["editor1"]) + "&rname=" + Server.UrlEncode(Request["rname"]) + "&rgroup=" + Server.UrlEncode(Request["rgroup"]) + "&rdesc=" + Server.UrlEncode(Request["rdesc"]) + "&dbtype=" + Server.UrlEncode(Request["dbtype"]) + "&svrname=" + Server.UrlEncode(Request["svrname"]) + "&dbname=" + Server.UrlEncode(Request["dbname"]) + "&uid=" + Server.UrlEncode(Request["uid"]) + "&pwd=" + Server.UrlEncode(Request["pwd"]) + "&rd=rt&fn=" + Server.UrlEncode(Request["fn"]) + "&id=" + Server.UrlEncode(Request["id"]) + "&userID=" + Server.UrlEncode(Request["UserID"]));				
 
 
 
@@ -316,7 +317,7 @@ namespace IntranetAdmin
 			
 			//go to get report columns screen...
 
-			Response.Redirect("reports_addRT3.aspx?workid=" + Request["workid"] + "&editor1=" + Server.UrlEncode(Request["richEdit0"]) + "&connstring=" + Request["connstring"] + "&tItem=" + Server.UrlEncode(strContent) + "&rsourcetype=" + strType + "&rname=" + Request["rname"] + "&rgroup=" + Request["rgroup"] + "&rdesc=" + Request["rdesc"] + "&dbtype=" + Request["dbtype"] + "&svrname=" + Request["svrname"] + "&dbname=" + Request["dbname"] + "&uid=" + Request["uid"] + "&pwd=" + Request["pwd"] + "&rd=rt&fn=" + Request["fn"] + "&id=" + Request["id"] + "&userID=" + Request["UserID"]);	
+			Response.Redirect("reports_addRT3.aspx?workid=" + Server.UrlEncode(Request["workid"]) + "&editor1=" + Server.UrlEncode(Request["richEdit0"]) + "&connstring=" + Server.UrlEncode(Request["connstring"]) + "&tItem=" + Server.UrlEncode(strContent) + "&rsourcetype=" + strType + "&rname=" + Server.UrlEncode(Request["rname"]) + "&rgroup=" + Server.UrlEncode(Request["rgroup"]) + "&rdesc=" + Server.UrlEncode(Request["rdesc"]) + "&dbtype=" + Server.UrlEncode(Request["dbtype"]) + "&svrname=" + Server.UrlEncode(Request["svrname"]) + "&dbname=" + Server.UrlEncode(Request["dbname"]) + "&uid=" + Server.UrlEncode(Request["uid"]) + "&pwd=" + Server.UrlEncode(Request["pwd"]) + "&rd=rt&fn=" + Server.UrlEncode(Request["fn"]) + "&id=" + Server.UrlEncode(Request["id"]) + "&userID=" + Server.UrlEncode(Request["UserID"]));	
 		}
 
 	}
