@@ -57,13 +57,11 @@ namespace IntranetAdmin{
 				strSQL = "select documentid as reportid,documentgroup As reportgroup,documentname as reportname,documentdesc as reportdesc,documentloc as reporturl,'' as restricted,'' as lastupdated,'Y' as active from content_formsdocs order by reportgroup,reportname";
 				
 				
-				MySqlDataReader dr;
 				DataSet ds = new DataSet();
 				string strConn = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
 				MySqlConnection objConnection = new MySqlConnection(strConn);
 				MySqlDataAdapter da = new MySqlDataAdapter(new MySqlCommand(strSQL,objConnection));
 
-				dr = objDatabaseStuff.FillDataReader(strSQL);
 				da.Fill(ds,"tmp");
 
 				objConnection.Close();
@@ -78,7 +76,7 @@ namespace IntranetAdmin{
 					{
 						tmpString = tmpChange;
 						DataRow newRow = ds.Tables[0].NewRow();
-						newRow["ReportGroup"] = ds.Tables[0].Rows[x]["ReportGroup"].ToString() + "<font>&nbsp;</font>";
+						newRow["ReportGroup"] = HttpUtility.HtmlEncode(ds.Tables[0].Rows[x]["ReportGroup"].ToString()) + "<font>&nbsp;</font>";
 						newRow["ReportDesc"] = "SubHead";
 						ds.Tables[0].Rows.InsertAt(newRow,x);
 						x++;
