@@ -173,7 +173,7 @@ namespace IntranetAdmin
 	
 			if(rdDocRep.Checked)
 			{
-				sSQL="select max(tabid) As MaxID from intranet_tabs where tabid <1000";
+				sSQL="select ifnull(max(tabid),0) As MaxID from intranet_tabs where tabid <1000";
 				MySql.Data.MySqlClient.MySqlDataReader dr = dbobj.FillDataReader(sSQL);
 				dr.Read();
 				int iMaxID = Convert.ToInt16(dr["MaxID"].ToString()) + 1;
@@ -189,7 +189,7 @@ namespace IntranetAdmin
 			}
 			else if(rdLink.Checked)
 			{
-				sSQL="select max(tabid) As MaxID from intranet_tabs where tabid <1000";
+				sSQL="select ifnull(max(tabid),0) As MaxID from intranet_tabs where tabid <1000";
 				MySql.Data.MySqlClient.MySqlDataReader dr2 = dbobj.FillDataReader(sSQL);
 				dr2.Read();
 				int iMaxID = Convert.ToInt16(dr2["MaxID"].ToString()) + 1;
