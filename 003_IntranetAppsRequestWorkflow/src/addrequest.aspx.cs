@@ -229,7 +229,10 @@ namespace IntranetApps.RequestWorkflow
 					}
 					else
 					{
-						string programFileName = System.IO.Path.GetFileName(FileCtrl.PostedFile.FileName);
+						string programFileName = System.IO.Path.GetFileName(FileCtrl.PostedFile.FileName).TrimEnd('.', ' ');
+						if (Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(programFileName).ToLower()) >= 0)
+							continue;
+						programFileName = Guid.NewGuid().ToString("N") + "_" + programFileName;
 						
 						string programFilePath = Server.MapPath("Attachments/"+programFileName);
 					
@@ -310,7 +313,7 @@ namespace IntranetApps.RequestWorkflow
 			{
 			}
 
-			Response.Write("<script>opener.document.frames['fr_modAppRequest'].location.href='/Intranet/modAppRequest.aspx?userid=" + Request["userid"] + "';window.close()</script>");
+			Response.Write("<script>opener.document.frames['fr_modAppRequest'].location.href='/Intranet/modAppRequest.aspx?userid=" + Server.UrlEncode(Request["userid"]).Replace("'", "%27") + "';window.close()</script>");
 		
 		}
 
