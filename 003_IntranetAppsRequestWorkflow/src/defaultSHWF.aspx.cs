@@ -184,10 +184,10 @@ namespace IntranetApps.RequestWorkflow
 			}
 			else
 			{
-				litStartDate_begin.Text = "DateInput('startdate_begin', true, 'MM-DD-YYYY','" + Request["startdate_begin"] + "')";
-				litStartDate_end.Text = "DateInput('startdate_end', true, 'MM-DD-YYYY','" + Request["startdate_end"] + "')";
-				litDueDate_begin.Text = "DateInput('duedate_begin', true, 'MM-DD-YYYY','" + Request["duedate_begin"] + "')";
-				litDueDate_end.Text = "DateInput('duedate_end', true, 'MM-DD-YYYY','" + Request["duedate_end"] + "')";
+				litStartDate_begin.Text = "DateInput('startdate_begin', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["startdate_begin"]) + "')";
+				litStartDate_end.Text = "DateInput('startdate_end', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["startdate_end"]) + "')";
+				litDueDate_begin.Text = "DateInput('duedate_begin', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["duedate_begin"]) + "')";
+				litDueDate_end.Text = "DateInput('duedate_end', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["duedate_end"]) + "')";
 
 			}
 		}
