@@ -321,7 +321,7 @@ namespace IntranetApps.RequestWorkflow
 
                 lblRequestor.Text = MyDataReader["Requestor"].ToString();
                 txtSubject.Text = MyDataReader["Subject"].ToString();
-                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + Z + ((string)MyDataReader["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(Z, "'")) + Z + ");";
+                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + Z + HttpUtility.JavaScriptStringEncode((string)MyDataReader["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(Z, "'")) + Z + ");";
 
                 litRTBNotes.Text = "var editor2 = new EDITOR(680,'white',395);editor2.create(" + Z + Z + ");";
 
@@ -398,7 +398,7 @@ namespace IntranetApps.RequestWorkflow
                 if (lstStatus.SelectedItem.Text == "Complete" || lstStatus.SelectedItem.Text == "100%")
                     if (txtTimeSpent.Text.Trim() == "" || txtTimeSpent.Text == "0" || txtTimeSpent.Text == "0.0")
                     {
-                        Response.Write("<script>alert('Please enter your hours spent on task before marking Complete!');location.href='dlgSHWorkflowEditRequest.aspx?id=" + Request["id"] + "&userid=" + Request["userid"] + "&hdnTab=Time'</script>");
+                        Response.Write("<script>alert('Please enter your hours spent on task before marking Complete!');location.href='dlgSHWorkflowEditRequest.aspx?id=" + JsUrl(Request["id"]) + "&userid=" + JsUrl(Request["userid"]) + "&hdnTab=Time'</script>");
                         Response.End();
                     }
 
@@ -444,7 +444,10 @@ namespace IntranetApps.RequestWorkflow
                     { } // If user hasn't uploaded a file, do nothing.
                     else
                     {
-                        string strFileName = Path.GetFileName(UploadFile.PostedFile.FileName);
+                        string strFileName = Path.GetFileName(UploadFile.PostedFile.FileName).TrimEnd('.', ' ');
+                        if (Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, Path.GetExtension(strFileName).ToLower()) >= 0)
+                            continue;
+                        strFileName = Guid.NewGuid().ToString("N") + "_" + strFileName;
                         string strFileLoc = Server.MapPath("Attachments/" + strFileName);
                         UploadFile.PostedFile.SaveAs(strFileLoc);
 
@@ -468,7 +471,7 @@ namespace IntranetApps.RequestWorkflow
             {
                 sqlStatement = "insert into workflow_RequestNotes(RequestID,NoteDate,NoteText,NoteAuthor) " +
                                "values(" + idx + ",now(),'" + MySqlHelper.EscapeString(Request["richEdit1"].ToString().Replace(X, "")) +
-                    "','" + MySqlHelper.EscapeString(lblRequestor.Text) + "')";
+                    "','" + MySqlHelper.EscapeString(sName) + "')";
                 clsCommon.ExecuteSQL(sqlStatement);
             }
             string sCompleteDate = "";
@@ -516,8 +519,11 @@ namespace IntranetApps.RequestWorkflow
             {
 
                 //UPDATE Date Entries
-                sqlStatement = "delete from workflow_date_entry where requestid = " + idx;
-                clsCommon.ExecuteSQL(sqlStatement);
+                if (this.ViewState["DateCount"] != null)
+                {
+                    sqlStatement = "delete from workflow_date_entry where requestid = " + idx;
+                    clsCommon.ExecuteSQL(sqlStatement);
+                }
 
 
                 if (this.ViewState["DateCount"] != null)
@@ -648,11 +654,16 @@ namespace IntranetApps.RequestWorkflow
             }
 
             if (Request["fn"] == "PM")
-                Response.Write("<script>opener.location.href='/Intranet/modSHPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) + "&ProjectName=" + Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + Request["ProjectID"] + "';window.close()</script>");
+                Response.Write("<script>opener.location.href='/Intranet/modSHPMTasks.aspx?userid=" + JsUrl(Request["userid"]) + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) + "&ProjectName=" + Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + JsUrl(Request["ProjectID"]) + "';window.close()</script>");
             else if (Request["fn"] == "Tasks")
-                Response.Write("<script>opener.location.href='/Intranet/modSHTasks.aspx?userid=" + Request["userid"] + "';window.close()</script>");
+                Response.Write("<script>opener.location.href='/Intranet/modSHTasks.aspx?userid=" + JsUrl(Request["userid"]) + "';window.close()</script>");
             else
-                Response.Write("<script>opener.document.frames['fr_modSHAppRequest'].location.href='/Intranet/modSHAppRequest.aspx?userid=" + Request["userid"] + "';window.close()</script>");
+                Response.Write("<script>opener.document.frames['fr_modSHAppRequest'].location.href='/Intranet/modSHAppRequest.aspx?userid=" + JsUrl(Request["userid"]) + "';window.close()</script>");
+        }
+
+        private string JsUrl(string s)
+        {
+            return HttpUtility.JavaScriptStringEncode(Server.UrlEncode(s));
         }
     }
 }
