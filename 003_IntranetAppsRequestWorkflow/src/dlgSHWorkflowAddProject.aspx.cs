@@ -208,7 +208,7 @@ namespace IntranetApps.RequestWorkflow
 			strSQL = "INSERT INTO workflow_request_project" +
 				"(ProjectID,RequestType,Department,Requestor,RequestDate,DeploymentDate,AssignedTo" +
 				",Priority,Status,Subject,Description,AssignedToEmail,RequestorEmail)" +
-				" VALUES(null,'" + MySqlHelper.EscapeString(this.lstRequestType.SelectedItem.Text) + "','" +
+				" VALUES(" + (this.lstProject.SelectedItem.Value=="" ? "null" : "'" + MySqlHelper.EscapeString(this.lstProject.SelectedItem.Value) + "'") + ",'" + MySqlHelper.EscapeString(this.lstRequestType.SelectedItem.Text) + "','" +
 				MySqlHelper.EscapeString(this.lstDepartment.SelectedItem.Text) + "','" +
 				MySqlHelper.EscapeString(lblRequestor.Text) + "','" +
 				requestDate + "','" + 
@@ -230,7 +230,7 @@ namespace IntranetApps.RequestWorkflow
 			catch(Exception ex)
 			{
 				string msg=ex.Message;
-
+				throw;
 			}
 		
 			//Get RequestID
@@ -279,7 +279,11 @@ namespace IntranetApps.RequestWorkflow
 					}
 					else
 					{ 
-						string fileName=System.IO.Path.GetFileName(inFile.PostedFile.FileName);
+						string fileName=System.IO.Path.GetFileName(inFile.PostedFile.FileName).TrimEnd('.',' ');
+						string ext=System.IO.Path.GetExtension(fileName).ToLower();
+						if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, ext)>=0)
+							continue;
+						fileName=System.Guid.NewGuid().ToString("N") + "_" + fileName;
 						ServerPath = Server.MapPath("Attachments/" + fileName);
 					
 						inFile.PostedFile.SaveAs(ServerPath);
