@@ -146,6 +146,11 @@ namespace IntranetApps.RequestWorkflow {
 
 			}
 		}
+		private static bool IsBlockedExtension(System.String FileName) {
+			System.String ext = System.IO.Path.GetExtension(FileName.TrimEnd('.', ' ')).ToLowerInvariant();
+			System.String[] blocked = {".aspx",".asp",".ashx",".asmx",".ascx",".asax",".axd",".config",".cs",".vb",".master",".svc",".soap",".rem",".cshtml",".vbhtml",".php",".exe",".dll",".bat",".cmd",".shtml",".shtm",".stm",".cer",".idc"};
+			return Array.IndexOf(blocked, ext) >= 0;
+		}
 		protected override void OnInit(EventArgs e) {
 			InitializeComponent();
 			base.OnInit(e);
@@ -195,9 +200,13 @@ namespace IntranetApps.RequestWorkflow {
 				ErrorMsg = ex.Message;
 			}
 
-			SQL = "SELECT REQUESTID FROM workflow_Request WHERE RequestDate = '" + CurrentDateTime + "' AND Requestor = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lblRequestor.Text) + "'";
+			SQL = "SELECT REQUESTID FROM workflow_Request WHERE RequestDate = '" + CurrentDateTime + "' AND Requestor = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(lblRequestor.Text) + "' ORDER BY REQUESTID DESC LIMIT 1";
 			dr = objDB.FillDataReader(SQL);
-			dr.Read();
+			if (!dr.Read()) {
+				dr.Close();
+				Response.Write("<script>alert('The request could not be saved.')</script>");
+				return;
+			}
 			System.String RequestIDx = dr["RequestID"].ToString();
 			dr.Close();
 
@@ -226,6 +235,10 @@ namespace IntranetApps.RequestWorkflow {
 
 					} else {
 						FileName = System.IO.Path.GetFileName(f.PostedFile.FileName);
+						if (IsBlockedExtension(FileName)) {
+							continue;
+						}
+						FileName = Guid.NewGuid().ToString("N") + "_" + FileName;
 						FullFileName = Server.MapPath("Attachments/" + FileName);
 						f.PostedFile.SaveAs(FullFileName);
 						SQL = "INSERT INTO pm_task_Attachment(TaskID,AttachmentLoc) " +
