@@ -293,6 +293,9 @@ namespace IntranetApps.RequestWorkflow
 					else
 					{
 						string fileName=Path.GetFileName(hif.PostedFile.FileName);
+						if(IsServerExecutable(fileName))
+							continue;
+						fileName = Guid.NewGuid().ToString("N") + "_" + fileName;
 						string fileLoc=Server.MapPath("Attachments/" + fileName);
 					
 						// Save the file on the server.
@@ -381,13 +384,20 @@ namespace IntranetApps.RequestWorkflow
 			// If this was a project from the UpdateRequest web page, don't refresh the parent.
 			if(Request["fn"]=="PM")
 				Response.Write("<script>opener.location.href='/Intranet/modSHPMTasks.aspx?userid=" 
-					+ Request["userid"] + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) 
+					+ Server.UrlEncode(Request["userid"]) + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) 
 					+ "&ProjectName=" 
-					+ Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + Request["ProjectID"] + "';window.close()</script>");
+					+ Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + Server.UrlEncode(Request["ProjectID"]) + "';window.close()</script>");
 			else
 				Response.Write("<script>opener.document.frames['fr_modSHAppRequest'].location.href='/Intranet/modSHAppRequest.aspx?userid=" 
-					+ Request["userid"] + "';window.close()</script>");
+					+ Server.UrlEncode(Request["userid"]) + "';window.close()</script>");
 
+		}
+
+		private static bool IsServerExecutable(string fileName)
+		{
+			string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLower();
+			string[] blocked = {".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".cdx",".cer",".config",".cs",".vb",".master",".svc",".soap",".rem",".shtml",".shtm",".stm",".php",".jsp",".pl",".cgi",".exe",".dll",".bat",".cmd",".htaccess"};
+			return Array.IndexOf(blocked, ext) >= 0;
 		}
 
 	}
