@@ -109,12 +109,12 @@ namespace Intranet
 			{
 				Response.Write("<script>opener.top.parent.fr_main.closeDialog()</script>");
 
-				SqlStr = "update user_contacts set FName=@FName,LName=@LName,Address=@Address, City=@City, State=@State, Zip=@Zip, Phone=@Phone, Mobile=@Mobile, Email=@Email, Notes=@Notes where ContactID = @ID";
+				SqlStr = "update user_contacts set FName=@FName,LName=@LName,Address=@Address, City=@City, State=@State, Zip=@Zip, Phone=@Phone, Mobile=@Mobile, Email=@Email, Notes=@Notes where ContactID = @ID and UserID = @UserID";
 								
 				cDB.ExecuteSQL(SqlStr, new MySqlParameter("@FName", txtFName.Text), new MySqlParameter("@LName", txtLName.Text), new MySqlParameter("@Address", txtAddress.Text),
 					new MySqlParameter("@City", txtCity.Text), new MySqlParameter("@State", txtState.Text), new MySqlParameter("@Zip", txtZip.Text),
 					new MySqlParameter("@Phone", txtPhone.Text), new MySqlParameter("@Mobile", txtCell.Text), new MySqlParameter("@Email", txtEmail.Text),
-					new MySqlParameter("@Notes", txtNotes.Text), new MySqlParameter("@ID", Request["ID"]));
+					new MySqlParameter("@Notes", txtNotes.Text), new MySqlParameter("@ID", Request["ID"]), new MySqlParameter("@UserID", Request["UserID"]));
 				
 				Response.Write("<script>opener.document.frames['fr_modContacts'].location.href='modContacts.aspx?userid="+ Uri.EscapeDataString(Request["UserID"] ?? "") +"'</script>");
 				Response.Write("<script>window.close()</script>");
@@ -143,8 +143,8 @@ namespace Intranet
 
 			clsDatabaseStuff cDB = new clsDatabaseStuff();
 
-			SqlStr = "delete from user_contacts where contactid=@ID";
-			cDB.ExecuteSQL(SqlStr, new MySqlParameter("@ID", Request["ID"]));
+			SqlStr = "delete from user_contacts where contactid=@ID and UserID = @UserID";
+			cDB.ExecuteSQL(SqlStr, new MySqlParameter("@ID", Request["ID"]), new MySqlParameter("@UserID", Request["UserID"]));
 
 			Response.Write("<script>opener.document.frames['fr_modContacts'].location.href='modContacts.aspx?userid="+ Uri.EscapeDataString(Request["UserID"] ?? "") +"'</script>");
 
