@@ -133,8 +133,8 @@ namespace Intranet
 					{
 						litAttachments.Text =  litAttachments.Text + "<tr><td>" +
 
-							"<a target=_blank href='Attachments/" + drTemp["attachmentloc"].ToString() + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
-							drTemp["attachmentloc"].ToString() + 
+							"<a target=_blank href='Attachments/" + HttpUtility.HtmlEncode(HttpUtility.UrlPathEncode(drTemp["attachmentloc"].ToString())) + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
+							HttpUtility.HtmlEncode(drTemp["attachmentloc"].ToString()) + 
 
 							"</a></td>" +			
 
@@ -145,8 +145,8 @@ namespace Intranet
 					{
 						litAttachments.Text =  litAttachments.Text + "<tr><td>" +
 
-							"<a target=_blank href='Attachments/" + drTemp["attachmentloc"].ToString() + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
-							drTemp["attachmentloc"].ToString() + 
+							"<a target=_blank href='Attachments/" + HttpUtility.HtmlEncode(HttpUtility.UrlPathEncode(drTemp["attachmentloc"].ToString())) + "' style='font-size:12px;COLOR:blue;TEXT-DECORATION:underline'>" +
+							HttpUtility.HtmlEncode(drTemp["attachmentloc"].ToString()) + 
 
 							"</a></td>" +			
 
@@ -217,7 +217,13 @@ namespace Intranet
 					if (contentType == "application/octet-stream") continue; // Skip the file box if it is empty
 
 					string fn = System.IO.Path.GetFileName(csFileName.PostedFile.FileName);
+					if (IsBlockedAttachmentType(fn)) continue;
 					string SaveLocation	 = Server.MapPath("Attachments/" + fn);
+					if (File.Exists(SaveLocation))
+					{
+						fn = Guid.NewGuid().ToString("N") + "_" + fn;
+						SaveLocation = Server.MapPath("Attachments/" + fn);
+					}
                     				
 					csFileName.PostedFile.SaveAs(SaveLocation);
 
@@ -244,11 +250,18 @@ namespace Intranet
 			}
 			
 			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" +  
-				Request["userid"] + 
+				Server.UrlEncode(Request["userid"]) + 
 				"&ClientName=" + Server.UrlEncode(csClientName) +
 				"&ProjectName=" + Server.UrlEncode(csProjectName) + 
-				"&ProjectID=" + csProjectID +
+				"&ProjectID=" + Server.UrlEncode(csProjectID) +
 				"';window.close()</script>");
+		}
+
+		private static bool IsBlockedAttachmentType(string fileName)
+		{
+			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".master", ".cs", ".vb", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".cer", ".php", ".exe", ".dll" };
+			string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLower();
+			return Array.IndexOf(blocked, ext) >= 0;
 		}
 	}
 }
