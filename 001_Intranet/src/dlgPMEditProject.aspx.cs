@@ -179,7 +179,7 @@ namespace Intranet
 				int cnt=0;
 				while (dr.Read())
 				{
-					litAttachments.Text=litAttachments.Text + "<tr><td><a target=_blank href='/Intranet/Attachments/" + dr["attachmentloc"].ToString() + "' style='COLOR:blue;TEXT-DECORATION:underline'>" + dr["attachmentloc"].ToString() + "</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" + dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
+					litAttachments.Text=litAttachments.Text + "<tr><td><a target=_blank href='/Intranet/Attachments/" + HttpUtility.HtmlEncode(HttpUtility.UrlPathEncode(dr["attachmentloc"].ToString())) + "' style='COLOR:blue;TEXT-DECORATION:underline'>" + HttpUtility.HtmlEncode(dr["attachmentloc"].ToString()) + "</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" + dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
 					cnt++;
 				}
 				dr.Close();
@@ -349,7 +349,12 @@ namespace Intranet
 					else
 					{
 
-						string filename = System.IO.Path.GetFileName(t.PostedFile.FileName);
+						string filename = System.IO.Path.GetFileName(t.PostedFile.FileName).TrimEnd('.', ' ');
+						if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".asax",".axd",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".master",".cer",".shtml",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(filename).ToLower()) >= 0)
+						{
+							continue;
+						}
+						filename = Guid.NewGuid().ToString("N") + "_" + filename;
 
 						string filePath = Server.MapPath("Attachments/" + filename);
 
@@ -442,7 +447,7 @@ namespace Intranet
 				catch (Exception) {}
 			}
 
-			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMClients.aspx?userid=" + Request["userid"] + "';window.close()</script>");
+			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMClients.aspx?userid=" + HttpUtility.UrlEncode(Request["userid"]) + "';window.close()</script>");
 		}
 
 		protected string GetAvailableTeamMembers()
