@@ -165,7 +165,7 @@ namespace Intranet
                 int i=0;
                 while(dr.Read())
                 {
-                     litAttachments.Text = litAttachments.Text + "<tr><td><a target=_blank href='/Intranet/Attachments/" + dr["attachmentloc"].ToString() + "' style='COLOR:blue;TEXT-DECORATION:underline'>"+dr["attachmentloc"].ToString()+"</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" + dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
+                     litAttachments.Text = litAttachments.Text + "<tr><td><a target=_blank href='/Intranet/Attachments/" + System.Web.HttpUtility.HtmlEncode(System.Web.HttpUtility.UrlPathEncode(dr["attachmentloc"].ToString())) + "' style='COLOR:blue;TEXT-DECORATION:underline'>"+System.Web.HttpUtility.HtmlEncode(dr["attachmentloc"].ToString())+"</a></td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteAttachment(" + dr["attachmentID"].ToString() + ");return false' /><img border=0 src=../../Intranet/graphics/reddelete2.gif></a></td></tr>";
                     i++;
 				}
 				dr.Close();
@@ -363,6 +363,9 @@ namespace Intranet
 					else
 					{
 						string  filename = System.IO.Path.GetFileName(reqFile.PostedFile.FileName);
+						if (IsBlockedExtension(filename))
+							continue;
+						filename = Guid.NewGuid().ToString("N") + "_" + filename;
 						string path = Server.MapPath("Attachments/"  + filename);
 						reqFile.PostedFile.SaveAs(path);
 
@@ -643,6 +646,14 @@ namespace Intranet
             if (value == null)
                 return "";
             return MySqlHelper.EscapeString(value);
+        }
+
+        private bool IsBlockedExtension(string name)
+        {
+            string n = name.TrimEnd('.', ' ');
+            string ext = System.IO.Path.GetExtension(n).ToLower();
+            string[] blocked = new string[] {".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".soap", ".rem", ".config", ".cs", ".vb", ".dll", ".exe", ".bat", ".cmd", ".cer", ".cdx", ".asa", ".shtml", ".shtm", ".stm", ".php", ".pl", ".cgi", ".cshtml", ".vbhtml", ".master", ".skin", ".browser", ".htr", ".idc"};
+            return Array.IndexOf(blocked, ext) >= 0;
         }
 	}
 }
