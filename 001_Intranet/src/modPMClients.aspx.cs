@@ -38,61 +38,6 @@ namespace Intranet
 			string strSQL="";
 			long lngID;
 
-			if (Request["fn"] == "deleteClient" && long.TryParse(Request["ID"], out lngID))
-			{
-				strSQL = "delete from  pm_Client where clientid = " + lngID;
-				ds.ExecuteSQL(strSQL);
-			}
-			if (Request["fn"] == "deleteProject" && long.TryParse(Request["ID"], out lngID))
-			{
-				strSQL = "delete from  pm_Project where projectid = " + lngID;
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from pm_projectattachment where projectid = " + lngID;
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from pm_projecthistory where projectid = " + lngID;
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from pm_projectnotes where projectid = " + lngID;
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from pm_team where projectid = " + lngID;
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from pm_task_attachment where taskid in(select requestid from workflow_request where projectid = " + lngID + ")";
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from workflow_requesthistory where requestid in(select requestid from workflow_request where projectid = " + lngID + ")";
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from workflow_requestnotes where requestid in(select requestid from workflow_request where projectid = " + lngID + ")";
-				ds.ExecuteSQL(strSQL);
-
-				strSQL = "delete from pm_deliverable_attachment where deliverableid in(select deliverableid from pm_deliverables where taskid in(select requestid from workflow_request where projectid = " + lngID + "))";
-                try
-                {
-                    ds.ExecuteSQL(strSQL);
-                }
-                catch (Exception)
-                {
-                }
-
-				strSQL = "delete from pm_deliverables where taskid in(select requestid from workflow_request where projectid = " + lngID + ")";
-                try
-                {
-                    ds.ExecuteSQL(strSQL);
-                }
-                catch (Exception)
-                {
-                }
-
-				strSQL = "delete from workflow_request where projectID = " + lngID;
-				ds.ExecuteSQL(strSQL);
-				
-				
-				
-			}
 			
 		
 			string strUserID = Request["UserID"];
@@ -153,6 +98,62 @@ namespace Intranet
 	
 			ViewState["usertype"] = usertype ;
 			ViewState["username"] = userfullname;
+
+			if (Request["fn"] == "deleteClient" && usertype == "Power User" && long.TryParse(Request["ID"], out lngID))
+			{
+				strSQL = "delete from  pm_Client where clientid = " + lngID;
+				ds.ExecuteSQL(strSQL);
+			}
+			if (Request["fn"] == "deleteProject" && usertype == "Power User" && long.TryParse(Request["ID"], out lngID))
+			{
+				strSQL = "delete from  pm_Project where projectid = " + lngID;
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from pm_projectattachment where projectid = " + lngID;
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from pm_projecthistory where projectid = " + lngID;
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from pm_projectnotes where projectid = " + lngID;
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from pm_team where projectid = " + lngID;
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from pm_task_attachment where taskid in(select requestid from workflow_request where projectid = " + lngID + ")";
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from workflow_requesthistory where requestid in(select requestid from workflow_request where projectid = " + lngID + ")";
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from workflow_requestnotes where requestid in(select requestid from workflow_request where projectid = " + lngID + ")";
+				ds.ExecuteSQL(strSQL);
+
+				strSQL = "delete from pm_deliverable_attachment where deliverableid in(select deliverableid from pm_deliverables where taskid in(select requestid from workflow_request where projectid = " + lngID + "))";
+                try
+                {
+                    ds.ExecuteSQL(strSQL);
+                }
+                catch (Exception)
+                {
+                }
+
+				strSQL = "delete from pm_deliverables where taskid in(select requestid from workflow_request where projectid = " + lngID + ")";
+                try
+                {
+                    ds.ExecuteSQL(strSQL);
+                }
+                catch (Exception)
+                {
+                }
+
+				strSQL = "delete from workflow_request where projectID = " + lngID;
+				ds.ExecuteSQL(strSQL);
+				
+				
+				
+			}
 				
 			if (!IsPostBack)
 			{
@@ -356,10 +357,10 @@ namespace Intranet
 			else
 			{
 				
-				litStartDate_begin.Text = "DateInput('startdate_begin', true, 'MM-DD-YYYY','" + Request["startdate_begin"] + "')";
-				litStartDate_end.Text = "DateInput('startdate_end', true, 'MM-DD-YYYY','" + Request["startdate_end"] + "')";
-				litDueDate_begin.Text = "DateInput('duedate_begin', true, 'MM-DD-YYYY','" + Request["duedate_begin"] + "')";
-				litDueDate_end.Text = "DateInput('duedate_end', true, 'MM-DD-YYYY','" + Request["duedate_end"] + "')";
+				litStartDate_begin.Text = "DateInput('startdate_begin', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["startdate_begin"]) + "')";
+				litStartDate_end.Text = "DateInput('startdate_end', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["startdate_end"]) + "')";
+				litDueDate_begin.Text = "DateInput('duedate_begin', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["duedate_begin"]) + "')";
+				litDueDate_end.Text = "DateInput('duedate_end', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["duedate_end"]) + "')";
 			}
      		
 		
