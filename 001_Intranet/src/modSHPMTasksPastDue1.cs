@@ -120,6 +120,7 @@ namespace Intranet
 								strKPI = "<tr bgcolor='#d7dfe1' height=25><td colspan='6' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(myDataReader["clientname"].ToString()) + "</b></td></tr>";
 								strClientHolder2 = strClientHolder;
 								strClientHolder = myDataReader["clientname"].ToString();
+								strProjectHolder2 = "nothing";
 								litKPI.Text = litKPI.Text + strKPI;
 							}
 						// A row with an empty project name skips the project header and sits under
@@ -222,6 +223,7 @@ namespace Intranet
 							strKPI = "<tr bgcolor='#d7dfe1' height=25><td colspan='6' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(myDataReader["clientname"].ToString()) + "</b></td></tr>";
 							strClientHolder2 = strClientHolder;
 							strClientHolder = myDataReader["clientname"].ToString();
+							strProjectHolder2 = "nothing";
 							litKPI.Text = litKPI.Text + strKPI;
 						}
 					if (myDataReader["projectname"].ToString() != "")
