@@ -825,6 +825,10 @@ namespace IntranetAdmin
 						{
 							barValues = barValues + Request["Item" + i + "Group" + j + "Value"] + ",";
 						}
+						else if(Request["Item" + i + "Label"] != "")
+						{
+							barValues = barValues + "0,";
+						}
 					}
 					barValues = barValues.Substring(0,barValues.Length-1);
 					
