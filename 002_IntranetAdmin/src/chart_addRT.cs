@@ -179,11 +179,11 @@ using System.Data.OleDb;
 			if(DatabaseType.SelectedItem.Text=="Oracle")
 			{
 				OleDbConnectionStringBuilder oracleBuilder = new OleDbConnectionStringBuilder();
-				oracleBuilder.Provider = "\\OraOLEDB.Oracle.1\\";
+				oracleBuilder.Provider = "OraOLEDB.Oracle.1";
 				oracleBuilder["User ID"] = txtUserID.Text;
 				oracleBuilder["Password"] = txtPassword.Text;
 				oracleBuilder["Connection Timeout"] = "1";
-				oracleBuilder.DataSource = txtServerName.Text;
+				oracleBuilder.DataSource = txtDBName.Text;
 				oracleBuilder.PersistSecurityInfo = false;
 				myOleDbConnection.ConnectionString = oracleBuilder.ConnectionString;
 			}
