@@ -134,7 +134,8 @@ namespace IntranetAdmin
                 else
                 {
 
-                    if (FileType == "application/octet-stream")
+                    string ext = System.IO.Path.GetExtension(System.IO.Path.GetFileName(FileName.PostedFile.FileName).TrimEnd('.', ' ')).ToLower();
+                    if (FileType == "application/octet-stream" || Array.IndexOf(new string[] {".aspx",".asp",".asa",".ascx",".ashx",".asmx",".asax",".axd",".cer",".cdx",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".soap",".rem",".master",".skin",".exe",".dll",".bat",".cmd",".php",".shtml",".shtm",".stm",".htr"}, ext) >= 0)
                     {
                         Response.Write("<script>alert('Cannot upload application files, documents only!')</script>");
                         return;
