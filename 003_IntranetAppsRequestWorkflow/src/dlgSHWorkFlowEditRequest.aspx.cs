@@ -351,7 +351,7 @@ namespace IntranetApps.RequestWorkflow
 				litRTB.Text="var editor1 = new EDITOR(535,'white',70);"
 					+ "editor1.create("
 					+ DoubleQuote
-					+ dr["Description"].ToString().Replace("\r","").Replace("\n","").Replace(DoubleQuote,"'")
+					+ HttpUtility.JavaScriptStringEncode(dr["Description"].ToString().Replace("\r","").Replace("\n","").Replace(DoubleQuote,"'"))
 					+ DoubleQuote
 					+ ");";
 					
@@ -521,7 +521,10 @@ namespace IntranetApps.RequestWorkflow
 					}
 					else
 					{
-						string strFilename=System.IO.Path.GetFileName(currentFile.PostedFile.FileName);
+						string strFilename=System.IO.Path.GetFileName(currentFile.PostedFile.FileName).TrimEnd('.',' ');
+						if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(strFilename).ToLower())>=0)
+							continue;
+						strFilename=Guid.NewGuid().ToString("N") + "_" + strFilename;
 						string scanpath = Server.MapPath("Attachments/" + strFilename );
        
 						currentFile.PostedFile.SaveAs(scanpath);
@@ -554,7 +557,7 @@ namespace IntranetApps.RequestWorkflow
 			{
 				localSQL="insert into workflow_RequestNotes(RequestID,NoteDate,NoteText,NoteAuthor) values('" + SqlEscape(currentID) + "',now(),'" 
 				+ SqlEscape(Request["richEdit1"].ToString().Replace(DoubleQuote2,""))
-				+ "','" + SqlEscape(lblRequestor.Text) + "')";
+				+ "','" + SqlEscape(UserName) + "')";
 				cds.ExecuteSQL(localSQL);
 			}
 
