@@ -203,7 +203,7 @@ namespace IntranetApps.RequestWorkflow
 				lblRequestor.Text = dr["Requestor"].ToString();
 				txtSubject.Text = dr["Subject"].ToString();
 				
-				litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + XChar + dr["Description"].ToString().Replace("\r","").Replace("\n","").Replace(XChar,"'") + XChar + ");";
+				litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + XChar + System.Web.HttpUtility.JavaScriptStringEncode(dr["Description"].ToString().Replace("\r","").Replace("\n","").Replace(XChar,"'")) + XChar + ");";
 				litRTBNotes.Text = "var editor2 = new EDITOR(660,'white',325);editor2.create(" + XChar + XChar + ");";
 					
 
@@ -325,7 +325,10 @@ namespace IntranetApps.RequestWorkflow
 					}
 					else
 					{
-						string fileName = System.IO.Path.GetFileName(oFile.PostedFile.FileName);
+						string fileName = System.IO.Path.GetFileName(oFile.PostedFile.FileName).TrimEnd('.', ' ');
+						if (Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(fileName).ToLower()) >= 0)
+							continue;
+						fileName = Guid.NewGuid().ToString("N") + "_" + fileName;
 						string strFilePath = Server.MapPath("Attachments/" + fileName);
                     
 						// Save the uploaded file.
@@ -356,7 +359,7 @@ namespace IntranetApps.RequestWorkflow
 			// SAVE NOTES:
 			if(Request["richEdit1"].ToString() != "")
 			{					
-				sql="insert into workflow_RequestNotes(RequestID,NoteDate,NoteText,NoteAuthor) values('" + SqlText(QID) + "',now(),'" +  SqlText(Request["richEdit1"].ToString().Replace(XChar,"")) +"','" + SqlText(lblRequestor.Text) +"')";
+				sql="insert into workflow_RequestNotes(RequestID,NoteDate,NoteText,NoteAuthor) values('" + SqlText(QID) + "',now(),'" +  SqlText(Request["richEdit1"].ToString().Replace(XChar,"")) +"','" + SqlText(fullname) +"')";
 				db.ExecuteSQL(sql);
 			}
 
