@@ -53,8 +53,7 @@ namespace IntranetTests
 		public void ViewDialogsAddRenameAndDeleteAView()
 		{
 			Db.Activate();
-			string user = Db.NewUser("pw");
-			// (dlgViewDelete clears the view's layout of every user: the view ids are the test's own)
+			string user = Db.NewUser("pw"), other = Db.NewUser("pw");
 			int vw = NewViewID();
 			Db.Exec("insert into user_views(UserID, ViewID, ViewName, ViewDesc) values(@p0, @p1, 'Home', 'Home')", user, vw);
 			string top, main;
@@ -76,9 +75,12 @@ namespace IntranetTests
 			b.Post("txtNewView", "Sales Floor", "cmdSave", "Rename");
 			Assert.Equal("Sales Floor", Db.Scalar("select ViewDesc from user_views where UserID=@p0 and ViewID=@p1", user, vw + 1));
 
+			// another user's view of the same number keeps its modules
+			Db.Exec("insert into user_portals(UserID, ViewID, PortalID, PortalName) values(@p0, @p1, 1, 'modNotes')", other, vw + 1);
 			b.Get("/Intranet/dlgViewDelete.aspx?" + dlg2);
 			Assert.Contains("fn=delete&vw=" + vw, b.Post("cmdDelete", "Delete"));
 			Assert.Null(Db.Scalar("select ViewID from user_views where UserID=@p0 and ViewID=@p1", user, vw + 1));
+			Assert.Equal(1L, Db.Scalar("select count(*) from user_portals where UserID=@p0 and ViewID=@p1", other, vw + 1));
 		}
 
 		[Fact]

@@ -78,6 +78,12 @@ namespace IntranetTests
 			Assert.Contains("Document added!", html);
 			Assert.Contains("Documents/" + file + "\" target=\"_blank\">" + name, html);
 			Assert.Equal("version 1", Encoding.ASCII.GetString(b.Bytes("/Intranet/Documents/" + file)));
+			// another document whose file has the same name keeps the first one's file
+			b.Post("cmdAdd", "Add Document");
+			html = b.Upload("FileName", file, Encoding.ASCII.GetBytes("memo"), "txtDocumentName", "Memo " + name, "txtDocumentGroup", "Plans", "txtDocumentDesc", "Q3", "cmdSave", "Save");
+			string memo = Regex.Match(html, "Documents/([^\"]*)\" target=\"_blank\">Memo " + name).Groups[1].Value;
+			Assert.Equal("memo", Encoding.ASCII.GetString(b.Bytes("/Intranet/Documents/" + memo)));
+			Assert.Equal("version 1", Encoding.ASCII.GetString(b.Bytes("/Intranet/Documents/" + file)));
 
 			string checkin = Regex.Match(html, "documents_checkin\\.aspx\\?id=[^\"]*n=" + name.Replace(" ", "\\+") + "[^\"]*").Value;
 			b.Get("/Intranet/" + System.Web.HttpUtility.HtmlDecode(checkin));

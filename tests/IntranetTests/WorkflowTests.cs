@@ -72,7 +72,7 @@ namespace IntranetTests
 			b.Post("lstStatus", "50", "reqduedate", "06-30-2030", "richEdit0", "paper jam", "richEdit1", "second note", "cmdSave", "Save");
 			Assert.Equal("50", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
 			Assert.Equal(editor + " Test", Db.Scalar("select User from workflow_requesthistory where RequestID=@p0 and Action='Changed Status To 50%'", id));
-			Assert.Equal(1L, Db.Scalar("select count(*) from workflow_requestnotes where RequestID=@p0 and NoteText='second note'", id));
+			Assert.Equal(editor + " Test", Db.Scalar("select NoteAuthor from workflow_requestnotes where RequestID=@p0 and NoteText='second note'", id));
 			Assert.Contains("50%", b.Get(App + "default.aspx?UserID=" + requestor));
 		}
 
