@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="WebForm2.aspx.cs" AutoEventWireup="false" Inherits="Intranet.WebForm2" EnableViewState="false" %>
+<%@ Page language="c#" Codebehind="content_myviews.aspx.cs" AutoEventWireup="false" Inherits="Intranet.content_myviews" EnableViewState="false" %>
 <html>
 <head><title>My Views</title>
 <style>img[name^=resizehandle_] { background: gray; cursor: nw-resize }</style>

@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="WebForm1.aspx.cs" AutoEventWireup="false" Inherits="Intranet.WebForm1" %>
+<%@ Page language="c#" Codebehind="intranet_top.aspx.cs" AutoEventWireup="false" Inherits="Intranet.intranet_top" %>
 <html>
 <head><title>Intranet</title>
 <style>body, td { font: 12px arial }</style>

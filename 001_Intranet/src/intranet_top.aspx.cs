@@ -9,7 +9,7 @@ using MySql.Data.MySqlClient;
 
 using ChartDirector;
 namespace Intranet{
-	public class WebForm1:System.Web.UI.Page {
+	public class intranet_top:System.Web.UI.Page {
 		protected System.Web.UI.WebControls.Label lblUserName;
 		protected System.Web.UI.WebControls.Label CompanyTag;
 		protected System.Web.UI.WebControls.Literal Tabs;

@@ -11,9 +11,9 @@ using MySql.Data.MySqlClient;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm2.
+	/// Summary description for content_myviews.
 	/// </summary>
-	public class WebForm2 : System.Web.UI.Page
+	public class content_myviews : System.Web.UI.Page
 	{
 	    protected System.Web.UI.WebControls.Literal modMenu, modContent, modInit, modColor;
         protected System.Web.UI.WebControls.Calendar myCalendar;
