@@ -12,7 +12,7 @@ using MySql.Data.MySqlClient;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for modTasks.
 	/// </summary>
 	public class modTasks : System.Web.UI.Page
 	{

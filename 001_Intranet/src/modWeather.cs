@@ -13,7 +13,7 @@ using MySql.Data.MySqlClient;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for modWeather.
 	/// </summary>
 	public class modWeather : System.Web.UI.Page
 	{

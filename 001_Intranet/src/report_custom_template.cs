@@ -14,7 +14,7 @@ using System.Data.SqlClient;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for report_custom_template.
 	/// </summary>
 	public class report_custom_template : System.Web.UI.Page
 	{

@@ -12,7 +12,7 @@ using MySql.Data.MySqlClient;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for set_adm.
 	/// </summary>
 	public class set_adm : System.Web.UI.Page
 	{

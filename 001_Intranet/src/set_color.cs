@@ -12,7 +12,7 @@ using MySql.Data.MySqlClient;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for set_color.
 	/// </summary>
 	public class set_color : System.Web.UI.Page
 	{

@@ -12,7 +12,7 @@ using MySql.Data.MySqlClient;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for set_mod.
 	/// </summary>
 	public class set_mod : System.Web.UI.Page
 	{

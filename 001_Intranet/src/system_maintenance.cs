@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 namespace Intranet
 {
 	/// <summary>
-	/// Summary description for WebForm1.
+	/// Summary description for system_maintenance.
 	/// </summary>
 	public class system_maintenance : System.Web.UI.Page
 	{
