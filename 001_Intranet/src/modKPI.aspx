@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="modKPI1.aspx.cs" AutoEventWireup="false" Inherits="Intranet.modKPI1" %>
+<%@ Page language="c#" Codebehind="modKPI.aspx.cs" AutoEventWireup="false" Inherits="Intranet.modKPI" %>
 <html>
 <head><title>Key Performance Indicators</title></head>
 <body>

@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="modKPI.aspx.cs" AutoEventWireup="false" Inherits="Intranet.modKPI" %>
+<%@ Page language="c#" Codebehind="modMetrics.aspx.cs" AutoEventWireup="false" Inherits="Intranet.modMetrics" %>
 <html>
 <head><title>Metrics</title></head>
 <body>
