@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="OpenFIle.aspx.cs" AutoEventWireup="false" Inherits="IntranetOnlineAdmin.OpenFile" %>
+<%@ Page language="c#" Codebehind="OpenFile.aspx.cs" AutoEventWireup="false" Inherits="IntranetOnlineAdmin.OpenFile" %>
 <html>
 <head><title>Upload a picture</title>
 <script>
