@@ -58,8 +58,8 @@ namespace Intranet
 				string strCategory = "";
 				string strPrevCat = "nothing";
 				string strTemp = "";
-				string IA1 = "";
-				IA1 = IA1 + Convert.ToChar(34);
+				string doubleQuote = "";
+				doubleQuote = doubleQuote + Convert.ToChar(34);
 				
 				int intachecked = 0;
 				string strrowbg = "#E7E7E7";
@@ -76,7 +76,7 @@ namespace Intranet
 					}
 					intachecked = intachecked + 1;
 					strrowbg = "#f6f6f6";
-					strTemp = "<tr class='TableContent' bgColor='#e7e7e7'><td width=60% bgColor= " + strrowbg + "  style='BORDER-TOP: white 1px solid; BORDER-BOTTOM: 1px outset' vAlign='middle'>" + dr["MetricDesc"].ToString() + "</td><td align=center width=10% bgColor= " + strrowbg + "  style='BORDER-TOP: white 1px solid; BORDER-BOTTOM: 1px outset' vAlign='middle'>" + dr["MetricType"].ToString() + "</td><td bgColor= " + strrowbg + "  style='BORDER-TOP: white 1px solid; BORDER-BOTTOM: 1px outset' align='center' valign=middle><input onclick=" + IA1 + "if(this.checked) {document.frm.AddReport" + intachecked + ".value='A'} else {document.frm.AddReport" + intachecked + ".value = ''}" + IA1 + " type='checkbox' ";  
+					strTemp = "<tr class='TableContent' bgColor='#e7e7e7'><td width=60% bgColor= " + strrowbg + "  style='BORDER-TOP: white 1px solid; BORDER-BOTTOM: 1px outset' vAlign='middle'>" + dr["MetricDesc"].ToString() + "</td><td align=center width=10% bgColor= " + strrowbg + "  style='BORDER-TOP: white 1px solid; BORDER-BOTTOM: 1px outset' vAlign='middle'>" + dr["MetricType"].ToString() + "</td><td bgColor= " + strrowbg + "  style='BORDER-TOP: white 1px solid; BORDER-BOTTOM: 1px outset' align='center' valign=middle><input onclick=" + doubleQuote + "if(this.checked) {document.frm.AddReport" + intachecked + ".value='A'} else {document.frm.AddReport" + intachecked + ".value = ''}" + doubleQuote + " type='checkbox' ";  
 
 					if(Convert.ToInt16(dr["IsSelected"]) == 0)
 						strTemp = strTemp + " CHECKED ";

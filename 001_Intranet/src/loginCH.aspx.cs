@@ -261,9 +261,6 @@ namespace Intranet
 			string strSQL = "";
 			string strUserID = "";
 			string strColor = "";
-			string secureCOdes = "";
-
-			secureCOdes = "" + '"';
 			clsDatabaseStuff clsDB = new clsDatabaseStuff();
 
 			strSQL = "SELECT DefaultColor FROM intranet";

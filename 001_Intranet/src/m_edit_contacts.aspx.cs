@@ -45,9 +45,9 @@ namespace Intranet
 
 	
 		
-		public bool IsSelected(object gender)
+		public bool IsSelected(object contactId)
 		{
-			if (gender == System.DBNull.Value) return false;
+			if (contactId == System.DBNull.Value) return false;
 			return true;
 			
 		}

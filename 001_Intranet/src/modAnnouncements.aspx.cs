@@ -21,7 +21,6 @@ namespace Intranet
 		{
 			string strSQL;
 			MySql.Data.MySqlClient.MySqlDataReader dtsRecord;
-			string secureCodes = "" + '"';
 			clsDatabaseStuff clsDB = new clsDatabaseStuff();
 
 			strSQL = "SELECT AnnouncementID,AnnouncementDate,AnnouncementText,AnnouncementHeader  FROM content_announcements ORDER BY AnnouncementDate DESC";

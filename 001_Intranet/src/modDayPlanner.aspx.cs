@@ -177,11 +177,11 @@ namespace Intranet
 									+"\t\t\t\t\t<tr>";
 
 
-				for(int iaz=0; iaz<=(objCols.Count - 1); iaz++)
+				for(int iCol=0; iCol<=(objCols.Count - 1); iCol++)
 				{
 				
 						ArrayList temp2;
-						temp2 = (ArrayList)objCols[iaz]; 
+						temp2 = (ArrayList)objCols[iCol]; 
 						double dTimeStart=0;
 						double dTimeEnd=0;
 						string sTimeEnd="";
@@ -277,7 +277,7 @@ namespace Intranet
 
 				lblHour+="\t\t\t<tr>";
 
-				for(int iazff=0; iazff<=(objCols.Count - 1); iazff++)
+				for(int iCol=0; iCol<=(objCols.Count - 1); iCol++)
 				{
 					
 					lblHour+="\t\t\t<td>&nbsp;</td>";

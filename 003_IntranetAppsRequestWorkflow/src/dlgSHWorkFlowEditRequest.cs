@@ -83,7 +83,7 @@ namespace IntranetApps.RequestWorkflow
         private void Page_Load(object sender, System.EventArgs e)
         {
             sqlStatement = "";
-            string Z = "" + '"';
+            string doubleQuote = "" + '"';
             MySqlDataReader MyDataReader;
             MySqlDataReader MyDataReader2;
             clsDatabaseStuff clsCommon = new clsDatabaseStuff();
@@ -103,13 +103,13 @@ namespace IntranetApps.RequestWorkflow
 
             if (!this.IsPostBack)
             {
-                string iFIN = Request["UserID"];
+                string userid = Request["UserID"];
                 int iRequestID;
                 int.TryParse(Request["id"], out iRequestID);
                 string idx = iRequestID.ToString();
                 string sUserLevel = "";
                 string sUserFullName = "";
-                if (iFIN.ToLower() == "admin")
+                if (userid.ToLower() == "admin")
                 {
                     sUserLevel = "Power User";
                     rwEstimatedTime.Visible = true;
@@ -118,7 +118,7 @@ namespace IntranetApps.RequestWorkflow
                 {
                     this.sqlStatement = "select fname,lname,userlevel " +
                                         "from user_info,workflow_users " +
-                                        " where user_info.userid = workflow_users.userid and  user_info.userid = '" + MySqlHelper.EscapeString(iFIN) + "'";
+                                        " where user_info.userid = workflow_users.userid and  user_info.userid = '" + MySqlHelper.EscapeString(userid) + "'";
                     MyDataReader = clsCommon.FillDataReader(this.sqlStatement);
 
                     if (MyDataReader.Read())
@@ -273,7 +273,7 @@ namespace IntranetApps.RequestWorkflow
                 litImportantDates.Text = "";
                 litJSDates.Text = "";
                 int iOuter = 0;
-                if (iFIN.ToLower() == "admin")
+                if (userid.ToLower() == "admin")
                 {
                     while (MyDataReader2.Read())
                     {
@@ -321,9 +321,9 @@ namespace IntranetApps.RequestWorkflow
 
                 lblRequestor.Text = MyDataReader["Requestor"].ToString();
                 txtSubject.Text = MyDataReader["Subject"].ToString();
-                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + Z + HttpUtility.JavaScriptStringEncode((string)MyDataReader["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(Z, "'")) + Z + ");";
+                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + doubleQuote + HttpUtility.JavaScriptStringEncode((string)MyDataReader["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(doubleQuote, "'")) + doubleQuote + ");";
 
-                litRTBNotes.Text = "var editor2 = new EDITOR(680,'white',395);editor2.create(" + Z + Z + ");";
+                litRTBNotes.Text = "var editor2 = new EDITOR(680,'white',395);editor2.create(" + doubleQuote + doubleQuote + ");";
 
 
                 try
@@ -386,12 +386,12 @@ namespace IntranetApps.RequestWorkflow
             clsDatabaseStuff clsCommon = new clsDatabaseStuff();
             MySqlDataReader MyDataReader;
 
-            string iFIN = Request["UserID"];
+            string userid = Request["UserID"];
             int iRequestID;
             int.TryParse(Request["id"], out iRequestID);
             string idx = iRequestID.ToString();
             string X = "" + '"';
-            string X1y = "" + '\'';
+            string singleQuote = "" + '\'';
 
 
             if (this.ViewState["usertype"].ToString() == "User")
@@ -407,7 +407,7 @@ namespace IntranetApps.RequestWorkflow
             string sName = "None";
             string sUserEmail = "none@none.com";
             this.sqlStatement = "select concat(user_info.fname,' ',user_info.lname) as name,email " +
-                                "from user_info,workflow_users where user_info.userid = workflow_users.userid and workflow_users.userid = '" + MySqlHelper.EscapeString(iFIN ?? "") + "'";
+                                "from user_info,workflow_users where user_info.userid = workflow_users.userid and workflow_users.userid = '" + MySqlHelper.EscapeString(userid ?? "") + "'";
             MyDataReader = clsCommon.FillDataReader(this.sqlStatement);
             MyDataReader.Read();
             try
@@ -532,12 +532,12 @@ namespace IntranetApps.RequestWorkflow
                         if (Request["datelabel_" + iD] != "")
                         {
                             DateTime dtx2 = Convert.ToDateTime(Request["datelabel_" + iD]);
-                            string daxte = dtx2.Year + "-" + dtx2.Month + "-" + dtx2.Day;
+                            string dt2 = dtx2.Year + "-" + dtx2.Month + "-" + dtx2.Day;
                             int iDateLabelID;
                             if (int.TryParse(Request["hdnDateLabelID" + iD], out iDateLabelID))
                             {
                                 sqlStatement = "insert into workflow_date_entry(RequestID,DateLabelID,DateEntryValue) " +
-                                    "values(" + idx + "," + iDateLabelID + ",'" + daxte + "')";
+                                    "values(" + idx + "," + iDateLabelID + ",'" + dt2 + "')";
 
                                 clsCommon.ExecuteSQL(sqlStatement);
                             }
@@ -635,8 +635,8 @@ namespace IntranetApps.RequestWorkflow
                 msg.Body = "<br><table width=100% border=0 bgcolor=#f6f6f6 cellspacing=0 cellpadding=3 style='font-family:arial;font-size:12px;border-top:1px solid black;border-right:1px solid black;border-left:1px solid black;border-bottom:1px solid black;'>"
                     + "<tr><td colspan=2 bgcolor=navy><font color=white size=2 face=arial><b>Request Details</font></b></td></tr>"
                     + "<tr><td style='border-bottom:1px outset;border-right:1px outset' width=70>Subject:</td><td style='border-bottom:1px outset' width=80%>" + txtSubject.Text + "</td> </tr>"
-                    + "<tr><td valign=top style='border-right:1px outset'>Description:</td><td style='border-bottom:1px outset'>" + Request["richEdit0"].ToString().Replace(X1y, "''").Replace(X, "") + "</td></tr>"
-                    + "<tr><td valign=top style='border-bottom:1px outset;border-right:1px outset'>New Note:</td><td style='border-bottom:1px outset' style='border-bottom:1px outset'>" + Request["richEdit1"].ToString().Replace(X1y, "''").Replace(X, "") + "</td></tr>"
+                    + "<tr><td valign=top style='border-right:1px outset'>Description:</td><td style='border-bottom:1px outset'>" + Request["richEdit0"].ToString().Replace(singleQuote, "''").Replace(X, "") + "</td></tr>"
+                    + "<tr><td valign=top style='border-bottom:1px outset;border-right:1px outset'>New Note:</td><td style='border-bottom:1px outset' style='border-bottom:1px outset'>" + Request["richEdit1"].ToString().Replace(singleQuote, "''").Replace(X, "") + "</td></tr>"
                     + "</table><br><br>";
 
 

@@ -202,8 +202,8 @@ namespace IntranetApps.RequestWorkflow
 			string reqMinute=reqDate.Minute.ToString();
 			string reqSecond=reqDate.Second.ToString();
 			string requestDate=reqYear + '-' + reqMonth + '-'  + reqDay + ' ' + reqHour + ':' + reqMinute + ':' + reqSecond;
-			System.DateTime myTrouble=Convert.ToDateTime(Request["reqduedate"]);
-			string TheDueDate=myTrouble.Year.ToString() + '-' + myTrouble.Month.ToString() + '-' + myTrouble.Day.ToString();
+			System.DateTime dueDate=Convert.ToDateTime(Request["reqduedate"]);
+			string TheDueDate=dueDate.Year.ToString() + '-' + dueDate.Month.ToString() + '-' + dueDate.Day.ToString();
 
 			strSQL = "INSERT INTO workflow_request_project" +
 				"(ProjectID,RequestType,Department,Requestor,RequestDate,DeploymentDate,AssignedTo" +
