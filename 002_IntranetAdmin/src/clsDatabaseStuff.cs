@@ -141,7 +141,7 @@ namespace IntranetAdmin
         /// <summary>
         /// RETURNS A DATASET CREATED FROM THE GIVEN SQL STATEMENT
         /// </summary>
-        public DataSet FillDatasetODBC(string sSQL, string DataSource, string DB, string UID, string PWD)
+        public DataSet FillDatasetSqlServer(string sSQL, string DataSource, string DB, string UID, string PWD)
         {
             string sCon = "Database=" + DB + "; Data Source=" + DataSource + ";User Id=" + UID + ";Password=" + PWD;
             SqlConnection myConn = new SqlConnection(sCon);

@@ -39,7 +39,7 @@ namespace IntranetApps
 
 		} 
 
-		public DataSet FillDatasetODBC(string sSQL,string DataSource,
+		public DataSet FillDatasetSqlServer(string sSQL,string DataSource,
 			string DB,string UID,string PWD)
 		{ 
 			string connectionString;
