@@ -313,7 +313,7 @@ namespace Intranet
 			clsDatabaseStuff cDb = new clsDatabaseStuff();
 			MySqlDataReader dr;
             string AssignedToEmail, RequestorEmail;
-            string userID = ((string)Request["UserID"]);
+            string userID = Request["UserID"];
             
             string[] vStr = Request["id"].ToString().Split('~');
             string ProjectName = vStr[0];
@@ -621,18 +621,18 @@ namespace Intranet
 
 			
 			if (Request["o"]=="a")
-				Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + ((string)Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+				Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 			else
 				if (Request["fnDel"]=="deleteAttachment")
-					Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + ((string)Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+					Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 				else
 					if (Request["hdnTab"]=="A")
-						Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + ((string)Request["userid"]) + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) + "&ProjectName=" + Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + Request["ProjectID"] + "';window.close()</script>");
+						Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) + "&ProjectName=" + Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + Request["ProjectID"] + "';window.close()</script>");
 					else
 						if (ClientName=="Tasks")
-							Response.Write("<script>opener.document.frames['fr_modTasks'].location.href='modTasks.aspx?userid=" + ((string)Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+							Response.Write("<script>opener.document.frames['fr_modTasks'].location.href='modTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 						else
-							Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + ((string)Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+							Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 		}
         #endregion
 

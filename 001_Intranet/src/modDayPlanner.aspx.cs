@@ -231,7 +231,7 @@ namespace Intranet
 
 					//wow this is the one inner table that we are filling her
 					//only if i tem is there!
-					if(Convert.ToDouble(dTimeStart)==itimecode)
+					if(dTimeStart==itimecode)
 					{
 				
 				
@@ -248,7 +248,7 @@ namespace Intranet
 						+"\t\t\t\t\t\t</td>";
 
 					}
-					else if(Convert.ToDouble(dTimeStart)==Convert.ToDouble(itimecode)+.5)
+					else if(dTimeStart==itimecode+.5)
 					{
 					
 						lblHour+="\t\t\t\t<td style='HEIGHT: 100%'"

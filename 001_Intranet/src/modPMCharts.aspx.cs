@@ -48,7 +48,7 @@ namespace Intranet
 			while (DataReader.Read()){
 				Charts.Text = Charts.Text +
 					"<img src='buildPMChart.aspx?UserID=" + HttpUtility.UrlEncode(Request["UserID"]) +
-					"&ChartID=" + ((Object)DataReader["ChartID"]).ToString() +
+					"&ChartID=" + DataReader["ChartID"].ToString() +
 					"'>";
 			}
 			DataReader.Close();

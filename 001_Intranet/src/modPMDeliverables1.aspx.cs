@@ -210,7 +210,7 @@ namespace Intranet
                 if(ViewState["Sort"].ToString() =="DESC")
                 {
                     sSQL = "SELECT COUNT(pm_deliverable_attachment.deliverableid) as ACount,pm_Deliverables.DeliverableID,deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, if(pm_Deliverables.StartDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.StartDate,'%m/%d/%Y')) as startdate,if(pm_Deliverables.DueDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.DueDate,'%m/%d/%Y')) as duedate,pm_Deliverables.Owner,pm_Deliverables.OwnerOther,CONVERT(pm_Deliverables.Status,signed) as Status,	pm_Deliverables.ScopeAdherence,pm_Deliverables.ScheduleAdherence,pm_Deliverables.BudgetAdherence,pm_Deliverables.ChangeOrder,pm_Deliverables.Comments  FROM pm_Deliverables left join pm_deliverable_attachment on pm_Deliverables.DeliverableID = pm_deliverable_attachment.DeliverableID " 
-                        + (string)ViewState["SQLWhere"]
+                        + ViewState["SQLWhere"]
                         +" group by deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, "
                         +"pm_Deliverables.StartDate,pm_Deliverables.DueDate,pm_Deliverables.Owner,pm_Deliverables.OwnerOther,CONVERT(pm_Deliverables.Status,signed),pm_Deliverables.ScopeAdherence,pm_Deliverables.ScheduleAdherence,pm_Deliverables.BudgetAdherence,pm_Deliverables.ChangeOrder,pm_Deliverables.Comments Having  pm_Deliverables.taskid = '" + Esc(Request["TaskID"]) + "'"
                         +" ORDER BY " + e.SortExpression+" ASC";
@@ -219,7 +219,7 @@ namespace Intranet
                 else
                 {
                     sSQL = "SELECT COUNT(pm_deliverable_attachment.deliverableid) as ACount,pm_Deliverables.DeliverableID,deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, if(pm_Deliverables.StartDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.StartDate,'%m/%d/%Y')) as startdate,if(pm_Deliverables.DueDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.DueDate,'%m/%d/%Y')) as duedate,pm_Deliverables.Owner,pm_Deliverables.OwnerOther,CONVERT(pm_Deliverables.Status,signed) as Status,	pm_Deliverables.ScopeAdherence,pm_Deliverables.ScheduleAdherence,pm_Deliverables.BudgetAdherence,pm_Deliverables.ChangeOrder,pm_Deliverables.Comments  FROM pm_Deliverables left join pm_deliverable_attachment on pm_Deliverables.DeliverableID = pm_deliverable_attachment.DeliverableID " 
-                        + (string)ViewState["SQLWhere"]
+                        + ViewState["SQLWhere"]
                         +" group by deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, "
                         +"pm_Deliverables.StartDate,pm_Deliverables.DueDate,pm_Deliverables.Owner,pm_Deliverables.OwnerOther,CONVERT(pm_Deliverables.Status,signed),pm_Deliverables.ScopeAdherence,pm_Deliverables.ScheduleAdherence,pm_Deliverables.BudgetAdherence,pm_Deliverables.ChangeOrder,pm_Deliverables.Comments Having  pm_Deliverables.taskid = '" + Esc(Request["TaskID"]) + "'"
                         +" ORDER BY " + e.SortExpression+" DESC";
@@ -230,7 +230,7 @@ namespace Intranet
             {
 
                 sSQL = "SELECT COUNT(pm_deliverable_attachment.deliverableid) as ACount,pm_Deliverables.DeliverableID,deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, if(pm_Deliverables.StartDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.StartDate,'%m/%d/%Y')) as startdate,if(pm_Deliverables.DueDate='0000-00-00 00:00:00','01/01/2008',date_format(pm_Deliverables.DueDate,'%m/%d/%Y')) as duedate,pm_Deliverables.Owner,pm_Deliverables.OwnerOther,CONVERT(pm_Deliverables.Status,signed) as Status,	pm_Deliverables.ScopeAdherence,pm_Deliverables.ScheduleAdherence,pm_Deliverables.BudgetAdherence,pm_Deliverables.ChangeOrder,pm_Deliverables.Comments  FROM pm_Deliverables left join pm_deliverable_attachment on pm_Deliverables.DeliverableID = pm_deliverable_attachment.DeliverableID " 
-                    + (string)ViewState["SQLWhere"]
+                    + ViewState["SQLWhere"]
                     +" group by deliverablename,pm_Deliverables.TaskID,pm_Deliverables.TmpID, "
                     +"pm_Deliverables.StartDate,pm_Deliverables.DueDate,pm_Deliverables.Owner,pm_Deliverables.OwnerOther,CONVERT(pm_Deliverables.Status,signed),pm_Deliverables.ScopeAdherence,pm_Deliverables.ScheduleAdherence,pm_Deliverables.BudgetAdherence,pm_Deliverables.ChangeOrder,pm_Deliverables.Comments Having  pm_Deliverables.taskid = '" + Esc(Request["TaskID"]) + "'"
                     +" ORDER BY " + e.SortExpression+" ASC";

@@ -105,7 +105,7 @@ namespace Intranet
 				// Alternates between #E7E7E7 and #F6F6F6 on every record. It is only used for rows
 				// with an empty project name; coloured project rows take their colour from
 				// variance.
-				string colorToggle = (string)"#E7E7E7";
+				string colorToggle = "#E7E7E7";
 
 				
 				litKPI.Text="";
@@ -127,19 +127,19 @@ namespace Intranet
 
 				while(curTasks.Read())
 				{
-					strClientName = ((Object)curTasks["clientname"]).ToString();
+					strClientName = curTasks["clientname"].ToString();
 					// Headers depend on the query's ordering. If rows of one client were not
 					// adjacent, the same client header would appear more than once.
 					if (strClientName != strPreviousClientName)
 					{
 						strLineToWrite = "<tr bgcolor='#d7dfe1' height=25>" +
-							"<td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(((Object)curTasks["clientname"]).ToString()) + "</b></td></tr>";
+							"<td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(curTasks["clientname"].ToString()) + "</b></td></tr>";
 						strPreviousClientName = strClientName;
-						strClientName = ((Object)curTasks["clientname"]).ToString();
+						strClientName = curTasks["clientname"].ToString();
 						litKPI.Text = litKPI.Text + strLineToWrite;
 					}
-					if (((Object)curTasks["category"]).ToString() != "")
-						strProjectGroup = ((Object)curTasks["category"]).ToString();
+					if (curTasks["category"].ToString() != "")
+						strProjectGroup = curTasks["category"].ToString();
 
 					recordcounter++;  //to make sure at least one record is returned
 
@@ -151,7 +151,7 @@ namespace Intranet
 						if (colorToggle == "#F6F6F6")
 						colorToggle = "#E7E7E7";
 
-					if (((Object)curTasks["projectname"]).ToString() == "")
+					if (curTasks["projectname"].ToString() == "")
 					{
 						strLineToWrite = "<tr bgColor='" +colorToggle +"'>" +
 
@@ -171,41 +171,41 @@ namespace Intranet
 						if (Convert.ToInt32(curTasks["variance"]) < -25)	//red
 						{
 							strLineToWrite = "<tr bgColor='#ff4a4a'>" +
-								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
+								"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(curTasks["owner"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	curTasks["TargetYearComp"].ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else if (Convert.ToInt32(curTasks["variance"]) >= -25 && Convert.ToInt32(curTasks["variance"]) < -10)		//Amber
 						{
 							strLineToWrite = "<tr bgColor='#ffff80'>" +
-								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
+								"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(curTasks["owner"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	curTasks["TargetYearComp"].ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else if (Convert.ToInt32(curTasks["variance"]) >10)   //green		
 						{
 							strLineToWrite = "<tr bgColor='#9bff9b'>" +
-								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
+								"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(curTasks["owner"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	curTasks["TargetYearComp"].ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else if (Convert.ToInt32(curTasks["variance"]) == 0 && Convert.ToInt32(curTasks["ActualComp"]) == 0)   //brown		
 						{
 							strLineToWrite = "<tr bgColor='#cccc99'>" +
-								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
+								"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(curTasks["owner"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	curTasks["TargetYearComp"].ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 						else
 						{
 							strLineToWrite = "<tr bgColor='white'>" +
-								"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(((Object)curTasks["owner"]).ToString()) +	"</td>" +
-								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	((Object)curTasks["TargetYearComp"]).ToString()  +	"%</td>" +
+								"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	HttpUtility.HtmlEncode(curTasks["owner"].ToString()) +	"</td>" +
+								"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + 	curTasks["TargetYearComp"].ToString()  +	"%</td>" +
 								"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + Convert.ToInt16(curTasks["ActualComp"])  +	"%</td>";
 						}
 
@@ -282,7 +282,7 @@ namespace Intranet
 			string strPreviousProjectGroup = "nothing";
 			string strLineToWrite="";
 			int recordcounter = 0;	//checking if there are no records to display
-			string colorToggle = (string)"#E7E7E7";
+			string colorToggle = "#E7E7E7";
 
 			
 			// Cleared before the loop, so the column header row written on first load is dropped.
@@ -292,21 +292,21 @@ namespace Intranet
 
 			while(curTasks.Read())
 			{
-				strClientName = ((Object)curTasks["clientname"]).ToString();
+				strClientName = curTasks["clientname"].ToString();
 				// Same sentinel approach as Page_Load. "All" ordering by ClientID keeps each
 				// client's rows adjacent.
 				if (strClientName != strPreviousClientName)
 				{
 				
 					strLineToWrite = "<tr bgcolor='#d7dfe1' height=25>" +
-						"<td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(((Object)curTasks["clientname"]).ToString()) + "</b></td></tr>";
+						"<td colspan='5' width='55%' style='BORDER-BOTTOM:1px outset'><font color=maroon><b>" + HttpUtility.HtmlEncode(curTasks["clientname"].ToString()) + "</b></td></tr>";
 					strPreviousClientName = strClientName;
-					strClientName = ((Object)curTasks["clientname"]).ToString();
+					strClientName = curTasks["clientname"].ToString();
                     litKPI.Text = litKPI.Text + strLineToWrite;
 				}
-				if (((Object)curTasks["category"]).ToString() != "")
+				if (curTasks["category"].ToString() != "")
 				{
-					strProjectGroup = ((Object)curTasks["category"]).ToString();
+					strProjectGroup = curTasks["category"].ToString();
                     // A category header is written only when the category differs from the
                     // previous row's, which again relies on the ORDER BY. The previous category is
                     // not reset when the client changes, so a new client starting with the same
@@ -314,7 +314,7 @@ namespace Intranet
                     if (strProjectGroup != strPreviousProjectGroup)
                     {
                         strLineToWrite = "<tr bgcolor='#e4e4e4'>" +
-                            "<td width=45% colspan='1' style='BORDER-BOTTOM:1px outset'><b><font color=#3e3e3e>Category:&nbsp;" + HttpUtility.HtmlEncode(((Object)curTasks["Category"]).ToString()) +
+                            "<td width=45% colspan='1' style='BORDER-BOTTOM:1px outset'><b><font color=#3e3e3e>Category:&nbsp;" + HttpUtility.HtmlEncode(curTasks["Category"].ToString()) +
 							"</b></td>" +
 
 							"<td style='BORDER-BOTTOM:1px outset' align='center' width='10%' valign='center'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>Actual<br>%<br>Completion</b></font></td>" + 
@@ -322,7 +322,7 @@ namespace Intranet
 							"<td style='BORDER-BOTTOM:1px outset' align='center' width='10%'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>Target <br>%<br>Year End</b></font></td>" +
 							"<td style='BORDER-BOTTOM:1px outset' align='center' width='10%'><font style='FONT-SIZE: 11px; COLOR: #3e3e3e; FONT-FAMILY: arial'><b>Variance<br>%<br>Difference</b></font></td></tr>";
                         strPreviousProjectGroup = strProjectGroup;
-                        strProjectGroup = ((Object)curTasks["category"]).ToString();
+                        strProjectGroup = curTasks["category"].ToString();
                         litKPI.Text = litKPI.Text + strLineToWrite;
 					}
 
@@ -350,7 +350,7 @@ namespace Intranet
 						 if (colorToggle == "#F6F6F6")
                             colorToggle = "#E7E7E7";
 
-				if (((Object)curTasks["projectname"]).ToString() == "")
+				if (curTasks["projectname"].ToString() == "")
 				{
 					strLineToWrite = "<tr bgColor='" + colorToggle + "'>" +
 						"\t<td><img align='middle' src='graphics/tabs.gif'></td>" +
@@ -365,7 +365,7 @@ namespace Intranet
 					if (Convert.ToInt32(curTasks["variance"]) < -25)	//red
 					{
 						strLineToWrite = "<tr bgColor='#ff4a4a'>" +
-						"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
+						"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["ActualComp"])   +	"%</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", Convert.ToInt32(curTasks["TargetYearComp"]))  +	"%</td>" +
 						"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["targetyearend"])  +	"%</td>";
@@ -373,7 +373,7 @@ namespace Intranet
 					else if (Convert.ToInt32(curTasks["variance"]) >= -25 && Convert.ToDouble(curTasks["variance"]) < -10)		//Amber
 					{
 						strLineToWrite = "<tr bgColor='#ffff80'>" +
-						"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
+						"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["ActualComp"])  +	"%</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", Convert.ToInt32(curTasks["TargetYearComp"]))  +	"%</td>" +
 						"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["targetyearend"])  +	"%</td>";
@@ -381,7 +381,7 @@ namespace Intranet
 					else if (Convert.ToInt32(curTasks["variance"]) >10)   //green		
 					{
 						strLineToWrite = "<tr bgColor='#9bff9b'>" +
-						"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
+						"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["ActualComp"])  +	"%</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", Convert.ToInt32(curTasks["TargetYearComp"]))  +	"%</td>" +
 						"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["targetyearend"])  +	"%</td>";
@@ -389,7 +389,7 @@ namespace Intranet
 					else if (Convert.ToInt32(curTasks["variance"]) == 0 && Convert.ToInt64(curTasks["ActualComp"]) == 0)   //brown		
 					{
 						strLineToWrite = "<tr bgColor='#cccc99'>" +
-						"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
+						"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["ActualComp"])  +	"%</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", Convert.ToInt32(curTasks["TargetYearComp"]))  +	"%</td>" +
 						"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["targetyearend"])  +	"%</td>";
@@ -397,7 +397,7 @@ namespace Intranet
 					else
 					{
 						strLineToWrite = "<tr bgColor='white'>" +
-						"\t<td >" + 	HttpUtility.HtmlEncode(((Object)curTasks["projectname"]).ToString()) +	"</td>" +
+						"\t<td >" + 	HttpUtility.HtmlEncode(curTasks["projectname"].ToString()) +	"</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["ActualComp"])   +	"%</td>" +
 						"\t<td  align='middle' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", Convert.ToInt32(curTasks["TargetYearComp"]))  +	"%</td>" +
 						"\t<td  align='center' style='BORDER-BOTTOM:0px outset'>" + String.Format("{0:n0}", curTasks["targetyearend"])  +	"%</td>";

@@ -43,20 +43,20 @@ namespace Intranet
 				int rc=0;
 				string desc="";
 				while (DataReader.Read()){
-					grp =  ((Object)DataReader["PhotoGroup"]).ToString();
+					grp =  DataReader["PhotoGroup"].ToString();
 					if (grp != prevgrp){
-						tmpRowHTML = "<table width=99% cellspacing=0 cellpadding=0><tr height=20 bgColor='#e0e7fb'><td  style='BORDER-TOP: white 1px solid; BORDER-LEFT: medium none; BORDER-BOTTOM: 1px inset' class=border2 align='left'  colSpan='2'>&nbsp;<font face=verdana size=1> " + HttpUtility.HtmlEncode(((Object)DataReader["PhotoGroup"]).ToString()) + "</b></td></tr></table>";
+						tmpRowHTML = "<table width=99% cellspacing=0 cellpadding=0><tr height=20 bgColor='#e0e7fb'><td  style='BORDER-TOP: white 1px solid; BORDER-LEFT: medium none; BORDER-BOTTOM: 1px inset' class=border2 align='left'  colSpan='2'>&nbsp;<font face=verdana size=1> " + HttpUtility.HtmlEncode(DataReader["PhotoGroup"].ToString()) + "</b></td></tr></table>";
 						prevgrp = grp;
-						grp = ((Object)DataReader["PhotoGroup"]).ToString();
+						grp = DataReader["PhotoGroup"].ToString();
 						litForms.Text = litForms.Text + tmpRowHTML;
 					}
 					rc++;
-					if (((Object)DataReader["PhotoDesc"]).ToString()  == ""){
+					if (DataReader["PhotoDesc"].ToString()  == ""){
 						desc = "Photo Album";					
 					}else{
-						desc = ((Object)DataReader["PhotoDesc"]).ToString()  ;	
+						desc = DataReader["PhotoDesc"].ToString()  ;	
 					}
-					tmpRowHTML = "<span ><a href=" + dblQuotes + "javascript:popImage('PhotoAlbum/" +  JsEncode(((Object)DataReader["PhotoLoc"]).ToString())  + "','" + JsEncode(desc) + "')" + dblQuotes + ">" + "<img  border=1 width=70 height=50 src=" + dblQuotes + "PhotoAlbum/" +  HttpUtility.HtmlEncode(((Object)DataReader["PhotoLoc"]).ToString()) + dblQuotes + "></a>&nbsp;</span>";
+					tmpRowHTML = "<span ><a href=" + dblQuotes + "javascript:popImage('PhotoAlbum/" +  JsEncode(DataReader["PhotoLoc"].ToString())  + "','" + JsEncode(desc) + "')" + dblQuotes + ">" + "<img  border=1 width=70 height=50 src=" + dblQuotes + "PhotoAlbum/" +  HttpUtility.HtmlEncode(DataReader["PhotoLoc"].ToString()) + dblQuotes + "></a>&nbsp;</span>";
 					litForms.Text = litForms.Text + tmpRowHTML;
 
 				}

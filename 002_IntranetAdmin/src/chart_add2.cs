@@ -651,7 +651,7 @@ namespace IntranetAdmin
 				}
 
 				litJS.Text = "setPreview2()";
-				litJS2.Text = "chart_preview.aspx?userid=" + HttpUtility.UrlEncode(Convert.ToString(Request["userid"]));
+				litJS2.Text = "chart_preview.aspx?userid=" + HttpUtility.UrlEncode(Request["userid"]);
 			}
 			else
 			{

@@ -22,7 +22,7 @@ namespace IntranetAdmin
 			clsDatabaseStuff db = new clsDatabaseStuff();
 			if(Request["fn"]!=null && Request["fn"]=="delete")
 			{
-				mstrSql = "DELETE FROM content_photoalbum WHERE PhotoID = '" + Convert.ToString(Request["ID"]).Replace("\\", "\\\\").Replace("'", "''") + "'" ;
+				mstrSql = "DELETE FROM content_photoalbum WHERE PhotoID = '" + Request["ID"].Replace("\\", "\\\\").Replace("'", "''") + "'" ;
 				db.ExecuteSQL(mstrSql);
 			}
 

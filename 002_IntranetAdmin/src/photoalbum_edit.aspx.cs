@@ -30,7 +30,7 @@ namespace IntranetAdmin
 			if (!IsPostBack)
 			{
 				strSQL="SELECT PhotoGroup,PhotoDesc,PhotoLoc,PhotoName FROM  content_photoalbum" + 
-					" WHERE PhotoID  = '" + Convert.ToString(Request["PhotoID"]).Replace("\\", "\\\\").Replace("'", "''") + "'";
+					" WHERE PhotoID  = '" + Request["PhotoID"].Replace("\\", "\\\\").Replace("'", "''") + "'";
 				MySqlDataReader dr = db.FillDataReader(strSQL);
 				if (dr.Read()) 
 				{
@@ -81,7 +81,7 @@ namespace IntranetAdmin
 				"PhotoGroup='" + txtDocumentGroup.Text.Replace("\\","\\\\").Replace("'","").Replace(strContainsQuote,"")    + "'," +
 				"    PhotoDesc='" + txtDocumentDesc.Text.Replace("\\","\\\\").Replace("'","").Replace(strContainsQuote,"")    + "'," +
 				"    PhotoLoc='" + strFileName.Replace("\\","\\\\").Replace("'","''")    + "'," +
-				"PhotoName = '" + txtDocumentName.Text.Replace("\\","\\\\").Replace("'","").Replace(strContainsQuote , "")    + "'  WHERE PhotoID = '" + Convert.ToString(Request["PhotoID"]).Replace("\\", "\\\\").Replace("'", "''") + "'";
+				"PhotoName = '" + txtDocumentName.Text.Replace("\\","\\\\").Replace("'","").Replace(strContainsQuote , "")    + "'  WHERE PhotoID = '" + Request["PhotoID"].Replace("\\", "\\\\").Replace("'", "''") + "'";
 			db.ExecuteSQL(strSQL);	
 
 			Response.Redirect("photoalbum.aspx?fn=updated" );

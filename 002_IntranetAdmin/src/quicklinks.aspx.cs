@@ -17,7 +17,7 @@ namespace IntranetAdmin
 			string mstrSql="";
 			if(Request["fn"]!=null && Request["fn"]=="delete")
 			{
-				mstrSql = "DELETE FROM content_quicklinks WHERE QuickLinkID = '" + Convert.ToString(Request["ID"]).Replace("\\", "\\\\").Replace("'", "''") + "'" ;
+				mstrSql = "DELETE FROM content_quicklinks WHERE QuickLinkID = '" + Request["ID"].Replace("\\", "\\\\").Replace("'", "''") + "'" ;
 				db.ExecuteSQL(mstrSql);
 			}
 

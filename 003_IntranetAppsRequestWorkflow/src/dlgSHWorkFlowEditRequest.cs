@@ -321,7 +321,7 @@ namespace IntranetApps.RequestWorkflow
 
                 lblRequestor.Text = MyDataReader["Requestor"].ToString();
                 txtSubject.Text = MyDataReader["Subject"].ToString();
-                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + doubleQuote + HttpUtility.JavaScriptStringEncode((string)MyDataReader["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(doubleQuote, "'")) + doubleQuote + ");";
+                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + doubleQuote + HttpUtility.JavaScriptStringEncode(MyDataReader["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(doubleQuote, "'")) + doubleQuote + ");";
 
                 litRTBNotes.Text = "var editor2 = new EDITOR(680,'white',395);editor2.create(" + doubleQuote + doubleQuote + ");";
 

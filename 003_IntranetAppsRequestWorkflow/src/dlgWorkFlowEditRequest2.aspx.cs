@@ -197,7 +197,7 @@ namespace IntranetApps.RequestWorkflow
 				// select request type
 				lstRequestType.SelectedIndex=-1;
 				try{
-					lstRequestType.Items.FindByText(dr["RequestType"].ToString().ToString()).Selected=true;
+					lstRequestType.Items.FindByText(dr["RequestType"].ToString()).Selected=true;
 				}catch(Exception) {}
 
 				lblRequestor.Text = dr["Requestor"].ToString();

@@ -50,7 +50,7 @@ namespace Intranet2 {
                 else if (Session["ErrorMsg"].ToString().StartsWith("Database is down, contact your administrator"))
                 {
                     Response.Write("<font face=verdana size=2><script>try{loading.style.display='none'}catch(e){}</script><font style='font-family:arial;font-size:14px'><b><html><body><form name=frm>Intranet is busy. Please try again later. <br><br><a href='' style='font-family:arial;font-size:11px;color:blue' onclick='document.frm.submit();return false'>Click here to try again</a></form></body></html>" );
-                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + Session["ErrorMsg"] + "\nSOURCE: " + (String)Session["ExceptionType"] + "\nFORM: " + (String)Session["PageErrorOccured"], System.Diagnostics.EventLogEntryType.Error );    
+                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + Session["ErrorMsg"] + "\nSOURCE: " + Session["ExceptionType"] + "\nFORM: " + Session["PageErrorOccured"], System.Diagnostics.EventLogEntryType.Error );    
                 
                 }
                 else if (Session["ErrorMsg"].ToString () == "Unable to connect to any of the specified MySQL hosts.")
@@ -61,7 +61,7 @@ namespace Intranet2 {
                 {
                     //send to html
                     Response.Write ("<font face=verdana size=2>We apologize, but an unrecoverable error has occurred. <br>Please contact your administrator for assistance.  <br><br><b>Page:</b> " + Server.HtmlEncode(Session["PageErrorOccured"].ToString()) + "<br><b>Error Message:</b> " + Server.HtmlEncode(Session["ErrorMsg"].ToString()));
-                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + Session["ErrorMsg"] + "\nSOURCE: " + (String)Session["ExceptionType"] + "\nFORM: " + (String)Session["PageErrorOccured"], System.Diagnostics.EventLogEntryType.Error );    
+                    System.Diagnostics.EventLog.WriteEntry("Application", "MESSAGE: " + Session["ErrorMsg"] + "\nSOURCE: " + Session["ExceptionType"] + "\nFORM: " + Session["PageErrorOccured"], System.Diagnostics.EventLogEntryType.Error );    
                 
                 }
 			}
