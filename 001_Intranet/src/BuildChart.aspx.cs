@@ -172,7 +172,7 @@ namespace Intranet
 				c.setLabelLayout(1,0);
 				c.setLabelFormat("<*block,halign=left*><*font=Times New Roman Bold Italic,size=12,underline=1*>{label}<*/font*><*br*>US$ {value}K ({percent}%)");
 				
-				c.setColors2(-65528,Colors);
+				c.setColors2(ChartDirector.Chart.DataColor,Colors);
 				c.addLegend(50,70,true,"Arial",8);
 
 
@@ -718,7 +718,7 @@ namespace Intranet
 							{
 								// Flat series share one layer and mark each point with a 7-pixel
 								// square.
-								layer.addDataSet(data1, colour, groupLabel).setDataSymbol(ChartDirector.Chart.SquareShape , 7);
+								layer.addDataSet(data1, colour, groupLabel).setDataSymbol(ChartDirector.Chart.SquareSymbol , 7);
 							}
 							mycounter = mycounter + 1;
 						}
@@ -761,7 +761,7 @@ namespace Intranet
 						}
 						else
 						{
-							layer.addDataSet(data22, colour, groupLabel).setDataSymbol(ChartDirector.Chart.SquareShape , 7);
+							layer.addDataSet(data22, colour, groupLabel).setDataSymbol(ChartDirector.Chart.SquareSymbol , 7);
 						}
 					}
 					myreader.Close();

@@ -92,7 +92,7 @@ namespace ChartDirector
 					if (k == 2)
 					{
 						PointF p = point(a, radius - 18);
-						drawText(g, fill(labelFormat, "", v, 0), "Arial", 8, TextColor, p.X, p.Y, 5, 0, Transparent, Transparent);
+						drawText(g, fill(labelFormat, "", v, 0), "Arial", 8, TextColor, p.X, p.Y, Center, 0, Transparent, Transparent);
 					}
 				}
 			}
@@ -109,7 +109,7 @@ namespace ChartDirector
 				}
 				// the pointer's value, written beside it half way out
 				PointF mid = point(a, radius * 0.5), side = point(a + 90, 12);
-				drawText(g, num(p[0]), "Arial", 8, TextColor, mid.X + side.X - x, mid.Y + side.Y - y, 5, 0, Transparent, Transparent);
+				drawText(g, num(p[0]), "Arial", 8, TextColor, mid.X + side.X - x, mid.Y + side.Y - y, Center, 0, Transparent, Transparent);
 			}
 		}
 	}

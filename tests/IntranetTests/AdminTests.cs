@@ -203,7 +203,7 @@ namespace IntranetTests
 		[Fact]
 		public void AnExternalAppsAddressIsFramedByItsModule()
 		{
-			string url = "http://127.0.0.1:8080/stubs/" + Db.Unique("app");
+			string url = Browser.Site + "/stubs/" + Db.Unique("app");
 			var b = new Browser();
 			try
 			{

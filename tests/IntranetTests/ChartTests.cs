@@ -31,7 +31,7 @@ namespace IntranetTests
 		}
 
 		// pixels of colour a to pixels of colour b (RRGGBB) in a PNG
-		static double Ratio(byte[] png, int a, int c)
+		static double Ratio(byte[] png, int a, int b)
 		{
 			var counts = new Dictionary<int, int>();
 			using (var bmp = new Bitmap(new MemoryStream(png)))
@@ -41,7 +41,7 @@ namespace IntranetTests
 						int rgb = bmp.GetPixel(x, y).ToArgb() & 0xFFFFFF;
 						counts[rgb] = (counts.ContainsKey(rgb) ? counts[rgb] : 0) + 1;
 					}
-			return (counts.ContainsKey(a) ? counts[a] : 0) / (double)(counts.ContainsKey(c) ? counts[c] : 1);
+			return (counts.ContainsKey(a) ? counts[a] : 0) / (double)(counts.ContainsKey(b) ? counts[b] : 1);
 		}
 
 		static bool AboutThree(byte[] png) { double r = Ratio(png, 0x3366CC, 0xDC3912); return r > 2.5 && r < 3.5; }

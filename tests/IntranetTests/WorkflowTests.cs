@@ -58,7 +58,7 @@ namespace IntranetTests
 			string requestor = WorkflowUser("Power User"), owner = WorkflowUser("User"), editor = WorkflowUser("Power User");
 			string type = NewType(), subject = Db.Unique("printer ", 32);
 			var b = new Browser();
-			Assert.Contains("/IntranetApps/RequestWorkflow/default.aspx?UserID=" + requestor, b.Get("/Intranet/modAppRequest.aspx?vw=1&userid=" + requestor));
+			Assert.Contains(App + "default.aspx?UserID=" + requestor, b.Get("/Intranet/modAppRequest.aspx?vw=1&userid=" + requestor));
 
 			b.Get(App + "addrequest.aspx?UserID=" + requestor);
 			Assert.Contains("fr_modAppRequest", b.Post("lstRequestType", type, "lstAssignedTo", owner + "@example.test", "txtSubject", subject,
