@@ -282,8 +282,7 @@ namespace Intranet
 						continue;
 					}
 					string ShortName = Path.GetFileName(myFile.PostedFile.FileName).TrimEnd('.', ' ');
-					string Ext = Path.GetExtension(ShortName).ToLower();
-					if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".asax",".axd",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".master",".cer",".shtml",".stm",".php",".exe",".dll",".bat",".cmd"}, Ext) >= 0)
+					if(clsUploads.IsServerExecutable(ShortName))
 					{
 						continue;
 					}

@@ -261,7 +261,7 @@ namespace Intranet
 						continue;
 					}
 					string ShortName = Path.GetFileName(myFile.PostedFile.FileName);
-					if(IsBlockedExtension(ShortName))
+					if(clsUploads.IsServerExecutable(ShortName.Split(':')[0]))
 					{
 						continue;
 					}
@@ -296,14 +296,6 @@ namespace Intranet
 		private string JsUrl(string s)
 		{
 			return Server.UrlEncode(s == null ? "" : s).Replace("'", "%27");
-		}
-
-		private bool IsBlockedExtension(string name)
-		{
-			string n = name.Split(':')[0].TrimEnd('.', ' ');
-			string ext = Path.GetExtension(n).ToLower();
-			string[] blocked = new string[] {".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".soap", ".rem", ".config", ".cs", ".vb", ".dll", ".exe", ".bat", ".cmd", ".cer", ".cdx", ".asa", ".shtml", ".shtm", ".stm", ".php", ".pl", ".cgi", ".cshtml", ".vbhtml", ".master", ".skin", ".browser", ".htr", ".idc"};
-			return Array.IndexOf(blocked, ext) >= 0;
 		}
 		
 		

@@ -217,7 +217,7 @@ namespace Intranet
 					if (contentType == "application/octet-stream") continue; // Skip the file box if it is empty
 
 					string fn = System.IO.Path.GetFileName(csFileName.PostedFile.FileName);
-					if (IsBlockedAttachmentType(fn)) continue;
+					if (clsUploads.IsServerExecutable(fn)) continue;
 					string SaveLocation	 = Server.MapPath("Attachments/" + fn);
 					if (File.Exists(SaveLocation))
 					{
@@ -255,13 +255,6 @@ namespace Intranet
 				"&ProjectName=" + Server.UrlEncode(csProjectName) + 
 				"&ProjectID=" + Server.UrlEncode(csProjectID) +
 				"';window.close()</script>");
-		}
-
-		private static bool IsBlockedAttachmentType(string fileName)
-		{
-			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".master", ".cs", ".vb", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".cer", ".php", ".exe", ".dll" };
-			string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLower();
-			return Array.IndexOf(blocked, ext) >= 0;
 		}
 	}
 }

@@ -190,7 +190,7 @@ namespace Intranet
 					if (contentType == "application/octet-stream") continue; // Skip the file box if it is empty
 
 					string fn = System.IO.Path.GetFileName(csFileName.PostedFile.FileName);
-					if (IsBlockedAttachmentType(fn)) continue;
+					if (clsUploads.IsServerExecutable(fn)) continue;
 					string SaveLocation	 = Server.MapPath("PMAttachments/" + fn);
 					if (File.Exists(SaveLocation))
 					{
@@ -224,13 +224,6 @@ namespace Intranet
 			
 			Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMDeliverables.aspx?userid=" +  Server.UrlEncode(Request["userid"]) +  "&ProjectID=" + Server.UrlEncode(csProjectID) + "&TaskID=" + Server.UrlEncode(csTaskID) + "&ClientName=" +
 				Server.UrlEncode(csClientName) + "&ProjectName=" + Server.UrlEncode(csProjectName) + "&TaskName=" +	Server.UrlEncode(csTaskName) + "';window.close()</script>");
-		}
-
-		private static bool IsBlockedAttachmentType(string fileName)
-		{
-			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".config", ".cshtml", ".vbhtml", ".svc", ".master", ".cs", ".vb", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".cer", ".php", ".exe", ".dll" };
-			string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLower();
-			return Array.IndexOf(blocked, ext) >= 0;
 		}
 	}
 }

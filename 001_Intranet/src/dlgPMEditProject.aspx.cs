@@ -350,7 +350,7 @@ namespace Intranet
 					{
 
 						string filename = System.IO.Path.GetFileName(t.PostedFile.FileName).TrimEnd('.', ' ');
-						if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".asax",".axd",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".master",".cer",".shtml",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(filename).ToLower()) >= 0)
+						if(clsUploads.IsServerExecutable(filename))
 						{
 							continue;
 						}

@@ -363,7 +363,7 @@ namespace Intranet
 					else
 					{
 						string  filename = System.IO.Path.GetFileName(reqFile.PostedFile.FileName);
-						if (IsBlockedExtension(filename))
+						if (clsUploads.IsServerExecutable(filename))
 							continue;
 						filename = Guid.NewGuid().ToString("N") + "_" + filename;
 						string path = Server.MapPath("Attachments/"  + filename);
@@ -646,14 +646,6 @@ namespace Intranet
             if (value == null)
                 return "";
             return MySqlHelper.EscapeString(value);
-        }
-
-        private bool IsBlockedExtension(string name)
-        {
-            string n = name.TrimEnd('.', ' ');
-            string ext = System.IO.Path.GetExtension(n).ToLower();
-            string[] blocked = new string[] {".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".svc", ".soap", ".rem", ".config", ".cs", ".vb", ".dll", ".exe", ".bat", ".cmd", ".cer", ".cdx", ".asa", ".shtml", ".shtm", ".stm", ".php", ".pl", ".cgi", ".cshtml", ".vbhtml", ".master", ".skin", ".browser", ".htr", ".idc"};
-            return Array.IndexOf(blocked, ext) >= 0;
         }
 	}
 }

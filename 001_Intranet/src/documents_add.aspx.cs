@@ -18,11 +18,6 @@ namespace Intranet
         protected System.Web.UI.WebControls.Button cmdSave;
         protected System.Web.UI.HtmlControls.HtmlTableRow rwUpload;
         protected System.Web.UI.HtmlControls.HtmlInputFile FileName;
-
-        private static readonly string[] ScriptExtensions = new string[] {
-            ".aspx", ".asp", ".asa", ".asax", ".ascx", ".ashx", ".asmx", ".axd", ".config",
-            ".cs", ".vb", ".svc", ".soap", ".rem", ".cshtml", ".vbhtml", ".php", ".shtml",
-            ".shtm", ".stm", ".cer", ".cdx", ".idc", ".htr", ".exe", ".dll", ".bat", ".cmd" };
 	
         private static string EscapeSql(string value)
         {
@@ -84,9 +79,8 @@ namespace Intranet
             
             string strMimeType = FileName.PostedFile.ContentType;
             string strFileName = Path.GetFileName (FileName.PostedFile.FileName);            
-            string strExt = Path.GetExtension (strFileName.TrimEnd('.', ' ')).ToLower();
             
-            if (strMimeType == "application/octet-stream" || Array.IndexOf(ScriptExtensions, strExt) >= 0 || strFileName.IndexOf(':') >= 0)
+            if (strMimeType == "application/octet-stream" || clsUploads.IsServerExecutable(strFileName) || strFileName.IndexOf(':') >= 0)
                 Response.Write("<script>alert('Cannot upload application files, documents only!')</script>") ;                
                 
             else

@@ -23,12 +23,6 @@ namespace Intranet
             return value.Replace("\\", "\\\\").Replace("'", "''");
         }
 
-        private static bool IsServerExecutable(string ext)
-        {
-            string[] blocked = { ".aspx", ".asp", ".asa", ".asax", ".ascx", ".ashx", ".asmx", ".axd", ".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".shtml", ".shtm", ".stm", ".cer", ".cdx", ".idc", ".htr", ".exe", ".dll", ".bat", ".cmd", ".php", ".pl", ".cgi" };
-            return Array.IndexOf(blocked, ext) >= 0;
-        }
-
         private void Page_Load(object sender, System.EventArgs e)
         {
             txtDocumentName.Text = Server.HtmlEncode(Request["n"]);
@@ -79,7 +73,7 @@ namespace Intranet
             {
                 string strFileName = Path.GetFileName (FileName.PostedFile.FileName).TrimEnd('.', ' ');            
                 string strExt = Path.GetExtension(strFileName).ToLowerInvariant();
-                if (IsServerExecutable(strExt))
+                if (clsUploads.IsServerExecutable(strFileName))
                 {
                     Response.Write("<script>alert('Cannot upload application files, documents only!')</script>") ;
                     return;

@@ -92,8 +92,7 @@ namespace IntranetAdmin
 		{
 			string n = Path.GetFileName(name).TrimEnd('.', ' ').ToLower();
 			if (n.IndexOf(':') >= 0) return true;
-			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".axd", ".asa", ".cer", ".cs", ".vb", ".config", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".php", ".shtml", ".shtm", ".stm", ".exe", ".dll", ".bat", ".cmd", ".ps1" };
-			return Array.IndexOf(blocked, Path.GetExtension(n)) >= 0;
+			return clsUploads.IsServerExecutable(n);
 		}
 	}
 }

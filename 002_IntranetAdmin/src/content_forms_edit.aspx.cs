@@ -70,14 +70,6 @@ namespace IntranetAdmin
 		}
 		#endregion
 
-		private static bool IsBlockedExtension(string ext)
-		{
-			string[] blocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".axd", ".asa", ".cer", ".cdx",
-				".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".php",
-				".exe", ".dll", ".bat", ".cmd", ".ps1", ".vbs", ".shtml", ".stm" };
-			return Array.IndexOf(blocked, ext) >= 0;
-		}
-
 		private void cmdCancel_Click(object sender, System.EventArgs e)
 		{
 			Response.Redirect("companyforms.aspx");
@@ -94,9 +86,8 @@ namespace IntranetAdmin
             {
                 string filetype = (String)FileName.PostedFile.ContentType;
 
-                string ext = Path.GetExtension(Path.GetFileName(FileName.PostedFile.FileName).TrimEnd('.', ' ')).ToLowerInvariant();
 
-                if (filetype == "application/octet-stream" || IsBlockedExtension(ext))
+                if (filetype == "application/octet-stream" || clsUploads.IsServerExecutable(FileName.PostedFile.FileName))
                 {
                     Response.Write("<script>alert('Cannot upload application files, documents only!')</script>");
                     return;

@@ -191,8 +191,7 @@ namespace IntranetAdmin
 				
 				// Extract the file name
 				string fileNameOnly = System.IO.Path.GetFileName(FileName.PostedFile.FileName);// get only the filename without the path
-				string ext = System.IO.Path.GetExtension(fileNameOnly.TrimEnd('.', ' ')).ToLower();
-				if (Array.IndexOf(new string[] {".aspx",".asp",".asa",".ascx",".ashx",".asmx",".asax",".axd",".cer",".cdx",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".soap",".rem",".master",".skin",".exe",".dll",".bat",".cmd",".php",".shtml",".shtm",".stm",".htr"}, ext) >= 0)
+				if (clsUploads.IsServerExecutable(fileNameOnly))
 				{
 					Response.Write("<script>alert('Select a valid document file!')</script>");
 					return ;

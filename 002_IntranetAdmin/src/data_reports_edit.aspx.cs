@@ -199,8 +199,7 @@ namespace IntranetAdmin
 					strReportName = this.lblSelectedFile.Text;
 				else
 				{
-					string ext = Path.GetExtension(Path.GetFileName(FileName.PostedFile.FileName).TrimEnd('.', ' ')).ToLower();
-					if(strFileName1 == "application/octet-stream" || Array.IndexOf(new string[] {".aspx",".asp",".asa",".ascx",".ashx",".asmx",".asax",".axd",".cer",".cdx",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".soap",".rem",".master",".skin",".exe",".dll",".bat",".cmd",".php",".shtml",".shtm",".stm",".htr"}, ext) >= 0 || MimeMapping.GetMimeMapping(Path.GetFileName(FileName.PostedFile.FileName)) == "application/octet-stream")
+					if(strFileName1 == "application/octet-stream" || clsUploads.IsServerExecutable(FileName.PostedFile.FileName) || MimeMapping.GetMimeMapping(Path.GetFileName(FileName.PostedFile.FileName)) == "application/octet-stream")
 					{
 						Response.Write("<script>alert('Cannot upload application files, documents only!')</script>");
 						return;

@@ -63,8 +63,7 @@ namespace IntranetAdmin
 			if(FileName.PostedFile.FileName.Length>0)
 			{
 				strContentType = FileName.PostedFile.ContentType.ToString();
-				string strExt = Path.GetExtension(FileName.PostedFile.FileName.TrimEnd('.', ' ')).ToLowerInvariant();
-				if (strContentType=="application/octet-stream" || Array.IndexOf(new string[] {".aspx", ".asp", ".asa", ".ascx", ".ashx", ".asmx", ".asax", ".axd", ".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".svc", ".soap", ".rem", ".master", ".skin", ".exe", ".dll", ".bat", ".cmd", ".php", ".shtml", ".shtm", ".stm"}, strExt) >= 0)
+				if (strContentType=="application/octet-stream" || clsUploads.IsServerExecutable(FileName.PostedFile.FileName))
 				{
 					Response.Write("<script>alert('Cannot upload application files, images only!')</script>");
 					return;

@@ -114,8 +114,7 @@ namespace IntranetAdmin {
 				//check to make sure a valid file was passed
 				string file_type = FileName.PostedFile.ContentType;
 
-				string ext = Path.GetExtension(Path.GetFileName(FileName.PostedFile.FileName).TrimEnd('.', ' ')).ToLower();
-				if (file_type=="application/octet-stream" || Array.IndexOf(new string[] {".aspx",".asp",".asa",".ascx",".ashx",".asmx",".asax",".axd",".cer",".cdx",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".soap",".rem",".master",".skin",".exe",".dll",".bat",".cmd",".php",".shtml",".shtm",".stm",".htr"}, ext) >= 0) {
+				if (file_type=="application/octet-stream" || clsUploads.IsServerExecutable(FileName.PostedFile.FileName)) {
 					Response.Write("<script>alert('Select a valid document file!')</script>");
 					return;
 				}

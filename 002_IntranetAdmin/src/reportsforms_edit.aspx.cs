@@ -134,8 +134,7 @@ namespace IntranetAdmin
                 else
                 {
 
-                    string ext = System.IO.Path.GetExtension(System.IO.Path.GetFileName(FileName.PostedFile.FileName).TrimEnd('.', ' ')).ToLower();
-                    if (FileType == "application/octet-stream" || Array.IndexOf(new string[] {".aspx",".asp",".asa",".ascx",".ashx",".asmx",".asax",".axd",".cer",".cdx",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".soap",".rem",".master",".skin",".exe",".dll",".bat",".cmd",".php",".shtml",".shtm",".stm",".htr"}, ext) >= 0)
+                    if (FileType == "application/octet-stream" || clsUploads.IsServerExecutable(FileName.PostedFile.FileName))
                     {
                         Response.Write("<script>alert('Cannot upload application files, documents only!')</script>");
                         return;

@@ -230,7 +230,7 @@ namespace IntranetApps.RequestWorkflow
 					else
 					{
 						string programFileName = System.IO.Path.GetFileName(FileCtrl.PostedFile.FileName).TrimEnd('.', ' ');
-						if (Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(programFileName).ToLower()) >= 0)
+						if (clsUploads.IsServerExecutable(programFileName))
 							continue;
 						programFileName = Guid.NewGuid().ToString("N") + "_" + programFileName;
 						

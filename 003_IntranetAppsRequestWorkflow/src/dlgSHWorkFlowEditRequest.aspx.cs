@@ -522,7 +522,7 @@ namespace IntranetApps.RequestWorkflow
 					else
 					{
 						string strFilename=System.IO.Path.GetFileName(currentFile.PostedFile.FileName).TrimEnd('.',' ');
-						if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(strFilename).ToLower())>=0)
+						if(clsUploads.IsServerExecutable(strFilename))
 							continue;
 						strFilename=Guid.NewGuid().ToString("N") + "_" + strFilename;
 						string scanpath = Server.MapPath("Attachments/" + strFilename );

@@ -445,7 +445,7 @@ namespace IntranetApps.RequestWorkflow
                     else
                     {
                         string strFileName = Path.GetFileName(UploadFile.PostedFile.FileName).TrimEnd('.', ' ');
-                        if (Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, Path.GetExtension(strFileName).ToLower()) >= 0)
+                        if (clsUploads.IsServerExecutable(strFileName))
                             continue;
                         strFileName = Guid.NewGuid().ToString("N") + "_" + strFileName;
                         string strFileLoc = Server.MapPath("Attachments/" + strFileName);

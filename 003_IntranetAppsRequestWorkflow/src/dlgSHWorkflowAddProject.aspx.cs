@@ -280,8 +280,7 @@ namespace IntranetApps.RequestWorkflow
 					else
 					{ 
 						string fileName=System.IO.Path.GetFileName(inFile.PostedFile.FileName).TrimEnd('.',' ');
-						string ext=System.IO.Path.GetExtension(fileName).ToLower();
-						if(Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, ext)>=0)
+						if(clsUploads.IsServerExecutable(fileName))
 							continue;
 						fileName=System.Guid.NewGuid().ToString("N") + "_" + fileName;
 						ServerPath = Server.MapPath("Attachments/" + fileName);

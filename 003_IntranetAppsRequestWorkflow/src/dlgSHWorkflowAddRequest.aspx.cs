@@ -146,11 +146,6 @@ namespace IntranetApps.RequestWorkflow {
 
 			}
 		}
-		private static bool IsBlockedExtension(System.String FileName) {
-			System.String ext = System.IO.Path.GetExtension(FileName.TrimEnd('.', ' ')).ToLowerInvariant();
-			System.String[] blocked = {".aspx",".asp",".ashx",".asmx",".ascx",".asax",".axd",".config",".cs",".vb",".master",".svc",".soap",".rem",".cshtml",".vbhtml",".php",".exe",".dll",".bat",".cmd",".shtml",".shtm",".stm",".cer",".idc"};
-			return Array.IndexOf(blocked, ext) >= 0;
-		}
 		protected override void OnInit(EventArgs e) {
 			InitializeComponent();
 			base.OnInit(e);
@@ -235,7 +230,7 @@ namespace IntranetApps.RequestWorkflow {
 
 					} else {
 						FileName = System.IO.Path.GetFileName(f.PostedFile.FileName);
-						if (IsBlockedExtension(FileName)) {
+						if (clsUploads.IsServerExecutable(FileName)) {
 							continue;
 						}
 						FileName = Guid.NewGuid().ToString("N") + "_" + FileName;

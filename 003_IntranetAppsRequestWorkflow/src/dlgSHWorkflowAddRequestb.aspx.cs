@@ -293,7 +293,7 @@ namespace IntranetApps.RequestWorkflow
 					else
 					{
 						string fileName=Path.GetFileName(hif.PostedFile.FileName);
-						if(IsServerExecutable(fileName))
+						if(clsUploads.IsServerExecutable(fileName))
 							continue;
 						fileName = Guid.NewGuid().ToString("N") + "_" + fileName;
 						string fileLoc=Server.MapPath("Attachments/" + fileName);
@@ -391,13 +391,6 @@ namespace IntranetApps.RequestWorkflow
 				Response.Write("<script>opener.document.frames['fr_modSHAppRequest'].location.href='/Intranet/modSHAppRequest.aspx?userid=" 
 					+ Server.UrlEncode(Request["userid"]) + "';window.close()</script>");
 
-		}
-
-		private static bool IsServerExecutable(string fileName)
-		{
-			string ext = Path.GetExtension(fileName.TrimEnd('.', ' ')).ToLower();
-			string[] blocked = {".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".cdx",".cer",".config",".cs",".vb",".master",".svc",".soap",".rem",".shtml",".shtm",".stm",".php",".jsp",".pl",".cgi",".exe",".dll",".bat",".cmd",".htaccess"};
-			return Array.IndexOf(blocked, ext) >= 0;
 		}
 
 	}

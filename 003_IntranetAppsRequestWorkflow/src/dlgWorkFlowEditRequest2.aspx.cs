@@ -326,7 +326,7 @@ namespace IntranetApps.RequestWorkflow
 					else
 					{
 						string fileName = System.IO.Path.GetFileName(oFile.PostedFile.FileName).TrimEnd('.', ' ');
-						if (Array.IndexOf(new string[]{".aspx",".asp",".ashx",".asmx",".ascx",".axd",".asa",".asax",".config",".cs",".vb",".cshtml",".vbhtml",".svc",".rem",".soap",".cer",".shtml",".shtm",".stm",".php",".exe",".dll",".bat",".cmd"}, System.IO.Path.GetExtension(fileName).ToLower()) >= 0)
+						if (clsUploads.IsServerExecutable(fileName))
 							continue;
 						fileName = Guid.NewGuid().ToString("N") + "_" + fileName;
 						string strFilePath = Server.MapPath("Attachments/" + fileName);
