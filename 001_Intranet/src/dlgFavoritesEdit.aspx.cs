@@ -47,8 +47,8 @@ namespace Intranet
 			{
 				if (Request["fn"].ToString()=="delete")
 				{
-						string strSQL ="DELETE FROM User_Favorites WHERE FavoriteID = '" + MySqlHelper.EscapeString(Request["FavoriteID"] ?? "") + "'";
-						ds.ExecuteSQL(strSQL);
+						string strSQL ="DELETE FROM User_Favorites WHERE FavoriteID = '" + MySqlHelper.EscapeString(Request["FavoriteID"] ?? "") + "' AND UserID = @UserID";
+						ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
 						Response.Write("<script>parent.opener.document.frames['fr_modFavorites'].location.href='modFavorites.aspx?userid=" + HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["UserID"] ?? "")) + "'</script>");
 				}
 				else if (Request["fn"].ToString()=="refresh")

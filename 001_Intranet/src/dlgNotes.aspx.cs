@@ -89,8 +89,8 @@ namespace Intranet
 			if(Request["fn"] == "edit")
 			{
 				Response.Write ("<script>opener.top.parent.fr_main.closeDialog()</script>");
-				strSql = "update user_notes set NoteText='" + SqlText(txtNotes.Text) + "' where NoteID = " + SqlNumber(Request["ID"]);
-				objDB.ExecuteSQL(strSql);
+				strSql = "update user_notes set NoteText='" + SqlText(txtNotes.Text) + "' where NoteID = " + SqlNumber(Request["ID"]) + " and UserID = @UserID";
+				objDB.ExecuteSQL(strSql, new MySql.Data.MySqlClient.MySqlParameter("@UserID", Request["UserID"]));
 				Response.Write ("<script>opener.document.frames['fr_modNotes'].location.href='modNotes.aspx?userid=" + UrlArg(Request["UserID"]) + "'</script>");
 				Response.Write ("<script>window.close()</script>");
 			}
@@ -110,8 +110,8 @@ namespace Intranet
 			string strSql;
 			clsDatabaseStuff objDB = new clsDatabaseStuff ();
 			
-			strSql = "delete from user_notes where noteid=" + SqlNumber(Request["ID"]);
-			objDB.ExecuteSQL(strSql);
+			strSql = "delete from user_notes where noteid=" + SqlNumber(Request["ID"]) + " and UserID = @UserID";
+			objDB.ExecuteSQL(strSql, new MySql.Data.MySqlClient.MySqlParameter("@UserID", Request["UserID"]));
 
 			Response.Write ("<script>opener.document.frames['fr_modNotes'].location.href='modNotes.aspx?userid=" + UrlArg(Request["UserID"]) + "'</script>");
 			Response.Write ("<script>window.close()</script>");

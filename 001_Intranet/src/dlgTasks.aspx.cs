@@ -106,8 +106,8 @@ namespace Intranet
 
                 Response.Write("<script>opener.top.parent.fr_main.closeDialog()</script>");
 
-                sqlStmt = "update user_tasks set TaskDesc='" + SqlText(txtTask.Text) + "',DueDate='" + DueDate + "',TaskStatus='" + lstStatus.SelectedItem.Text + "', Priority='" + lstPriority.SelectedItem.Text + "' where TaskID = " + SqlNumber(Request["ID"]);
-                oDS.ExecuteSQL(sqlStmt);
+                sqlStmt = "update user_tasks set TaskDesc='" + SqlText(txtTask.Text) + "',DueDate='" + DueDate + "',TaskStatus='" + lstStatus.SelectedItem.Text + "', Priority='" + lstPriority.SelectedItem.Text + "' where TaskID = " + SqlNumber(Request["ID"]) + " and UserID = @UserID";
+                oDS.ExecuteSQL(sqlStmt, new MySqlParameter("@UserID", Request["UserID"]));
                 Response.Write("<script>opener.document.frames['fr_modTasks'].location.href='modTasks.aspx?userid=" + ScriptQueryValue(Request["UserID"]) + "'</script>");
                 Response.Write("<script>window.close()</script>");
 

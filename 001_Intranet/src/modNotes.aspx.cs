@@ -31,8 +31,8 @@ namespace Intranet
 			if (Request["fn"]!=null)
 			{
 				if (Request["fn"] == "delete"){
-					SQL = "delete from user_notes where noteid='" + MySqlHelper.EscapeString(Request["ID"] ?? "") + "'";
-					DBActions.ExecuteSQL(SQL);
+					SQL = "delete from user_notes where noteid='" + MySqlHelper.EscapeString(Request["ID"] ?? "") + "' and UserID = @UserID";
+					DBActions.ExecuteSQL(SQL, new MySqlParameter("@UserID", Request["UserID"]));
 				}
 			}
 

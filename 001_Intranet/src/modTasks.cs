@@ -35,19 +35,19 @@ namespace Intranet
 
 			if (Request["fn"] == "Complete")
 			{
-				strSQL = "UPDATE user_tasks SET TaskStatus ='Complete' WHERE TaskID ='" + EscapeSql(Request["TaskID"]) + "'";
-				db.ExecuteSQL(strSQL);
+				strSQL = "UPDATE user_tasks SET TaskStatus ='Complete' WHERE TaskID ='" + EscapeSql(Request["TaskID"]) + "' AND UserID = @UserID";
+				db.ExecuteSQL(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
 			}	
 			if (Request["fn"] == "Open")
 			{
-				strSQL = "UPDATE user_tasks SET TaskStatus ='Open' WHERE TaskID ='" + EscapeSql(Request["TaskID"]) + "'";
-				db.ExecuteSQL(strSQL);
+				strSQL = "UPDATE user_tasks SET TaskStatus ='Open' WHERE TaskID ='" + EscapeSql(Request["TaskID"]) + "' AND UserID = @UserID";
+				db.ExecuteSQL(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
 			}
 
 			if (Request["fn"] == "delete")
 			{
-				strSQL = "delete from user_tasks where taskid='" + EscapeSql(Request["ID"]) + "'";
-				db.ExecuteSQL(strSQL);
+				strSQL = "delete from user_tasks where taskid='" + EscapeSql(Request["ID"]) + "' and UserID = @UserID";
+				db.ExecuteSQL(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
 			}
 			
 			strSQL	= "SELECT TaskID,TaskDesc,TaskDate,TaskStatus" + 

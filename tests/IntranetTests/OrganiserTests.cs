@@ -36,12 +36,16 @@ namespace IntranetTests
 			Assert.Contains("Edit Note", b.Get(Dialog("Notes", user, id, "edit")));
 			b.Post("txtNotes", "buy oat milk", "cmdSave", "Save");
 			EditId(b.Get(P + "modNotes.aspx?userid=" + user), "editNote", "buy oat milk");
+			// a delete with the note's id deletes it from its own user's notes only
+			b.Get(P + "modNotes.aspx?fn=delete&ID=" + id + "&UserID=" + other);
+			EditId(b.Get(P + "modNotes.aspx?userid=" + user), "editNote", "buy oat milk");
+			Assert.DoesNotContain("buy oat milk", b.Get(P + "modNotes.aspx?fn=delete&ID=" + id + "&UserID=" + user));
 		}
 
 		[Fact]
 		public void TaskIsAddedListedAndEditedEvenWhenDueOutsideTheOfferedYears()
 		{
-			string user = Db.NewUser();
+			string user = Db.NewUser(), other = Db.NewUser();
 			var b = new Browser();
 			b.Get(Dialog("Tasks", user));
 			b.Post("txtTask", "file taxes", "lstMonth", "4", "lstDay", "15", "lstYear", (DateTime.Now.Year + 1).ToString(), "lstPriority", "High", "cmdSave", "Save");
@@ -51,6 +55,12 @@ namespace IntranetTests
 			Assert.Equal("2001", Browser.FormFields(form)["lstYear"]);
 			b.Post("txtTask", "file taxes now", "lstStatus", "Complete", "cmdSave", "Save");
 			Assert.Equal("Complete", Db.Scalar("select TaskStatus from user_tasks where TaskID=@p0 and TaskDesc='file taxes now'", id));
+			// the module's Open and delete change the task of their own user only
+			b.Get(P + "modTasks.aspx?fn=Open&TaskID=" + id + "&UserID=" + other);
+			b.Get(P + "modTasks.aspx?fn=delete&ID=" + id + "&UserID=" + other);
+			Assert.Equal("Complete", Db.Scalar("select TaskStatus from user_tasks where TaskID=@p0", id));
+			b.Get(P + "modTasks.aspx?fn=Open&TaskID=" + id + "&UserID=" + user);
+			Assert.Equal("Open", Db.Scalar("select TaskStatus from user_tasks where TaskID=@p0", id));
 		}
 
 		[Fact]
@@ -81,6 +91,8 @@ namespace IntranetTests
 			b.Post("FavoriteName", "Example Site", "cmdSave", "Save");
 			Assert.Contains("href=\"http://www.example.org\">Example Site</a>", b.Get(P + "modFavorites.aspx?userid=" + user));
 			Assert.DoesNotContain("Example", b.Get(P + "modFavorites.aspx?userid=" + other));
+			b.Get(P + "dlgFavoritesEdit.aspx?fn=delete&FavoriteID=" + Db.Scalar("select FavoriteID from User_Favorites where UserID=@p0", user) + "&UserID=" + other);
+			Assert.Contains("Example Site", b.Get(P + "modFavorites.aspx?userid=" + user));
 		}
 
 		// Adds an appointment through events.aspx for the day the planner shows, as its New Appointment link does.
