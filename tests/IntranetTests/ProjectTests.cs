@@ -111,6 +111,23 @@ namespace IntranetTests
 		}
 
 		[Fact]
+		public void AReadOnlyUsersDeleteLinksInTheProjectDialogLeaveTheAttachmentAndTeamMember()
+		{
+			string ro = PmUser("Read Only"), pu = PmUser("Power User"), pid = Project().Split('~')[2];
+			Db.Exec("insert into pm_projectattachment(ProjectID, AttachmentLoc) values(@p0, 'plan.txt')", pid);
+			Db.Exec("insert into pm_team(ProjectID, Name) values(@p0, 'Bo Team')", pid);
+			var b = new Browser();
+			foreach (string user in new[] { ro, pu })
+			{
+				// the dialog's reloadWith(fn, id, tab) after the confirm
+				b.Get(P + "dlgPMEditProject.aspx?fn=deleteAttachment&delID=" + Db.Scalar("select max(AttachmentID) from pm_projectattachment where ProjectID=@p0", pid) + "&hdnTab=Attachments&id=" + pid + "&userid=" + user);
+				b.Get(P + "dlgPMEditProject.aspx?fn=deleteTeam&delID=" + Db.Scalar("select max(TeamID) from pm_team where ProjectID=@p0", pid) + "&hdnTab=Team&id=" + pid + "&userid=" + user);
+				Assert.Equal(user == ro ? 1L : 0L, Db.Scalar("select count(*) from pm_projectattachment where ProjectID=@p0", pid));
+				Assert.Equal(user == ro ? 1L : 0L, Db.Scalar("select count(*) from pm_team where ProjectID=@p0", pid));
+			}
+		}
+
+		[Fact]
 		public void TaskAndDeliverableAddedListInTheirModules()
 		{
 			string pu = PmUser("Power User"), project = Project(), task = "Task " + Db.Unique(), deliverable = "Deliverable " + Db.Unique();
