@@ -39,7 +39,7 @@ namespace IntranetApps.RequestWorkflow
 			
 			litForms.Text = ""; 
 
-			if(Request["fn"] == "deleteRequest")
+			if(Request["fn"] == "deleteRequest" && obj.IsPowerUser(Request["UserID"]))
 			{   
 				int requestId;
 				if(int.TryParse(Request["ID"], out requestId))

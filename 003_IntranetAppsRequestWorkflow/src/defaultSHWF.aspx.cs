@@ -40,7 +40,7 @@ namespace IntranetApps.RequestWorkflow
 			
 			litForms.Text = "";
 			//check if this is a delete
-			if (Request["fn"] == "deleteRequest")
+			if (Request["fn"] == "deleteRequest" && MyData.IsPowerUser(Request["UserID"]))
 			{
 				long RequestID;
 				if (long.TryParse(Request["ID"], out RequestID))

@@ -39,7 +39,7 @@ namespace IntranetApps.RequestWorkflow
 			if(Request["fn"] != null && Request["fn"] == "duplicate")
 				Response.Write("<script>alert('Request Type already exists!')</script>");
 
-			if(Request["fn"] != null && Request["fn"] == "delete")
+			if(Request["fn"] != null && Request["fn"] == "delete" && myapp.IsPowerUser(Request["UserID"]))
 			{
 				strSQL="DELETE FROM workflow_requesttype WHERE  ID = '" + MySql.Data.MySqlClient.MySqlHelper.EscapeString(Request["ID"] + "") + "'";
 				myapp.ExecuteSQL(strSQL);

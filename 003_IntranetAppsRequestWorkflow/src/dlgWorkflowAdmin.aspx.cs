@@ -42,7 +42,7 @@ namespace IntranetApps.RequestWorkflow
 			
 			if (Request["fn"]!=null)
 			{
-				if (Request["fn"]=="delete")
+				if (Request["fn"]=="delete" && clsDatabase.IsPowerUser(Request["UserID"]))
 				{
 					int id;
 					if (int.TryParse(Request["ID"], out id))

@@ -118,6 +118,25 @@ namespace IntranetTests
 			Assert.Equal(2L, Db.Scalar("select count(*) from workflow_dates d join workflow_requesttype t on t.ID=d.RequestTypeID where t.RequestType=@p0", type));
 		}
 
+		// The Delete links of the request lists and of the request types window are a Power User's.
+		[Fact]
+		public void OnlyAPowerUserDeletesARequestOrARequestType()
+		{
+			string user = WorkflowUser("User"), power = WorkflowUser("Power User"), type = NewType(), subject = Db.Unique("del ", 32);
+			Db.Exec("insert into workflow_request(Subject, RequestDate, DeploymentDate) values(@p0, now(), now())", subject);
+			int id = RequestId(subject);
+			object typeId = Db.Scalar("select ID from workflow_requesttype where RequestType=@p0", type);
+			var b = new Browser();
+			b.Get(App + "defaultSHWF.aspx?fn=deleteRequest&ID=" + id + "&UserID=" + user);
+			b.Get(App + "dlgSHWorkflowAdmin.aspx?fn=delete&ID=" + typeId + "&UserID=" + user);
+			Assert.Equal(1L, Db.Scalar("select count(*) from workflow_request where RequestID=@p0", id));
+			Assert.Equal(1L, Db.Scalar("select count(*) from workflow_requesttype where ID=@p0", typeId));
+			b.Get(App + "default.aspx?fn=deleteRequest&ID=" + id + "&UserID=" + power);
+			b.Get(App + "dlgWorkflowAdmin.aspx?fn=delete&ID=" + typeId + "&UserID=" + power);
+			Assert.Equal(0L, Db.Scalar("select count(*) from workflow_request where RequestID=@p0", id));
+			Assert.Equal(0L, Db.Scalar("select count(*) from workflow_requesttype where ID=@p0", typeId));
+		}
+
 		[Fact]
 		public void AddingARequestWithoutTheLicenceLeadsToTheLicencePage()
 		{

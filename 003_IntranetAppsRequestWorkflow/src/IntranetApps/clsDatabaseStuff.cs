@@ -11,11 +11,12 @@ namespace IntranetApps
 		{
 		} 
 
-		public MySqlDataReader FillDataReader(string sSQL)
+		public MySqlDataReader FillDataReader(string sSQL, params MySqlParameter[] parameters)
 		{
 			string connectionString = "Database=intranet; Data Source=localhost;User Id=user1;Password=YOUR_PASSWORD";
 			MySqlConnection conn = new MySqlConnection(connectionString); 
 			MySqlCommand myCmd = new MySqlCommand(sSQL); 
+			myCmd.Parameters.AddRange(parameters);
 			myCmd.Connection = conn; 
 			conn.Open(); 
 
@@ -23,6 +24,16 @@ namespace IntranetApps
 			return dr; 
 
 		} 
+
+		public bool IsPowerUser(string userID)
+		{
+			if (userID == "admin")
+				return true;
+			MySqlDataReader dr = FillDataReader("select userlevel from user_info,workflow_users where user_info.userid = workflow_users.userid and user_info.userid = @UserID", new MySqlParameter("@UserID", userID));
+			bool powerUser = dr.Read() && dr["userlevel"].ToString() == "Power User";
+			dr.Close();
+			return powerUser;
+		}
 
 		public void ExecuteSQL(string sSQL)
 		{ 
