@@ -113,8 +113,8 @@ namespace Intranet
 				}
 			    else
 				{
-					litDate_begin.Text="DateInput('date_begin', true, 'MM-DD-YYYY','" + Request["date_begin"] + "')";
-					litDate_end.Text="DateInput('date_end', true, 'MM-DD-YYYY','" + Request["date_end"] + "')";
+					litDate_begin.Text="DateInput('date_begin', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["date_begin"]) + "')";
+					litDate_end.Text="DateInput('date_end', true, 'MM-DD-YYYY','" + HttpUtility.JavaScriptStringEncode(Request["date_end"]) + "')";
 				}
 		}
 

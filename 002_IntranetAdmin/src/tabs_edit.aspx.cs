@@ -163,7 +163,7 @@ namespace IntranetAdmin
 				//takeover iframes and reload intranet top 
 				string redirectScript;
 
-				redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Request["Colors"] + "&Key=" + Request["Key"] + "&settabs=off&userid="  + Request["UserID"] + "'</script>";
+				redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Server.UrlEncode(Request["Colors"]) + "&Key=" + Server.UrlEncode(Request["Key"]) + "&settabs=off&userid="  + Server.UrlEncode(Request["UserID"]) + "'</script>";
 				Response.Write(redirectScript);
 				Response.Write("<script>try{opener.parent.fr_main.document.location='/IntranetAdmin/message.aspx?status=y&msg=Settings have been saved!'} catch(e){};window.close()</script>");
 			}
@@ -187,7 +187,7 @@ namespace IntranetAdmin
 					//takeover iframes and reload intranet top 
 					string redirectScript;
 					
-					redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Request["Colors"] + "&Key=" + Request["Key"] + "&settabs=off&userid="  + Request["UserID"] + "'</script>";
+					redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Server.UrlEncode(Request["Colors"]) + "&Key=" + Server.UrlEncode(Request["Key"]) + "&settabs=off&userid="  + Server.UrlEncode(Request["UserID"]) + "'</script>";
 					Response.Write(redirectScript);
 					Response.Write("<script>try{opener.parent.fr_main.document.location='/IntranetAdmin/message.aspx?status=y&msg=Settings have been saved!'} catch(e){};window.close()</script>");
 				}
@@ -198,7 +198,7 @@ namespace IntranetAdmin
 					//takeover iframes and reload intranet top 
 					string redirectScript;
 					
-					redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Request["Colors"] + "&Key=" + Request["Key"] + "&settabs=off&userid="  + Request["UserID"] + "'</script>";
+					redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Server.UrlEncode(Request["Colors"]) + "&Key=" + Server.UrlEncode(Request["Key"]) + "&settabs=off&userid="  + Server.UrlEncode(Request["UserID"]) + "'</script>";
 					Response.Write(redirectScript);
 					Response.Write("<script>try{opener.parent.fr_main.document.location='/IntranetAdmin/message.aspx?status=y&msg=Settings have been saved!'} catch(e){};window.close()</script>");
 				}	
@@ -229,10 +229,10 @@ namespace IntranetAdmin
 
 				//takeover iframes and reload intranet top 
 				
-				redirectScript	="<script>opener.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Request["Colors"] + "&Key=" + Request["Key"] + "&userid="  + Request["UserID"] + "'</script>";
+				redirectScript	="<script>opener.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Server.UrlEncode(Request["Colors"]) + "&Key=" + Server.UrlEncode(Request["Key"]) + "&userid="  + Server.UrlEncode(Request["UserID"]) + "'</script>";
 				Response.Write(redirectScript);
 
-				redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Request["Colors"] + "&Key=" + Request["Key"] + "&settabs=off&userid="  + Request["UserID"] + "'</script>";
+				redirectScript	="<script>opener.parent.fr_top.document.location.href='/Intranet/intranet_top.aspx?Colors=" + Server.UrlEncode(Request["Colors"]) + "&Key=" + Server.UrlEncode(Request["Key"]) + "&settabs=off&userid="  + Server.UrlEncode(Request["UserID"]) + "'</script>";
 				Response.Write(redirectScript);
 				
 				

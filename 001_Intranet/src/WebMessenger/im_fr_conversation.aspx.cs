@@ -47,7 +47,7 @@ namespace WebMessenger
 			
 			//****************
 
-			lblUserToIM.Text = Request["RecipientFName"] + " " + Request["RecipientLName"];
+			lblUserToIM.Text = HttpUtility.HtmlEncode(Request["RecipientFName"] + " " + Request["RecipientLName"]);
 
 			litJS.Text = "<script>function addText(content){if(content!='>'){var newDiv = document.createElement('DIV');newDiv.innerHTML = content;document.getElementById('contents').appendChild(newDiv);var IE4 = document.all? true : false; try{ if (IE4){    contents.doScroll('scrollbarPageDown')}else{parent.scrollDiv()};}catch(e){}}} </script>"; 
    
