@@ -54,6 +54,16 @@ namespace Intranet
             return DR;
         }
 
+        // The user's level in the PM application, as the PM dialogs work it out: admin is a Power User, a user not in pm_users is Read Only.
+        public string PMUserLevel(string userID)
+        {
+            if (userID.ToLower() == "admin") return "Power User";
+            MySqlDataReader DR = FillDataReader("select userlevel from user_info,pm_users where user_info.userid = pm_users.userid and user_info.userid = @UserID", new MySqlParameter("@UserID", userID));
+            string level = DR.Read() ? DR["userlevel"].ToString() : "Read Only";
+            DR.Close();
+            return level;
+        }
+
         public MySqlConnection GetDBConnection()
         {
             string sConnInfo;

@@ -215,6 +215,7 @@ namespace Intranet
 				Response.Redirect("appinfo_pm.aspx");
 			}
 			//END USER CHECK
+			if (myClass.PMUserLevel(Request["UserID"]) == "Read Only") return;
 
 			String UserID = Request["UserID"].ToString();
 			String mySTr = DateTime.Now.ToString();

@@ -186,7 +186,7 @@ namespace Intranet
 			clsDatabaseStuff myClass = new clsDatabaseStuff();
             String Quote = (Char)34 + "";
             String Apos = (Char)39 + "";
-			
+			if (myClass.PMUserLevel(Request["UserID"]) == "Read Only") return;
 
 			String ID = Request["id"].ToString();
             String[] IDs = ID.Split('~');

@@ -100,7 +100,7 @@ namespace Intranet
 
 			//This block of code deletes an attachment if the user has chose to delete one
 
-			if (Request["fn"] == "deleteAttachment")
+			if (Request["fn"] == "deleteAttachment" && (cstUserLevel == "Power User" || cstUserLevel == "User"))
 			{
 				csSQLStatement	= "delete from  pm_task_attachment where attachmentid = '" + MySqlHelper.EscapeString(Request["AttachmentID"] ?? "") + "'";
 				cdsObjectDatabase.ExecuteSQL(csSQLStatement);
@@ -194,6 +194,7 @@ namespace Intranet
 
 			clsDatabaseStuff cdsObjectDatabase		= new clsDatabaseStuff();
 			string csSQLStatement					= "";
+			if (cdsObjectDatabase.PMUserLevel(Request["UserID"]) != "Power User") return;
 
 			string csVariables				= Request["id"].ToString();
 			string [] csInfo				= csVariables.Split('~');

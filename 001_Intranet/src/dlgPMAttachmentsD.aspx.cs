@@ -167,6 +167,7 @@ namespace Intranet
 
 			clsDatabaseStuff cdsObjectDatabase		= new clsDatabaseStuff();
 			string csSQLStatement					= "";
+			if (cdsObjectDatabase.PMUserLevel(Request["UserID"]) != "Power User") return;
 
 			string csVariables				= Request["id"].ToString();
 			string [] csInfo				= csVariables.Split('~');

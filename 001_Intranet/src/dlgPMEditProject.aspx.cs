@@ -70,13 +70,13 @@ namespace Intranet
 
 			cmdSave.Attributes.Add("onclick","rtoStore()");
 
-			if (Request["fn"] == "deleteAttachment" && !IsReadOnly(Request["UserID"]))
+			if (Request["fn"] == "deleteAttachment" && global.PMUserLevel(Request["UserID"]) != "Read Only")
 			{
 				strSQL = "delete from pm_projectattachment where AttachmentID = " + SqlNumber(Request["delID"]);
 				global.ExecuteSQL(strSQL);
 			}
 
-			if (Request["fn"] == "deleteTeam" && !IsReadOnly(Request["UserID"]))
+			if (Request["fn"] == "deleteTeam" && global.PMUserLevel(Request["UserID"]) != "Read Only")
 			{
 				strSQL = "delete from pm_team where TeamID = " + SqlNumber(Request["delID"]);
 				global.ExecuteSQL(strSQL);
@@ -303,6 +303,7 @@ namespace Intranet
 			string strSQL	    = "";
 			clsDatabaseStuff global      = new clsDatabaseStuff();
 			MySqlDataReader dr;
+			if (global.PMUserLevel(Request["UserID"]) == "Read Only") return;
 
 			string	_userid		= Request["UserID"];
 			string	_pid		= Request["id"];
@@ -493,15 +494,6 @@ namespace Intranet
 			long number;
 			if (long.TryParse(value, out number)) return number.ToString();
 			return "NULL";
-		}
-
-		private static bool IsReadOnly(string userID)
-		{
-			if (userID.ToLower() == "admin") return false;
-			MySqlDataReader dr = new clsDatabaseStuff().FillDataReader("select userlevel from user_info,pm_users where user_info.userid = pm_users.userid and user_info.userid = @UserID", new MySqlParameter("@UserID", userID));
-			bool readOnly = !dr.Read() || dr["userlevel"].ToString() == "Read Only";
-			dr.Close();
-			return readOnly;
 		}
 	
 	}

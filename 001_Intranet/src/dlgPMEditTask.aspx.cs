@@ -62,7 +62,7 @@ namespace Intranet
 
             cmdSave.Attributes.Add("onclick", "rtoStore()");
             rwEstimatedTime.Visible = false;
-            if (Request["fnDel"]=="deleteAttachment")
+            if (Request["fnDel"]=="deleteAttachment" && cDb.PMUserLevel(Request["UserID"]) != "Read Only")
             {
 				strSQLStmt = "delete from pm_task_attachment where AttachmentID = '" + sqlText(Request["delID"]) + "'";
                 cDb.ExecuteSQL(strSQLStmt);
@@ -314,6 +314,7 @@ namespace Intranet
 			MySqlDataReader dr;
             string AssignedToEmail, RequestorEmail;
             string userID = Request["UserID"];
+            if (cDb.PMUserLevel(userID) == "Read Only") return;
             
             string[] vStr = Request["id"].ToString().Split('~');
             string ProjectName = vStr[0];

@@ -160,6 +160,7 @@ namespace IntranetApps.RequestWorkflow
 
 
 			if (c != "Y") {Response.Redirect("../../Intranet/appinfo_workflow.aspx");}
+			if (myDBStuff.IsReadOnly(Request["UserID"])) return;
 			char qte = (char) 34;
 			string qt = Convert.ToString(qte);
 			char qts = (char) 39;

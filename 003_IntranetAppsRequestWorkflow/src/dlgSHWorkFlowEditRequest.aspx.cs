@@ -80,7 +80,7 @@ namespace IntranetApps.RequestWorkflow
 			cmdSave.Attributes.Add("onclick","rtoStore()");
 			rwEstimatedTime.Visible=false;
 
-			if (Request["fn"]=="deleteAttachment")
+			if (Request["fn"]=="deleteAttachment" && !cds.IsReadOnly(Request["UserID"]))
 			{
 				localSQL="delete from pm_task_attachment where AttachmentID = '" + SqlEscape(Request["delID"]) + "'";
 				cds.ExecuteSQL(localSQL);
@@ -448,6 +448,7 @@ namespace IntranetApps.RequestWorkflow
 			clsDatabaseStuff cds = new clsDatabaseStuff();
 			MySql.Data.MySqlClient.MySqlDataReader dr;
 			string userid=Request["UserID"];
+			if (cds.IsReadOnly(userid)) return;
 			string currentID=Request["id"];
 			string DoubleQuote=""+Convert.ToChar(34);
 			string SingleQuote="'";

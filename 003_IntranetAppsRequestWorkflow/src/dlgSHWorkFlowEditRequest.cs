@@ -91,7 +91,7 @@ namespace IntranetApps.RequestWorkflow
             cmdSave.Attributes.Add("onclick", "rtoStore()");
             rwEstimatedTime.Visible = false;
 
-            if (Request["fn"] == "deleteAttachment")
+            if (Request["fn"] == "deleteAttachment" && !clsCommon.IsReadOnly(Request["UserID"]))
             {
                 int iDelID;
                 if (int.TryParse(Request["delID"], out iDelID))
@@ -387,6 +387,7 @@ namespace IntranetApps.RequestWorkflow
             MySqlDataReader MyDataReader;
 
             string userid = Request["UserID"];
+            if (clsCommon.IsReadOnly(userid)) return;
             int iRequestID;
             int.TryParse(Request["id"], out iRequestID);
             string idx = iRequestID.ToString();

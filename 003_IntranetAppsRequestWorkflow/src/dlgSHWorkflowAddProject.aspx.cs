@@ -194,6 +194,7 @@ namespace IntranetApps.RequestWorkflow
 			clsDatabaseStuff cDatabase=new clsDatabaseStuff();
 			string strQuote = "" + '"'; 
 			string userid=Request["UserID"].ToString();
+			if (cDatabase.IsReadOnly(userid)) return;
 			System.DateTime reqDate = System.Convert.ToDateTime(System.DateTime.Now.ToString());
 			string reqYear=reqDate.Year.ToString();
 			string reqMonth=reqDate.Month.ToString();

@@ -169,6 +169,7 @@ namespace IntranetApps.RequestWorkflow {
 			System.String ReqDate;
 
 			UserID = Request["UserID"].ToString();
+			if (objDB.IsReadOnly(UserID)) return;
 			ReqDate = System.DateTime.Now.ToString();
 
 			System.DateTime d = System.Convert.ToDateTime(System.DateTime.Now.ToString());

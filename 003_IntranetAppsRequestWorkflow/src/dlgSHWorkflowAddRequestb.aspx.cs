@@ -191,6 +191,7 @@ namespace IntranetApps.RequestWorkflow
 			myReader.Close();
 			if(strCID != "Y")
 				Response.Redirect("../../Intranet/appinfo_workflow.aspx");
+			if (myapp.IsReadOnly(Request["UserID"])) return;
 		
 			string q = ((char)34).ToString(); // Double Quote
 			string s = ((char)39).ToString(); // Single Quote 

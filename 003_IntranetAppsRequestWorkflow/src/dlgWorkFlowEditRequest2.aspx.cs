@@ -56,7 +56,7 @@ namespace IntranetApps.RequestWorkflow
             string sqlx="";
             cmdSave.Attributes.Add("onclick","rtoStore()");
 			//************************************
-            if (Request["fn"]=="deleteAttachment")
+            if (Request["fn"]=="deleteAttachment" && !db.IsReadOnly(Request["UserID"]))
             {
                 sqlx="delete from workflow_RequestAttachments where AttachmentID = '" + SqlText(Request["delID"]) + "'";
                 db.ExecuteSQL(sqlx);
@@ -264,6 +264,7 @@ namespace IntranetApps.RequestWorkflow
 
 			//************************************
 			string userName = Request["UserID"];
+			if (db.IsReadOnly(userName)) return;
 			string QID = Request["id"];
 			string XChar = "" + (char)34;
 			string XChar2 = "" + (char)39;

@@ -127,6 +127,38 @@ namespace IntranetTests
 			}
 		}
 
+		// A Read Only user's Save and delete links in the task and project dialogs change nothing, as their disabled Save says;
+		// the attachments dialog's upload is a Power User's.
+		[Fact]
+		public void AReadOnlyUsersSavesAndDeleteLinksInTheTaskAndProjectDialogsChangeNothing()
+		{
+			string ro = PmUser("Read Only"), user = PmUser("User"), project = Project(), task = Task(project, ""), id = TaskId(task), added = "Task " + Db.Unique();
+			var p = project.Split('~');
+			Db.Exec("insert into pm_task_attachment(TaskID, AttachmentLoc) values(@p0, 'a.txt')", id);
+			string att = Db.Scalar("select AttachmentID from pm_task_attachment where TaskID=@p0", id).ToString(), attachments = p[0] + "~" + p[1] + "~" + task + "~T~" + p[2] + "~~" + id;
+			var b = new Browser();
+			b.Get(P + "dlgPMEditTask.aspx?fnDel=deleteAttachment&delID=" + att + "&hdnTab=Attachments&id=" + HttpUtility.UrlEncode(project + "~" + id) + "&userid=" + ro);
+			b.Get(P + "dlgPMAttachments.aspx?fn=deleteAttachment&AttachmentID=" + att + "&id=" + HttpUtility.UrlEncode(attachments) + "&UserID=" + ro);
+			Assert.Equal(1L, Db.Scalar("select count(*) from pm_task_attachment where TaskID=@p0", id));
+			EditTask(b, ro, project, task, "lstStatus", "20");
+			Assert.Equal("0", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
+			b.Get(Dialog("PMAddTask", ro, project));
+			b.Post("txtSubject", added, "lstStatus", "20", "reqduedate", "01-20-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
+			b.Get(Dialog("PMAddProject", ro));
+			b.Post("txtSubject", added, "reqduedate", "03-15-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
+			Assert.Null(Db.Scalar("select RequestID from workflow_request where Subject=@p0", added));
+			Assert.Null(Db.Scalar("select ProjectID from pm_project where ProjectName=@p0", added));
+			b.Get(Dialog("PMEditProject", ro, p[2]));
+			b.Post("txtCategory", added, "reqduedate", "03-15-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
+			Assert.Null(Db.Scalar("select ProjectID from pm_project where Category=@p0", added));
+			b.Get(Dialog("PMAttachments", user, attachments));
+			b.Upload("FileName1", added + ".txt", new byte[] { 104, 105 }, "cmdSave", "Save");
+			b.Get(Dialog("PMAttachmentsD", user, p[0] + "~" + p[1] + "~" + task + "~" + id + "~" + p[2] + "~D~" + id));
+			b.Upload("FileName1", added + ".txt", new byte[] { 104, 105 }, "cmdSave", "Save");
+			Assert.Equal(1L, Db.Scalar("select count(*) from pm_task_attachment where TaskID=@p0", id));
+			Assert.Equal(0L, Db.Scalar("select count(*) from pm_deliverable_attachment where DeliverableID=@p0", id));
+		}
+
 		[Fact]
 		public void TaskAndDeliverableAddedListInTheirModules()
 		{

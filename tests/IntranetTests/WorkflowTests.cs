@@ -137,6 +137,34 @@ namespace IntranetTests
 			Assert.Equal(0L, Db.Scalar("select count(*) from workflow_requesttype where ID=@p0", typeId));
 		}
 
+		// A Read Only user's Save, disabled on every add and edit page, and his delete links there change nothing.
+		[Fact]
+		public void AReadOnlyUsersSavesAndDeleteLinksChangeNothing()
+		{
+			License("Y");
+			string ro = WorkflowUser("Read Only"), type = NewType(), subject = Db.Unique("ro ", 32);
+			var b = new Browser();
+			foreach (string page in new[] { "addrequest.aspx", "dlgSHWorkflowAddRequest.aspx", "dlgSHWorkflowAddRequestb.aspx", "dlgSHWorkflowAddProject.aspx" })
+			{
+				b.Get(App + page + "?UserID=" + ro);
+				b.Post("lstRequestType", type, "txtSubject", subject, "reqduedate", "06-30-2030", "richEdit0", "x", "richEdit1", "", "cmdSave", "Save");
+			}
+			Assert.Null(Db.Scalar("select RequestID from workflow_request where Subject=@p0", subject));
+			Assert.Null(Db.Scalar("select RequestID from workflow_request_project where Subject=@p0", subject));
+
+			Db.Exec("insert into workflow_request(Subject, RequestDate, DeploymentDate, Status) values(@p0, now(), now(), 'Open')", subject);
+			int id = RequestId(subject);
+			Db.Exec("insert into workflow_requestattachments(RequestID, AttachmentFileLoc) values(@p0, 'a.txt')", id);
+			Db.Exec("insert into pm_task_attachment(TaskID, AttachmentLoc) values(@p0, 'a.txt')", id);
+			b.Get(App + "dlgWorkFlowEditRequest2.aspx?fn=deleteAttachment&delID=" + Db.Scalar("select AttachmentID from workflow_requestattachments where RequestID=@p0", id) + "&id=" + id + "&userid=" + ro);
+			b.Post("lstStatus", "50", "reqduedate", "06-30-2030", "richEdit0", "x", "richEdit1", "", "cmdSave", "Save");
+			b.Get(App + "dlgSHWorkflowEditRequest.aspx?fn=deleteAttachment&delID=" + Db.Scalar("select AttachmentID from pm_task_attachment where TaskID=@p0", id) + "&id=" + id + "&userid=" + ro);
+			b.Post("lstStatus", "25", "reqduedate", "06-30-2030", "richEdit0", "x", "richEdit1", "", "cmdSave", "Save");
+			Assert.Equal("Open", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
+			Assert.Equal(1L, Db.Scalar("select count(*) from workflow_requestattachments where RequestID=@p0", id));
+			Assert.Equal(1L, Db.Scalar("select count(*) from pm_task_attachment where TaskID=@p0", id));
+		}
+
 		[Fact]
 		public void AddingARequestWithoutTheLicenceLeadsToTheLicencePage()
 		{

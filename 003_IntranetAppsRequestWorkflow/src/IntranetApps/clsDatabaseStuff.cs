@@ -35,6 +35,17 @@ namespace IntranetApps
 			return powerUser;
 		}
 
+		// A user not in workflow_users is Read Only, as the pages work it out.
+		public bool IsReadOnly(string userID)
+		{
+			if (userID.ToLower() == "admin")
+				return false;
+			MySqlDataReader dr = FillDataReader("select userlevel from user_info,workflow_users where user_info.userid = workflow_users.userid and user_info.userid = @UserID", new MySqlParameter("@UserID", userID));
+			bool readOnly = !dr.Read() || dr["userlevel"].ToString() == "Read Only";
+			dr.Close();
+			return readOnly;
+		}
+
 		public void ExecuteSQL(string sSQL)
 		{ 
 			
