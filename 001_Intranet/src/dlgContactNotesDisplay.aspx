@@ -8,7 +8,7 @@
 <HeaderStyle BackColor="#e4e4e4" Font-Bold="true" />
 <Columns>
 <asp:BoundColumn DataField="NoteDate" HeaderText="Date" DataFormatString="{0:d}" />
-<asp:BoundColumn DataField="NoteText" HeaderText="Note" />
+<asp:TemplateColumn HeaderText="Note"><ItemTemplate><%# HttpUtility.HtmlEncode(DataBinder.Eval(Container.DataItem, "NoteText").ToString()) %></ItemTemplate></asp:TemplateColumn>
 <asp:TemplateColumn><ItemTemplate><a href="dlgContactNotesDisplay.aspx?fn=delete&amp;ID=<%# DataBinder.Eval(Container.DataItem, "NoteID") %>&amp;UserID=<%# HttpUtility.UrlEncode(Request["UserID"]) %>&amp;cid=<%# HttpUtility.UrlEncode(Request["cid"]) %>&amp;fname=<%# HttpUtility.UrlEncode(Request["fname"]) %>&amp;lname=<%# HttpUtility.UrlEncode(Request["lname"]) %>" onclick="return confirm('Delete this note?')">Delete</a></ItemTemplate></asp:TemplateColumn>
 </Columns>
 </asp:DataGrid>

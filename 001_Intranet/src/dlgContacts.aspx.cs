@@ -43,9 +43,9 @@ namespace Intranet
 					clsDatabaseStuff cDB = new clsDatabaseStuff();
 
 					SqlStr = "select UserID,FName,LName,Address,City,State,Zip,Phone,Mobile,Email,Notes " +
-						"from user_contacts where contactid = @ID";
+						"from user_contacts where contactid = @ID and UserID = @UserID";
 
-					DR = cDB.FillDataReader(SqlStr, new MySqlParameter("@ID", Request["ID"]));
+					DR = cDB.FillDataReader(SqlStr, new MySqlParameter("@ID", Request["ID"]), new MySqlParameter("@UserID", Request["UserID"]));
                 
 					if(DR.Read())
 					{

@@ -44,8 +44,8 @@ namespace Intranet
 					MySql.Data.MySqlClient.MySqlDataReader dr;
 					
 					clsDatabaseStuff objDB = new clsDatabaseStuff ();
-					strSql = "select Noteid,NoteDate,NoteText from user_notes where noteid = " + SqlNumber(Request["id"]);
-					dr = objDB.FillDataReader(strSql);
+					strSql = "select Noteid,NoteDate,NoteText from user_notes where noteid = " + SqlNumber(Request["id"]) + " and UserID = @UserID";
+					dr = objDB.FillDataReader(strSql, new MySql.Data.MySqlClient.MySqlParameter("@UserID", Request["UserID"]));
 					if(dr.Read())
 					{
 						txtNotes.Text = dr["NoteText"].ToString();

@@ -42,9 +42,9 @@ namespace Intranet
                     clsDatabaseStuff oDS = new clsDatabaseStuff();
                     sqlStmt = "select Month(DueDate) As Month, Day(DueDate) As Day,       " +
                               "Year(DueDate) As Year," +
-                              "Taskid,TaskDesc,TaskStatus,Priority from user_tasks where taskid = " + SqlNumber(Request["id"]);
+                              "Taskid,TaskDesc,TaskStatus,Priority from user_tasks where taskid = " + SqlNumber(Request["id"]) + " and UserID = @UserID";
 
-                    MySqlDataReader dr = oDS.FillDataReader(sqlStmt);
+                    MySqlDataReader dr = oDS.FillDataReader(sqlStmt, new MySqlParameter("@UserID", Request["UserID"]));
                     if (dr.Read())
                     {
                         txtTask.Text = dr["TaskDesc"].ToString();

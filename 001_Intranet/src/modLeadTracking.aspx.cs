@@ -44,8 +44,8 @@ namespace Intranet
 				{
 					if (Request["fn"]=="delete")
 					{
-						qry="delete from leadstracking_contacts where contactid='" + SqlText(Request["ID"]) + "'";
-						oDB.ExecuteSQL(qry);
+						qry="delete from leadstracking_contacts where contactid='" + SqlText(Request["ID"]) + "' and UserID = @UserID";
+						oDB.ExecuteSQL(qry, new MySql.Data.MySqlClient.MySqlParameter("@UserID", Request["UserID"]));
 					}
 				}
 
@@ -235,7 +235,7 @@ namespace Intranet
 				while (dr.Read())
 				{
 					cnt ++;
-					resultsstring = resultsstring + "<tr><td valign=top width=70>" +  string.Format("{0:d}",Convert.ToDateTime(dr["notedate"])) + "</td><td width=90% valign=top>" + dr["notetext"].ToString() + "</td></tr>";
+					resultsstring = resultsstring + "<tr><td valign=top width=70>" +  string.Format("{0:d}",Convert.ToDateTime(dr["notedate"])) + "</td><td width=90% valign=top>" + HttpUtility.HtmlEncode(dr["notetext"].ToString()) + "</td></tr>";
 				}
 				dr.Close();
 

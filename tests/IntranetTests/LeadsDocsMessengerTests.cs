@@ -28,11 +28,14 @@ namespace IntranetTests
 			string cid = Db.Scalar("select ContactID from leadstracking_contacts where UserID=@p0", user).ToString();
 			b.Get("/Intranet/dlgContactNotesDisplay.aspx?UserID=" + user + "&cid=" + cid + "&fname=Lea&lname=" + company);
 			Assert.Contains("cmdGo", b.Post("cmdAdd", "Add Note"));
-			string html = b.Post("notedate", "03-15-2024", "txtNote", "Wants a demo", "cmdSave", "Save");
-			Assert.Contains("Wants a demo", html);
+			string html = b.Post("notedate", "03-15-2024", "txtNote", "Wants a demo <on site>", "cmdSave", "Save");
+			Assert.Contains("Wants a demo &lt;on site&gt;", html);
 			html = b.Get("/Intranet/modLeadTracking.aspx?vw=1&userid=" + user);
 			Assert.Contains(company, html);
-			Assert.Contains("3/15/2024&lt;/td>&lt;td width=90% valign=top>Wants a demo", html);
+			Assert.Contains("3/15/2024&lt;/td>&lt;td width=90% valign=top>Wants a demo &amp;lt;on site&amp;gt;", html);
+			// another user's delete link leaves the lead
+			b.Get("/Intranet/modLeadTracking.aspx?fn=delete&ID=" + cid + "&UserID=" + Db.NewUser());
+			Assert.Contains(company, b.Get("/Intranet/modLeadTracking.aspx?vw=1&userid=" + user));
 		}
 
 		[Fact]
@@ -101,6 +104,8 @@ namespace IntranetTests
 			string html = b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + a + "&SenderFName=Ann&RecipientUserID=" + c + "&RecipientFName=Cy&RecipientLName=Test");
 			// the page's script encodes the name and the message as encodeURIComponent does
 			Assert.Contains("m_message_send.aspx?fromFName='+encodeURIComponent('<font size=2 color='+tclrR+'>Ann')+'&from=" + a + "&to=" + c + "&msg='+encodeURIComponent(", html);
+			// closing the window clears the opener's window['c' + id] (m_fr_contacts2's OpenIM), also for an id with a dot
+			Assert.Contains("window.opener['cann.lee'] = null", b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + c + "&RecipientUserID=ann.lee"));
 			b.Get("/Intranet/WebMessenger/m_message_send.aspx?fromFName=Ann&from=" + a + "&to=" + c + "&msg=" + Uri.EscapeDataString("Tom & Jerry: 1+1=2"));
 
 			Assert.Contains("OpenIM('" + c + "','Cy','" + a + "',", b.Get("/Intranet/m_fr_contacts2.aspx?SenderUserID=" + c + "&SenderFname=Cy"));

@@ -33,6 +33,7 @@ namespace IntranetTests
 			Assert.Contains("fr_modNotes", b.Post("txtNotes", "buy milk", "cmdSave", "Save"));
 			string id = EditId(b.Get(P + "modNotes.aspx?userid=" + user), "editNote", "buy milk");
 			Assert.DoesNotContain("buy milk", b.Get(P + "modNotes.aspx?userid=" + other));
+			Assert.DoesNotContain("buy milk", b.Get(Dialog("Notes", other, id, "edit")));
 			Assert.Contains("Edit Note", b.Get(Dialog("Notes", user, id, "edit")));
 			b.Post("txtNotes", "buy oat milk", "cmdSave", "Save");
 			EditId(b.Get(P + "modNotes.aspx?userid=" + user), "editNote", "buy oat milk");
@@ -51,6 +52,7 @@ namespace IntranetTests
 			b.Post("txtTask", "file taxes", "lstMonth", "4", "lstDay", "15", "lstYear", (DateTime.Now.Year + 1).ToString(), "lstPriority", "High", "cmdSave", "Save");
 			string id = EditId(b.Get(P + "modTasks.aspx?userid=" + user), "editTask", "file taxes");
 			Db.Exec("update user_tasks set DueDate='2001-03-02' where TaskID=@p0", id);
+			Assert.DoesNotContain("file taxes", b.Get(Dialog("Tasks", other, id, "edit")));
 			string form = b.Get(Dialog("Tasks", user, id, "edit"));
 			Assert.Equal("2001", Browser.FormFields(form)["lstYear"]);
 			b.Post("txtTask", "file taxes now", "lstStatus", "Complete", "cmdSave", "Save");
@@ -72,6 +74,7 @@ namespace IntranetTests
 			b.Post("txtFName", "Ada", "txtLName", "Lovelace", "txtPhone", "555-1", "cmdSave", "Save");
 			string id = EditId(b.Get(P + "modContacts.aspx?userid=" + user), "editContact", "Ada Lovelace");
 			Assert.DoesNotContain("Lovelace", b.Get(P + "modContacts.aspx?userid=" + other));
+			Assert.DoesNotContain("Lovelace", b.Get(Dialog("Contacts", other, id, "edit")));
 			Assert.Equal("Ada", Browser.FormFields(b.Get(Dialog("Contacts", user, id, "edit")))["txtFName"]);
 			b.Post("txtPhone", "555-2", "cmdSave", "Save");
 			Assert.Contains("555-2", b.Get(P + "modContacts.aspx?userid=" + user));

@@ -30,6 +30,7 @@ namespace WebMessenger
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			string x = "\"";
+			string recipient = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Request["RecipientUserID"]));
 
 			//************** <BODY> 
 
@@ -40,7 +41,7 @@ namespace WebMessenger
 								"document.getElementById('divIcons').style.top=document.getElementById('contents').offsetHeight-27;" +
 								"document.getElementById('divColors').style.visibility='hidden';\tdocument.getElementById('divColors').style.top=document.getElementById('contents').offsetHeight-64;" +
 								"}catch(e){}" +
-								x + " onContextMenu=" + x + "return false" + x +" onUnload=" + x + "try{window.opener.c" + Request["RecipientUserID"] + " = null}catch(e){}" + x + " onBeforeUnload=" + x + "try{window.opener.c" + Request["RecipientUserID"] + " = null}catch(e){}" + x +
+								x + " onContextMenu=" + x + "return false" + x +" onUnload=" + x + "try{window.opener['c" + recipient + "'] = null}catch(e){}" + x + " onBeforeUnload=" + x + "try{window.opener['c" + recipient + "'] = null}catch(e){}" + x +
 								" onresize=" + x + "try{document.getElementById('divIcons').style.visibility='hidden';document.getElementById('divColors').style.visibility='hidden';\tdocument.getElementById('divColors').style.top=document.getElementById('contents').offsetHeight-64;document.getElementById('divIcons').style.top=document.getElementById('contents').offsetHeight-27;}catch(e){}" + x;
 
 								litBody.Text = litBody.Text + " ";
