@@ -30,6 +30,8 @@ namespace Intranet
         private void Page_Load(object sender, System.EventArgs e)
         {
             string strKey ="";
+            if (Request["enc"] == "n" && Context.Handler == this)     // enc=n is the login's, by Server.Transfer: a request of its own gets no Key
+                return;
             if (Request["enc"] != "n")
                 strKey = Request["u"];
             else

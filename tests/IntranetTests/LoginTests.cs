@@ -14,6 +14,8 @@ namespace IntranetTests
 			Assert.Contains("intranet_top.aspx", Browser.FrameSrc(html, "fr_top"));
 			Assert.Contains("UserID=" + user, Browser.FrameSrc(html, "fr_main"));
 			Assert.Contains("Invalid User ID or Password", new Browser().Login(user, "wrong"));
+			// the frameset makes a Key for the user the login hands it only
+			Assert.Contains("Key=&", Browser.FrameSrc(new Browser().Get("/Intranet/fr_default.aspx?enc=n&UserID=" + user), "fr_top"));
 		}
 
 		[Fact]
