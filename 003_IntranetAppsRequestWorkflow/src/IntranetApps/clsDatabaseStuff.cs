@@ -25,14 +25,18 @@ namespace IntranetApps
 
 		} 
 
+		// The user's level in workflow_users, or null for a user not in it.
+		private string WorkflowUserLevel(string userID)
+		{
+			MySqlDataReader dr = FillDataReader("select userlevel from user_info,workflow_users where user_info.userid = workflow_users.userid and user_info.userid = @UserID", new MySqlParameter("@UserID", userID));
+			string level = dr.Read() ? dr["userlevel"].ToString() : null;
+			dr.Close();
+			return level;
+		}
+
 		public bool IsPowerUser(string userID)
 		{
-			if (userID == "admin")
-				return true;
-			MySqlDataReader dr = FillDataReader("select userlevel from user_info,workflow_users where user_info.userid = workflow_users.userid and user_info.userid = @UserID", new MySqlParameter("@UserID", userID));
-			bool powerUser = dr.Read() && dr["userlevel"].ToString() == "Power User";
-			dr.Close();
-			return powerUser;
+			return userID == "admin" || WorkflowUserLevel(userID) == "Power User";
 		}
 
 		// A user not in workflow_users is Read Only, as the pages work it out.
@@ -40,10 +44,8 @@ namespace IntranetApps
 		{
 			if (userID.ToLower() == "admin")
 				return false;
-			MySqlDataReader dr = FillDataReader("select userlevel from user_info,workflow_users where user_info.userid = workflow_users.userid and user_info.userid = @UserID", new MySqlParameter("@UserID", userID));
-			bool readOnly = !dr.Read() || dr["userlevel"].ToString() == "Read Only";
-			dr.Close();
-			return readOnly;
+			string level = WorkflowUserLevel(userID);
+			return level == null || level == "Read Only";
 		}
 
 		public void ExecuteSQL(string sSQL)
