@@ -67,8 +67,8 @@ namespace Intranet
 				MySql.Data.MySqlClient.MySqlDataReader dr;
 				string strSQL;
 				strSQL="SELECT EventDesc,EventDate,EventStartTime,EventEndTime,StartCode,EndCode,EventDetails,`Repeat` " +
-					" FROM user_events WHERE EventID = '"  + MySqlHelper.EscapeString(EventID ?? "") + "'";
-				dr =ds.FillDataReader(strSQL);
+					" FROM user_events WHERE EventID = '"  + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+				dr =ds.FillDataReader(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
 				dr.Read();
 				txtTitle.Text=dr["EventDesc"].ToString();
 				lblDate.Text = EventDate;
@@ -337,21 +337,21 @@ namespace Intranet
 				"',EventEndTime='" + strEndTime + "',StartCode=" + sCode + 
 				", EndCode=" + eCode + ",EventDetails='" + MySqlHelper.EscapeString(txtDetails.Text) + "',`Repeat`='" + 
 				MySqlHelper.EscapeString(lstRepeat.SelectedItem.Text) + "'" + 
-				"WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "'";
-			ds.ExecuteSQL(strSQL);
-			strSQL = "DELETE FROM user_events_daily WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "'";
-			ds.ExecuteSQL(strSQL);
-			strSQL = "DELETE FROM user_event_weekly WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "'";
-			ds.ExecuteSQL(strSQL);
+				"WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+			ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", intUserID));
+			strSQL = "DELETE FROM user_events_daily WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+			ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", intUserID));
+			strSQL = "DELETE FROM user_event_weekly WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+			ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", intUserID));
 			if (lstRepeat.SelectedItem.Value =="Daily")
 			{
-				strSQL ="INSERT INTO user_events_daily(UserID,EventID) VALUES('" + MySqlHelper.EscapeString(Request["UserID"].ToString()) + "','" + MySqlHelper.EscapeString(EventID ?? "") + "')";
-				ds.ExecuteSQL(strSQL);
+				strSQL ="INSERT INTO user_events_daily(UserID,EventID) SELECT UserID,EventID FROM user_events WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+				ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", intUserID));
 			}
 			if (lstRepeat.SelectedItem.Value =="Weekly")
 			{
-				strSQL ="INSERT INTO user_event_weekly(UserID,EventID,DayOfWeek) VALUES('" + MySqlHelper.EscapeString(Request["UserID"].ToString()) + "','" + MySqlHelper.EscapeString(EventID ?? "") + "','" + MySqlHelper.EscapeString(strDay) + "')";
-				ds.ExecuteSQL(strSQL);
+				strSQL ="INSERT INTO user_event_weekly(UserID,EventID,DayOfWeek) SELECT UserID,EventID,'" + MySqlHelper.EscapeString(strDay) + "' FROM user_events WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+				ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", intUserID));
 			}
 			//	Close 
 			Response.Write("<script>opener.document.frames['fr_modDayPlanner'].document.Form1.submit()</script>");
@@ -368,12 +368,12 @@ namespace Intranet
 			string strSQL = "";
 			string EventID = Request["id"];
 
-			strSQL = "DELETE FROM user_events WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "'";
-			ds.ExecuteSQL(strSQL);
-			strSQL = "DELETE FROM user_events_daily WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "'";
-			ds.ExecuteSQL(strSQL);
-			strSQL = "DELETE FROM user_event_weekly WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "'";
-			ds.ExecuteSQL(strSQL);
+			strSQL = "DELETE FROM user_events WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+			ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
+			strSQL = "DELETE FROM user_events_daily WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+			ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
+			strSQL = "DELETE FROM user_event_weekly WHERE EventID = '" + MySqlHelper.EscapeString(EventID ?? "") + "' and UserID = @UserID";
+			ds.ExecuteSQL(strSQL, new MySqlParameter("@UserID", Request["UserID"]));
 			Response.Write("<script>opener.document.frames['fr_modDayPlanner'].document.Form1.submit()</script>");
  			Response.Write("<script>opener.top.parent.fr_main.closeDialog();window.close()</script>");
 		}

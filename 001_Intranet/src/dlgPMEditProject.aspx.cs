@@ -166,7 +166,7 @@ namespace Intranet
 				litTeam.Text = "";
 				while (dr.Read())
 				{
-					litTeam.Text = litTeam.Text + "<tr><td>" + dr["Name"].ToString() + "</td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteTeam(" + dr["TeamID"].ToString() + ");return false' /><img border=0 src=graphics/reddelete2.gif></a></td></tr>";
+					litTeam.Text = litTeam.Text + "<tr><td>" + HttpUtility.HtmlEncode(dr["Name"].ToString()) + "</td><td align=center><a href='' style='font-size:9px;color:blue;text-decoration:underline' onclick='confirmDeleteTeam(" + dr["TeamID"].ToString() + ");return false' /><img border=0 src=graphics/reddelete2.gif></a></td></tr>";
 
 				}
 				dr.Close();
@@ -220,7 +220,7 @@ namespace Intranet
 
 
 				litRTB.Text = "var editor1 = new EDITOR(535,'white',160);" +
-				"editor1.create(" + strQuote + dr["Description"].ToString().Replace("\r","").Replace("\n","").Replace(strQuote,"'") + strQuote + ");";
+				"editor1.create(" + strQuote + HttpUtility.JavaScriptStringEncode(dr["Description"].ToString().Replace("\r","").Replace("\n","").Replace(strQuote,"'")) + strQuote + ");";
 
 
 				litRTBNotes.Text = "var editor2 = new EDITOR(680,'white',395);" +
@@ -303,7 +303,8 @@ namespace Intranet
 			string strSQL	    = "";
 			clsDatabaseStuff global      = new clsDatabaseStuff();
 			MySqlDataReader dr;
-			if (global.PMUserLevel(Request["UserID"]) == "Read Only") return;
+			string _usertype = global.PMUserLevel(Request["UserID"]);
+			if (_usertype == "Read Only") return;
 
 			string	_userid		= Request["UserID"];
 			string	_pid		= Request["id"];
@@ -330,6 +331,14 @@ namespace Intranet
 				_useremail="none@none.com";
 			}
 			dr.Close();
+			// a User saves only a project he owns, as the page enables Save for its owner alone
+			if (_usertype == "User")
+			{
+				dr = global.FillDataReader("select Owner from pm_project where ProjectID = @ProjectID", new MySqlParameter("@ProjectID", _pid));
+				bool isOwner = dr.Read() && dr["Owner"].ToString() == _username;
+				dr.Close();
+				if (!isOwner) return;
+			}
 
 			string currentdate = DateTime.Now.ToString();
 

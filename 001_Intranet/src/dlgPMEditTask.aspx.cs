@@ -225,7 +225,7 @@ namespace Intranet
                 lblRequestor.Text = dr["Requestor"].ToString();
                 txtSubject.Text = dr["Subject"].ToString();
 				
-                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + sQuote + dr["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(sQuote, "'") + sQuote + ");";
+                litRTB.Text = "var editor1 = new EDITOR(535,'white',70);editor1.create(" + sQuote + System.Web.HttpUtility.JavaScriptStringEncode(dr["Description"].ToString().Replace("\r", "").Replace("\n", "").Replace(sQuote, "'")) + sQuote + ");";
                 litRTBNotes.Text = "var editor2 = new EDITOR(680,'white',395);editor2.create(" + sQuote + sQuote + ");";
 				try
 				{
@@ -314,7 +314,8 @@ namespace Intranet
 			MySqlDataReader dr;
             string AssignedToEmail, RequestorEmail;
             string userID = Request["UserID"];
-            if (cDb.PMUserLevel(userID) == "Read Only") return;
+            string userType = cDb.PMUserLevel(userID);
+            if (userType == "Read Only") return;
             
             string[] vStr = Request["id"].ToString().Split('~');
             string ProjectName = vStr[0];
@@ -327,7 +328,7 @@ namespace Intranet
 				if (lstStatus.SelectedItem.Text == "Complete" || lstStatus.SelectedItem.Text =="100%")
 					if (txtTimeSpent.Text.Trim()=="" || txtTimeSpent.Text =="0" ||txtTimeSpent.Text=="0.0")
 					{
-						Response.Write("<script>alert('Please enter your hours spent on task before marking Complete!');location.href='dlgPMEditTask.aspx?id=" + Request["id"] + "&userid=" + Request["userid"] + "&hdnTab=Time'</script>");
+						Response.Write("<script>alert('Please enter your hours spent on task before marking Complete!');location.href='dlgPMEditTask.aspx?id=" + Server.UrlEncode(Request["id"]) + "&userid=" + Server.UrlEncode(Request["userid"]) + "&hdnTab=Time'</script>");
 						Response.End();
 					}
 			
@@ -348,6 +349,14 @@ namespace Intranet
 				email="none@none.com";
 			}
 			dr.Close();
+			// a User saves only a task assigned to him or of a project he owns, as the page enables Save for them alone
+			if (userType == "User")
+			{
+				dr = cDb.FillDataReader("select AssignedTo, (select Owner from pm_project where ProjectID = @ProjectID) as Owner from workflow_Request where RequestID = @RequestID", new MySqlParameter("@ProjectID", mProjID), new MySqlParameter("@RequestID", RequestID));
+				bool mayEdit = dr.Read() && (dr["AssignedTo"].ToString() == strUserName || dr["Owner"].ToString() == strUserName);
+				dr.Close();
+				if (!mayEdit) return;
+			}
 
 
 			//save uploaded attachments
@@ -622,18 +631,18 @@ namespace Intranet
 
 			
 			if (Request["o"]=="a")
-				Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+				Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + Server.UrlEncode(Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 			else
 				if (Request["fnDel"]=="deleteAttachment")
-					Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+					Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + Server.UrlEncode(Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 				else
 					if (Request["hdnTab"]=="A")
-						Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) + "&ProjectName=" + Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + Request["ProjectID"] + "';window.close()</script>");
+						Response.Write("<script>opener.location.href='/Intranet/modPMTasks.aspx?userid=" + Server.UrlEncode(Request["userid"]) + "&ClientName=" + Server.UrlEncode(Request["ClientName"]) + "&ProjectName=" + Server.UrlEncode(Request["Projectname"]) + "&ProjectID=" + Server.UrlEncode(Request["ProjectID"]) + "';window.close()</script>");
 					else
 						if (ClientName=="Tasks")
-							Response.Write("<script>opener.document.frames['fr_modTasks'].location.href='modTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+							Response.Write("<script>opener.document.frames['fr_modTasks'].location.href='modTasks.aspx?userid=" + Server.UrlEncode(Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 						else
-							Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + Request["userid"] + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
+							Response.Write("<script>opener.document.frames['fr_modPMClients'].location.href='modPMTasks.aspx?userid=" + Server.UrlEncode(Request["userid"]) + "&ClientName=" + Server.UrlEncode(ClientName) + "&ProjectName=" + Server.UrlEncode(ProjectName) + "&ProjectID=" + mProjID + "';window.close()</script>");
 		}
         #endregion
 

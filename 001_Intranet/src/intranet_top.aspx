@@ -39,7 +39,7 @@ function adminHelp(show) {
 	document.getElementById('helpclose').style.display = show == 'y' ? '' : 'none';
 }
 function setColor(c) {
-	send('set_color.aspx?UserID=' + arg('UserID') + '&rColor=' + c);
+	send('set_color.aspx?' + keys() + '&rColor=' + c);
 	document.getElementById('HeaderTable').bgColor = '#' + c;
 }
 function adminWin(page, more) {

@@ -80,7 +80,7 @@ namespace Intranet
 							if (rs["IsCriteria"].ToString()=="Y")
 							{
 								intIsCritera++;
-								string strCOnnString = "Database=" + strConnDB + "; Data Source=" + strConnServer + ";User Id=" + strConnUID + ";Password=" + strConnPWD + "";
+								string strCOnnString = new SqlConnectionStringBuilder { InitialCatalog = strConnDB, DataSource = strConnServer, UserID = strConnUID, Password = strConnPWD }.ConnectionString;
 								SqlConnection cn2 = new SqlConnection(strCOnnString);
 								cn2.Open();	
 
@@ -116,7 +116,7 @@ namespace Intranet
 						strSQL = "";					
 
 
-					string ConnString = "Database=" + strConnDB + "; Data Source=" + strConnServer + ";User Id=" + strConnUID + ";Password=" + strConnPWD + "";
+					string ConnString = new SqlConnectionStringBuilder { InitialCatalog = strConnDB, DataSource = strConnServer, UserID = strConnUID, Password = strConnPWD }.ConnectionString;
 					
 					string connectionString = ConnString;
 					SqlConnection cn = new SqlConnection(connectionString);

@@ -208,6 +208,11 @@ namespace IntranetAdmin
 					{				
 						strReportName = Path.GetFileName(FileName.PostedFile.FileName);
 						strFilePath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strReportName);
+						if (File.Exists(strFilePath))
+						{
+							strReportName = Guid.NewGuid().ToString("N") + "_" + strReportName;
+							strFilePath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strReportName);
+						}
 						FileName.PostedFile.SaveAs(strFilePath);
 					}
 				}

@@ -57,7 +57,7 @@ namespace IntranetAdmin
                         foreach (System.Data.DataColumn c in dt.Columns) {
                             if (c.ColumnName == "ColumnName") {
                                 if (r[c].ToString() != "ROWID") {
-                                    strTestD2 = strTestD2 + "<td bgcolor=#f4f4f4><b><font style='font-family:verdana;font-size:11px'>" + r[c].ToString() + "</b></font></td>";
+                                    strTestD2 = strTestD2 + "<td bgcolor=#f4f4f4><b><font style='font-family:verdana;font-size:11px'>" + HttpUtility.HtmlEncode(r[c].ToString()) + "</b></font></td>";
                                 }
                             }
                         }
@@ -69,11 +69,11 @@ namespace IntranetAdmin
                         strColor = "#E7E7E7";
                         strTestD2 = strTestD2 + "<tr  class='TableContent' bgColor='#e7e7e7'>" +
                                                 "<td width=10px bgColor= " + strColor + "  valign=middle>" +
-                                                "<input type='radio' name='Reports' onclick='hdnRowID.value=" + myReader[0].ToString() + "'> " +
+                                                "<input type='radio' name='Reports' onclick='hdnRowID.value=\"" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(myReader[0].ToString())) + "\"'> " +
                                                 "</td>" +
-                                                "<td width=90  bgColor= " + strColor + ">" + myReader[0].ToString() + "</td>" +
-                                                "<td    bgColor= " + strColor + " >" + myReader[1].ToString() + "</td>" +
-                                                "<td    bgColor= " + strColor + " >" + myReader[2].ToString() + "</td></tr>";
+                                                "<td width=90  bgColor= " + strColor + ">" + HttpUtility.HtmlEncode(myReader[0].ToString()) + "</td>" +
+                                                "<td    bgColor= " + strColor + " >" + HttpUtility.HtmlEncode(myReader[1].ToString()) + "</td>" +
+                                                "<td    bgColor= " + strColor + " >" + HttpUtility.HtmlEncode(myReader[2].ToString()) + "</td></tr>";
                     }
                     Favorites.Text = Favorites.Text + strTestD2;
 

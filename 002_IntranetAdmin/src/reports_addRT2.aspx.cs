@@ -155,7 +155,7 @@ namespace IntranetAdmin
 				string myConnectionString = "";
 				strSQL = "Select * From sysobjects Where xtype = 'U' order by name";
 	
-				myConnectionString = "Database=" + Request["dbname"] + "; Data Source=" + Request["svrname"] + ";User Id=" + Request["uid"] + ";Password=" + Request["pwd"] + "";
+				myConnectionString = new SqlConnectionStringBuilder { InitialCatalog = Request["dbname"], DataSource = Request["svrname"], UserID = Request["uid"], Password = Request["pwd"] }.ConnectionString;
 			
 				// get a connection
 				SqlConnection myConnection = new SqlConnection(myConnectionString);

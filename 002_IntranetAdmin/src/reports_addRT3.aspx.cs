@@ -32,7 +32,7 @@ namespace IntranetAdmin
 			string QW=@"" + ((char)34);
 			
 
-			lblName.Text =  Request["rname"];
+			lblName.Text =  Server.HtmlEncode(Request["rname"]);
 
 			if (Request["dbtype"].ToString() == "Access") 
 			{
@@ -76,7 +76,7 @@ namespace IntranetAdmin
 					SQL = Request["tItem"].ToString();
 				else if (Request["rsourcetype"]=="table")
 					SQL = "select * from " + Request["tItem"].ToString();
-				string strConn1 = "Database=" + Request["dbname"] + "; Data Source=" + Request["svrname"] + ";User Id=" + Request["uid"] + ";Password=" + Request["pwd"] + "";
+				string strConn1 = new SqlConnectionStringBuilder { InitialCatalog = Request["dbname"], DataSource = Request["svrname"], UserID = Request["uid"], Password = Request["pwd"] }.ConnectionString;
 
 				string SQL1 =  strConn1;
 				
@@ -114,7 +114,7 @@ namespace IntranetAdmin
 							    if (myCol.ColumnName == "ColumnName")
 							    {
 								    litTbl.Text = litTbl.Text +  "<td  align=center><input type=checkbox checked name=include" + rctr + "></td>";
-								    litTbl.Text = litTbl.Text +  "<td><input type=hidden name=dbfield" + rctr + " value='" + dr[myCol] + "'>" + dr[myCol] + "</td><td><input name=fieldlabel" + rctr  + " value='" + dr[myCol] + "'><input type=input name=tip" + rctr  + " value='" + Request["tip" + rctr] + "'></td>";
+								    litTbl.Text = litTbl.Text +  "<td><input type=hidden name=dbfield" + rctr + " value='" + dr[myCol] + "'>" + dr[myCol] + "</td><td><input name=fieldlabel" + rctr  + " value='" + dr[myCol] + "'><input type=input name=tip" + rctr  + " value='" + HttpUtility.HtmlAttributeEncode(Request["tip" + rctr]) + "'></td>";
 								    dbfield = dr[myCol].ToString();
 							    }
 							    if (myCol.ColumnName == "DataType")
@@ -167,7 +167,7 @@ namespace IntranetAdmin
 									    litTbl.Text = litTbl.Text +  "<td  align=center><input type=checkbox checked name=include" + rctr + "></td>";
                                     else
 									    litTbl.Text = litTbl.Text +  "<td  align=center><input type=checkbox  name=include" + rctr + "></td>";
-									litTbl.Text = litTbl.Text +  "<td><input type=hidden name=dbfield" + rctr + " value='" + dr[myCol] + "'>" + dr[myCol] + "</td><td><input name=fieldlabel" + rctr  + " value='" + dr[myCol] + "'><input type=hidden name=tip" + rctr  + " value='" + Request["tip" + rctr] + "'></td>";
+									litTbl.Text = litTbl.Text +  "<td><input type=hidden name=dbfield" + rctr + " value='" + dr[myCol] + "'>" + dr[myCol] + "</td><td><input name=fieldlabel" + rctr  + " value='" + dr[myCol] + "'><input type=hidden name=tip" + rctr  + " value='" + HttpUtility.HtmlAttributeEncode(Request["tip" + rctr]) + "'></td>";
 								}
 								if (myCol.ColumnName == "DataType")
 								{

@@ -142,6 +142,11 @@ namespace IntranetAdmin
 
                     strFileName = System.IO.Path.GetFileName(FileName.PostedFile.FileName);
                     strDocPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strFileName);
+                    if (System.IO.File.Exists(strDocPath))
+                    {
+                        strFileName = Guid.NewGuid().ToString("N") + "_" + strFileName;
+                        strDocPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strFileName);
+                    }
                     FileName.PostedFile.SaveAs(strDocPath);
 
                 }

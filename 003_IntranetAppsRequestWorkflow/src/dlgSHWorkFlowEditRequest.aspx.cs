@@ -488,6 +488,7 @@ namespace IntranetApps.RequestWorkflow
 			}
 
 			dr.Close();
+			if (cds.IsUserNotAssignee(userid, currentID, UserName)) return;
 
 			//'Mark as Assigned if assigned 
 			bool isAssigned=false;

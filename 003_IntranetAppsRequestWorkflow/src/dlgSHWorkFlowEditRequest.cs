@@ -422,6 +422,7 @@ namespace IntranetApps.RequestWorkflow
                 sUserEmail = "none@none.com";
             }
             MyDataReader.Close();
+            if (clsCommon.IsUserNotAssignee(userid, idx, sName)) return;
             bool bAssigned = false;
             if (lstAssignedTo.SelectedItem.Text != "")
                 bAssigned = true;

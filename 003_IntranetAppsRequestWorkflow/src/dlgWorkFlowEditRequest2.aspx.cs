@@ -289,6 +289,7 @@ namespace IntranetApps.RequestWorkflow
 				myEmail = "none@none.com";
 			}
 			dr.Close();
+			if (db.IsUserNotAssignee(userName, QID, fullname)) return;
 
 
             bool assignedSomeone = false;

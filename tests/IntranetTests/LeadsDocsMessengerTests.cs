@@ -101,9 +101,9 @@ namespace IntranetTests
 		{
 			string a = Db.NewUser(), c = Db.NewUser();
 			var b = new Browser();
-			string html = b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + a + "&SenderFName=Ann&RecipientUserID=" + c + "&RecipientFName=Cy&RecipientLName=Test");
-			// the page's script encodes the name and the message as encodeURIComponent does
-			Assert.Contains("m_message_send.aspx?fromFName='+encodeURIComponent('<font size=2 color='+tclrR+'>Ann')+'&from=" + a + "&to=" + c + "&msg='+encodeURIComponent(", html);
+			string html = b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + a + "&SenderFName=O%27Neil&RecipientUserID=" + c + "&RecipientFName=Cy&RecipientLName=Test");
+			// the page's script encodes the name and the message as encodeURIComponent does; the name keeps its apostrophe out of the script's quotes
+			Assert.Contains("m_message_send.aspx?fromFName='+encodeURIComponent('<font size=2 color='+tclrR+'>O&amp;#39;Neil')+'&from=" + a + "&to=" + c + "&msg='+encodeURIComponent(", html);
 			// closing the window clears the opener's window['c' + id] (m_fr_contacts2's OpenIM), also for an id with a dot
 			Assert.Contains("window.opener['cann.lee'] = null", b.Get("/Intranet/WebMessenger/im_fr_conversation.aspx?SenderUserID=" + c + "&RecipientUserID=ann.lee"));
 			b.Get("/Intranet/WebMessenger/m_message_send.aspx?fromFName=Ann&from=" + a + "&to=" + c + "&msg=" + Uri.EscapeDataString("Tom & Jerry: 1+1=2"));

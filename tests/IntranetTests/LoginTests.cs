@@ -13,6 +13,11 @@ namespace IntranetTests
 			string html = b.Login(user, "secret");
 			Assert.Contains("intranet_top.aspx", Browser.FrameSrc(html, "fr_top"));
 			Assert.Contains("UserID=" + user, Browser.FrameSrc(html, "fr_main"));
+			// the top bar's colour (intranet_top's setColor) is set with the top bar's Key; a request without it changes nothing
+			string top = Browser.FrameSrc(html, "fr_top");
+			new Browser().Get("/Intranet/set_color.aspx?" + top.Substring(top.IndexOf('?') + 1) + "&rColor=00ff00");
+			new Browser().Get("/Intranet/set_color.aspx?UserID=" + user + "&rColor=0000ff");
+			Assert.Equal("00ff00", Db.Scalar("select usercolor from user_info where UserID=@p0", user));
 			Assert.Contains("Invalid User ID or Password", new Browser().Login(user, "wrong"));
 			// the frameset makes a Key for the user the login hands it only
 			Assert.Contains("Key=&", Browser.FrameSrc(new Browser().Get("/Intranet/fr_default.aspx?enc=n&UserID=" + user), "fr_top"));

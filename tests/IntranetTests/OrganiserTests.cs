@@ -152,6 +152,14 @@ namespace IntranetTests
 			b.PostTo(b.Url.ToString().Replace("fn=" + HttpUtility.UrlEncode(m.Groups[2].Value), "fn=save"), "txtTitle", "Review", "lstRepeat", "Weekly");
 			Assert.Equal("Weekly", Db.Scalar("select `Repeat` from user_events where UserID=@p0 and EventDesc='Review'", user));
 			Assert.Equal(1L, Convert.ToInt64(Db.Scalar("select count(*) from user_event_weekly where UserID=@p0", user)));
+			// the dialog's save and delete, posted with another user's id, leave the event as it is
+			string other = Db.NewUser();
+			b.Get(Dialog("EventsEdit", user, m.Groups[1].Value, m.Groups[2].Value));
+			b.PostTo(b.Url.ToString().Replace("fn=" + HttpUtility.UrlEncode(m.Groups[2].Value), "fn=save").Replace(user, other), "txtTitle", "Other", "lstRepeat", "Daily");
+			b.Get(Dialog("EventsEdit", user, m.Groups[1].Value, m.Groups[2].Value));
+			b.PostTo(b.Url.ToString().Replace(user, other), "cmdDelete", "Delete");
+			Assert.Equal("Review|Weekly", Db.Scalar("select concat(EventDesc,'|',`Repeat`) from user_events where UserID=@p0", user));
+			Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from user_events_daily where UserID=@p0", other)));
 			b.Get(Dialog("EventsEdit", user, m.Groups[1].Value, m.Groups[2].Value));
 			b.Post("cmdDelete", "Delete");
 			Assert.Equal(0L, Convert.ToInt64(Db.Scalar("select count(*) from user_events where UserID=@p0", user)));

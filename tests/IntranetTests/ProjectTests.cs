@@ -82,12 +82,13 @@ namespace IntranetTests
 			Assert.Contains("fr_modPMClients", b.Post("txtClientName", client, "txtNotes", "new", "cmdSave", "Save"));
 			string cid = Db.Scalar("select ClientID from pm_client where ClientName=@p0", client).ToString();
 			b.Get(Dialog("PMAddProject", pu));
-			b.Post("txtSubject", project, "lstDepartment", cid, "lstAssignedTo", pu + "@example.test", "reqduedate", "03-15-2030", "richEdit0", "the site", "richEdit1", "", "cmdSave", "Save");
+			b.Post("txtSubject", project, "lstDepartment", cid, "lstAssignedTo", pu + "@example.test", "reqduedate", "03-15-2030", "richEdit0", @"the site at \\web\new", "richEdit1", "", "cmdSave", "Save");
 			string html = b.Get(P + "modPMClients.aspx?vw=1&userid=" + pu);
-			Assert.Contains("<b>" + client + "</b>", html);
+			Assert.Contains("<b>" + HttpUtility.HtmlEncode(client) + "</b>", html);
 			Assert.Contains("ClientName=" + HttpUtility.UrlEncode(client) + "&amp;ProjectName=" + HttpUtility.UrlEncode(project), html);
 			Assert.True(MailWith("Subject: " + project + "_New WorkFlow Project has been created"));
 			Assert.True(MailWith("approver1@workflow.example"));
+			Assert.Contains(@"editor1.create(""the site at \\\\web\\new"");", b.Get(Dialog("PMEditProject", pu, Db.Scalar("select ProjectID from pm_project where ProjectName=@p0", project).ToString())));
 		}
 
 		[Fact]
@@ -148,9 +149,21 @@ namespace IntranetTests
 			b.Post("txtSubject", added, "reqduedate", "03-15-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
 			Assert.Null(Db.Scalar("select RequestID from workflow_request where Subject=@p0", added));
 			Assert.Null(Db.Scalar("select ProjectID from pm_project where ProjectName=@p0", added));
-			b.Get(Dialog("PMEditProject", ro, p[2]));
-			b.Post("txtCategory", added, "reqduedate", "03-15-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
+			// and a User's Save, which the dialogs disable unless he is the task's assignee or the project's owner
+			foreach (string who in new[] { ro, user })
+			{
+				b.Get(Dialog("PMEditProject", who, p[2]));
+				b.Post("txtCategory", added, "reqduedate", "03-15-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
+			}
+			EditTask(b, user, project, task, "lstStatus", "20");
 			Assert.Null(Db.Scalar("select ProjectID from pm_project where Category=@p0", added));
+			Assert.Equal("0", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
+			Db.Exec("update pm_project set Owner=@p1 where ProjectID=@p0", p[2], user + " Test");
+			EditTask(b, user, project, task, "lstStatus", "20");
+			b.Get(Dialog("PMEditProject", user, p[2]));
+			b.Post("txtCategory", added, "reqduedate", "03-15-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
+			Assert.Equal("20", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
+			Assert.NotNull(Db.Scalar("select ProjectID from pm_project where Category=@p0", added));
 			b.Get(Dialog("PMAttachments", user, attachments));
 			b.Upload("FileName1", added + ".txt", new byte[] { 104, 105 }, "cmdSave", "Save");
 			b.Get(Dialog("PMAttachmentsD", user, p[0] + "~" + p[1] + "~" + task + "~" + id + "~" + p[2] + "~D~" + id));
@@ -247,11 +260,16 @@ namespace IntranetTests
 		public void UserCannotCompleteHisTaskWithoutHours()
 		{
 			string user = PmUser("User"), project = Project(), task = Task(project, user + " Test");
+			// a project whose name holds an ampersand, which the page's return to the dialog keeps
+			Db.Exec("update pm_project set ProjectName=concat('R&D ', ProjectName) where ProjectID=@p0", project.Split('~')[2]);
+			project = "R&D " + project;
 			var b = new Browser();
 			Assert.Contains("Please enter your hours spent on task before marking Complete!", EditTask(b, user, project, task, "lstStatus", "100"));
+			Assert.Contains("location.href='dlgPMEditTask.aspx?id=" + HttpUtility.UrlEncode(project + "~" + TaskId(task)) + "&userid=", b.Html);
 			Assert.Equal("0", Db.Scalar("select Status from workflow_request where Subject=@p0", task));
-			EditTask(b, user, project, task, "lstStatus", "100", "txtTimeSpent", "3", "richEdit1", "done");
+			EditTask(b, user, project, task, "lstStatus", "100", "txtTimeSpent", "3", "richEdit1", "done", "richEdit0", @"logs in C:\temp\new");
 			Assert.Equal("100", Db.Scalar("select Status from workflow_request where Subject=@p0", task));
+			Assert.Contains(@"editor1.create(""logs in C:\\temp\\new"");", b.Get(Dialog("PMEditTask", user, project + "~" + TaskId(task))));
 			Assert.Equal(user + " Test", Db.Scalar("select NoteAuthor from workflow_requestnotes where RequestID=@p0", TaskId(task)));
 		}
 	}

@@ -51,6 +51,13 @@ namespace IntranetTests
 			Assert.Contains("href=\"Reports/" + file + "\"", row);
 			Assert.Contains(DateTime.Now.Year.ToString(), row);	// the file's own date
 			Assert.Equal("figures of " + name, b.Get("/Intranet/Reports/" + file));
+			// another report's file of the same name, added or edited in, is saved beside it
+			string other = Db.Unique("Upload");
+			Upload(admin, other, file, "other figures");
+			b.Get("/IntranetAdmin/data_reports_edit.aspx?ID=" + Id(other) + "&userid=" + admin);
+			b.Upload("FileName", file, Encoding.UTF8.GetBytes("edited figures"), "cmdSave", "Save");
+			Assert.Equal("figures of " + name, b.Get("/Intranet/Reports/" + file));
+			Assert.Equal("edited figures", b.Get("/Intranet/Reports/" + Db.Scalar("select ReportURL from data_reports where ReportName=@p0", other)));
 		}
 
 		[Fact]
@@ -119,6 +126,7 @@ namespace IntranetTests
 			string admin = Db.NewUser(), viewer = Db.NewUser(), name = Db.Unique("Built");
 			Db.Activate();
 			var b = new Browser();
+			Assert.Contains("Q1 &lt;draft&gt;", b.Get("/IntranetAdmin/reports_addRT3.aspx?workid=&editor1=x&tItem=orders&rsourcetype=table&rname=Q1+%3Cdraft%3E&rgroup=Tests&rdesc=d&dbtype=none&userid=" + admin));
 			b.Get("/IntranetAdmin/reports_addRT3.aspx?workid=&editor1=%3Cb%3EHead%3C%2Fb%3E&tItem=orders&rsourcetype=table&rname=" + name
 				+ "&rgroup=Tests&rdesc=built&dbtype=none&svrname=s&dbname=d&uid=u&pwd=p&userid=" + admin);
 			b.Post("hdnFieldCount", "2", "include1", "on", "dbfield1", "orderdate", "fieldlabel1", "Date", "datatype1", "DateTime", "iscriteria1", "on",

@@ -163,6 +163,18 @@ namespace IntranetTests
 			Assert.Equal("Open", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
 			Assert.Equal(1L, Db.Scalar("select count(*) from workflow_requestattachments where RequestID=@p0", id));
 			Assert.Equal(1L, Db.Scalar("select count(*) from pm_task_attachment where TaskID=@p0", id));
+
+			// the edit pages disable Save for a User who is not the request's assignee, too
+			string user = WorkflowUser("User");
+			foreach (string assignee in new[] { "", user + " Test" })
+			{
+				Db.Exec("update workflow_request set AssignedTo=@p1 where RequestID=@p0", id, assignee);
+				b.Get(App + "dlgWorkFlowEditRequest2.aspx?id=" + id + "&userid=" + user);
+				b.Post("lstStatus", "50", "reqduedate", "06-30-2030", "richEdit0", "x", "richEdit1", "", "cmdSave", "Save");
+				b.Get(App + "dlgSHWorkflowEditRequest.aspx?id=" + id + "&userid=" + user);
+				b.Post("lstStatus", "25", "reqduedate", "06-30-2030", "richEdit0", "x", "richEdit1", "", "cmdSave", "Save");
+				Assert.Equal(assignee == "" ? "Open" : "25", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
+			}
 		}
 
 		[Fact]

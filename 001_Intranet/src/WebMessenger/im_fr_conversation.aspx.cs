@@ -31,6 +31,7 @@ namespace WebMessenger
 		{
 			string x = "\"";
 			string recipient = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(Request["RecipientUserID"]));
+			string senderName = HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(Request["SenderFName"])));
 
 			//************** <BODY> 
 
@@ -101,8 +102,8 @@ namespace WebMessenger
 			
 			litBuzz.Text = "shake(2);" +
 				"frames['fr_send'].location.href='m_message_send.aspx?buzz=y&from=" +
-				Request["SenderUserID"] + "&to=" +
-				Request["RecipientUserID"] + "';return false";
+				HttpUtility.UrlEncode(Request["SenderUserID"]) + "&to=" +
+				HttpUtility.UrlEncode(Request["RecipientUserID"]) + "';return false";
 
 
 			//**************** SEND MESSAGE supporting Javascript
@@ -119,11 +120,11 @@ namespace WebMessenger
 				"document.getElementById('txtMessage').value = replace(document.getElementById('txtMessage').value,':(','&nbsp; <img align=bottom src=graphics/icon_frown2.gif>');" +
 				"document.getElementById('txtMessage').value = replace(document.getElementById('txtMessage').value,':D','&nbsp; <img align=bottom src=graphics/icon_bigsmile2.gif>');" +
 		
-				"document.getElementById('contents').innerHTML='<font color='+tclrS+' face=\\''+ document.getElementById('fnt').value+ '\\' size='+document.getElementById('fntSze').value+'>'+document.getElementById('contents').innerHTML+'" + Request["SenderFname"] +
+				"document.getElementById('contents').innerHTML='<font color='+tclrS+' face=\\''+ document.getElementById('fnt').value+ '\\' size='+document.getElementById('fntSze').value+'>'+document.getElementById('contents').innerHTML+'" + senderName +
 				"><font color='+tclrS+' face=\\''+ document.getElementById('fnt').value+'\\' size='+document.getElementById('fntSze').value+'>'+vBld+vUnd+vItl+document.getElementById('txtMessage').value+'<br>';" +
 				"try{contents.doScroll('scrollbarPageDown')}catch(e){scrollDiv()};" +
-				"frames['fr_send'].location.href='m_message_send.aspx?fromFName='+encodeURIComponent('<font size=2 color='+tclrR+'>" + Request["SenderFName"] +
-				"')+'&from=" + Request["SenderUserID"]+ "&to=" + Request["RecipientUserID"]+ "&msg='+encodeURIComponent('<font color='+tclrR+' face=\\''+ document.getElementById('fnt').value+'\\' size='+document.getElementById('fntSze').value+'>'+vBld+vUnd+vItl+document.getElementById('txtMessage').value);" +
+				"frames['fr_send'].location.href='m_message_send.aspx?fromFName='+encodeURIComponent('<font size=2 color='+tclrR+'>" + senderName +
+				"')+'&from=" + HttpUtility.UrlEncode(Request["SenderUserID"])+ "&to=" + HttpUtility.UrlEncode(Request["RecipientUserID"])+ "&msg='+encodeURIComponent('<font color='+tclrR+' face=\\''+ document.getElementById('fnt').value+'\\' size='+document.getElementById('fntSze').value+'>'+vBld+vUnd+vItl+document.getElementById('txtMessage').value);" +
 				"document.getElementById('txtMessage').value='';document.getElementById('txtMessage').focus();}else{ document.getElementById('txtMessage').focus()}";
 		
 		

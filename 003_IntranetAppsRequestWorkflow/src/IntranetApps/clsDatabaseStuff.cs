@@ -48,6 +48,17 @@ namespace IntranetApps
 			return level == null || level == "Read Only";
 		}
 
+		// A User saves a request assigned to him only, as the edit pages enable Save for its assignee alone.
+		public bool IsUserNotAssignee(string userID, string requestID, string fullName)
+		{
+			if (userID.ToLower() == "admin" || WorkflowUserLevel(userID) != "User")
+				return false;
+			MySqlDataReader dr = FillDataReader("select AssignedTo from workflow_request where RequestID = @RequestID", new MySqlParameter("@RequestID", requestID));
+			bool assignee = dr.Read() && dr["AssignedTo"].ToString() == fullName;
+			dr.Close();
+			return !assignee;
+		}
+
 		public void ExecuteSQL(string sSQL)
 		{ 
 			
