@@ -33,7 +33,7 @@ function adminMsg() {
 	return '<b>Help:</b> click a tab to open it, a view to switch the workspace; drag a module window by its title, resize it by its corner.';
 }
 function adminHelp(show) {
-	send('set_adm.aspx?UserID=' + arg('UserID') + '~' + show);
+	send('set_adm.aspx?Key=' + arg('Key') + '&UserID=' + arg('UserID') + '~' + show);
 	document.getElementById('tblAdmin2').style.visibility = show == 'y' ? '' : 'hidden';
 	document.getElementById('helpopen').style.display = show == 'y' ? 'none' : '';
 	document.getElementById('helpclose').style.display = show == 'y' ? '' : 'none';

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace IntranetTests
@@ -18,6 +19,14 @@ namespace IntranetTests
 			new Browser().Get("/Intranet/set_color.aspx?" + top.Substring(top.IndexOf('?') + 1) + "&rColor=00ff00");
 			new Browser().Get("/Intranet/set_color.aspx?UserID=" + user + "&rColor=0000ff");
 			Assert.Equal("00ff00", Db.Scalar("select usercolor from user_info where UserID=@p0", user));
+			// and an admin's help box (intranet_top's adminHelp), the same way
+			Db.Exec("update user_info set Admin='Y' where UserID=@p0", user);
+			Db.Exec("update intranet set AdminHelpBox='y'");
+			new Browser().Get("/Intranet/set_adm.aspx?UserID=" + user + "~n");
+			Assert.Equal("y", Db.Scalar("select AdminHelpBox from intranet"));
+			new Browser().Get("/Intranet/set_adm.aspx?" + Regex.Match(top, "Key=[^&]*").Value + "&UserID=" + user + "~n");
+			Assert.Equal("n", Db.Scalar("select AdminHelpBox from intranet"));
+			Db.Exec("update intranet set AdminHelpBox='y'");
 			Assert.Contains("Invalid User ID or Password", new Browser().Login(user, "wrong"));
 			// the frameset makes a Key for the user the login hands it only
 			Assert.Contains("Key=&", Browser.FrameSrc(new Browser().Get("/Intranet/fr_default.aspx?enc=n&UserID=" + user), "fr_top"));
