@@ -170,6 +170,19 @@ namespace Intranet
         }
 
 
+        // The user a frame page's Key (fr_default) was made for, as intranet_top and content_myviews read it; "" for no Key or a bad one.
+        public string KeyUser(string key)
+        {
+            try
+            {
+                return Decrypt(key.Replace(" ", "+"), "PASSPHRASE_PLACEHOLDER", "SALT_PLACEHOLDER", "SHA1", 2, "IV_PLACEHOLDER16", 256);
+            }
+            catch (Exception)
+            {
+                return "";
+            }
+        }
+
         public string Decrypt(string cipherText, string passPhrase, string saltValue, string hashAlgorithm, int passwordIterations, string initVector, int keySize)
         {
             // Convert strings defining encryption key characteristics into byte

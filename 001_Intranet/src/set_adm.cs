@@ -16,13 +16,6 @@ namespace Intranet
 	/// </summary>
 	public class set_adm : System.Web.UI.Page
 	{
-		// the Key of intranet_top, whose adminHelp calls this page, as content_myviews checks it
-		private string passPhrase = "PASSPHRASE_PLACEHOLDER";
-		private string saltValue = "SALT_PLACEHOLDER";
-		private string hashAlgorithm = "SHA1";
-		private int passwordIterations = 2;
-		private string initVector = "IV_PLACEHOLDER16";
-		private int keySize = 256;
 
 		private static string EscapeSql(string value)
 		{
@@ -44,13 +37,7 @@ namespace Intranet
 			parts = values.Split('~');
 			if (parts.Length < 2)
 				return;
-			string keyUser = "";
-			try
-			{
-				keyUser = db.Decrypt(Request["Key"].Replace(" ","+"),passPhrase,saltValue,hashAlgorithm,passwordIterations,initVector,keySize);
-			}
-			catch(Exception) {}
-			if (keyUser != parts[0]) return;
+			if (db.KeyUser(Request["Key"]) != parts[0]) return;	// the Key of intranet_top, whose adminHelp calls this page
 			MySqlDataReader rsAdm = db.FillDataReader("SELECT Admin FROM user_info WHERE UserID = @UserID", new MySqlParameter("@UserID", parts[0]));
 			bool isAdmin = rsAdm.Read() && rsAdm["Admin"].ToString() == "Y";
 			rsAdm.Close();

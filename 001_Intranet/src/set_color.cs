@@ -16,13 +16,6 @@ namespace Intranet
 	/// </summary>
 	public class set_color : System.Web.UI.Page
 	{
-		// the Key of intranet_top, whose setColor calls this page, as content_myviews checks it
-		private string passPhrase = "PASSPHRASE_PLACEHOLDER";
-		private string saltValue = "SALT_PLACEHOLDER";
-		private string hashAlgorithm = "SHA1";
-		private int passwordIterations = 2;
-		private string initVector = "IV_PLACEHOLDER16";
-		private int keySize = 256;
 
 		private static string EscapeSql(string value)
 		{
@@ -35,13 +28,7 @@ namespace Intranet
 		{
 			string strSQL = "";
 			clsDatabaseStuff db = new clsDatabaseStuff();
-			string keyUser = "";
-			try
-			{
-				keyUser = db.Decrypt(Request["Key"].Replace(" ","+"),passPhrase,saltValue,hashAlgorithm,passwordIterations,initVector,keySize);
-			}
-			catch(Exception) {}
-			if (keyUser != Request["UserID"]) return;
+			if (db.KeyUser(Request["Key"]) != Request["UserID"]) return;	// the Key of intranet_top, whose setColor calls this page
 			
 			if (Request["UserID"] == "admin")
 			{
