@@ -13,11 +13,11 @@ function arg(name) {
 	var m = new RegExp('[?&]' + name + '=([^&]*)', 'i').exec(location.search);
 	return m ? m[1] : '';
 }
-// layout saves: set_mod.aspx?fn=add|delete|update&mod=<PortalName>&viewID=&userID=[&x&y&h&w]
+// layout saves: set_mod.aspx?fn=add|delete|update&mod=<PortalName>&viewID=&userID=&Key=[&x&y&h&w]
 // (the menu's click reloads the workspace, so adding or removing waits for the save)
 function setMod(query, wait) {
 	var r = new XMLHttpRequest();
-	r.open('GET', 'set_mod.aspx?' + query + '&viewID=' + document.frm.vw1.value + '&userID=' + arg('UserID'), !wait);
+	r.open('GET', 'set_mod.aspx?' + query + '&viewID=' + document.frm.vw1.value + '&userID=' + arg('UserID') + '&Key=' + arg('Key'), !wait);
 	r.send();
 }
 // Portals menu: adds the module to the view (or takes it out)

@@ -278,7 +278,7 @@ namespace Intranet
 				{
 					HtmlInputFile myFile = (HtmlInputFile) this.Page.FindControl("FileName" + i);
 					string myMIME = myFile.PostedFile.ContentType;
-					if(myMIME=="application/octet-stream")
+					if(myMIME=="application/octet-stream" && myFile.PostedFile.FileName == "")
 					{
 						continue;
 					}

@@ -352,7 +352,7 @@ namespace Intranet
 					t = (HtmlInputFile)this.Page.FindControl("FileName" + i);           
 					string ctype = t.PostedFile.ContentType;
 
-					if (ctype == "application/octet-stream")
+					if (ctype == "application/octet-stream" && t.PostedFile.FileName == "")
 					{
 						//If a file does not exist then just ignore it.
 					}

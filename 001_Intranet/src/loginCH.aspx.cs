@@ -239,7 +239,7 @@ namespace Intranet
 
 			}
 
-			strSQL = "insert into aaa(name) values('内部网&报告仪表板')";
+			strSQL = "insert into aaa(name) select '内部网&报告仪表板' from dual where not exists(select * from aaa)";
 			clsDB.ExecuteSQL(strSQL);
 
 			strSQL = "select name from aaa";

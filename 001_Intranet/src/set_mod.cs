@@ -34,7 +34,8 @@ namespace Intranet
 			string strMod = Request["mod"];
 			string strView = Request["viewID"];
 			string strUser = Request["userID"]; 
-
+			// the Key of content_myviews, whose layout saves call this page; only the admin's Portals menu adds and deletes
+			if (db.KeyUser(Request["Key"]) != strUser || (strFn != "update" && strUser.ToUpper() != "ADMIN")) return;
 			
 			if (strFn=="delete")			
 			{

@@ -132,6 +132,9 @@ namespace IntranetAdmin {
 				try {
 					db.ExecuteSQL(sql);						
 				} catch (Exception) {
+					File.Delete(FilePath);
+					Response.Write("<script>alert('Error: the document could not be added.')</script>");
+					return;
 				}
 
 				Response.Redirect("reportsforms.aspx?userid="+Request["userid"]+"&fn=added");				
@@ -143,6 +146,8 @@ namespace IntranetAdmin {
 				try {
 					db.ExecuteSQL(sql);						
 				} catch (Exception) {
+					Response.Write("<script>alert('Error: the document could not be added.')</script>");
+					return;
 				}
 
 				Response.Redirect("reportsforms.aspx?userid="+Request["userid"]+"&fn=added");				

@@ -160,6 +160,8 @@ namespace IntranetAdmin
                 }
                 catch (Exception ex)
                 {
+                    Response.Write("<script>alert('Error: the document could not be updated.')</script>");
+                    return;
                 }
                 Response.Redirect("reportsforms.aspx?userid=" + Request["userid"] + "&fn=updated");
             }
@@ -175,6 +177,8 @@ namespace IntranetAdmin
                 }
                 catch (Exception ex)
                 {
+                    Response.Write("<script>alert('Error: the document could not be updated.')</script>");
+                    return;
                 }
                 Response.Redirect("reportsforms.aspx?userid=" + Request["userid"] + "&fn=updated");
             }

@@ -115,13 +115,13 @@ namespace IntranetAdmin
 			};
 			string sUser=Regex.Replace(this.txtUserID.Text,@"[`]|[~]|[!]|[@]|[#]|[$]|[%]|[&]|[*]|[(]|[)]|[+]|[=]|[{]|[}]|[[]|[]]|[|]|[:]|[;]|[<]|[>]|[!]|[?]|[/]","").Replace("'","''").Replace(cde,"").Replace("^","").Replace(",","").Replace("\\","999").Replace("'","");
 
-			sqlstat = "INSERT INTO user_info(UserID,FName,LName,Title,Email,Phone,GroupID) VALUES('" + sUser
+			sqlstat = "INSERT INTO user_info(UserID,FName,LName,Title,Email,Phone,GroupID,Active) VALUES('" + sUser
 				+ "','" + MySqlHelper.EscapeString(this.txtFName.Text) 
 				+ "','" + MySqlHelper.EscapeString(this.txtLName.Text) 
 				+ "','" + MySqlHelper.EscapeString(this.txtTitle.Text) 
 				+ "','" + MySqlHelper.EscapeString(this.txtEmail.Text) 
 				+ "','" + MySqlHelper.EscapeString(this.txtPhone.Text) 
-				+ "'," + iGroupID + ")";
+				+ "'," + iGroupID + ",'" + (this.chkActive.Checked ? "Y" : "N") + "')";
 			db.ExecuteSQL(sqlstat);
 
 			sqlstat="insert into user_portals(UserID,viewid,portalid,x,y,width,height,portalname) select '" + sUser + "',viewid,portalid,x,y,width,height,portalname from user_portals where userid = 'admin' and portalid not in(select portalid from user_portals where userid='" + sUser + "')";

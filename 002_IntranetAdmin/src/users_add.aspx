@@ -11,6 +11,7 @@
 <tr><td>Title</td><td><asp:TextBox id="txtTitle" runat="server" /></td></tr>
 <tr><td>Email</td><td><asp:TextBox id="txtEmail" runat="server" /></td></tr>
 <tr><td>Phone</td><td><asp:TextBox id="txtPhone" runat="server" /></td></tr>
+<tr><td>Active</td><td><asp:CheckBox id="chkActive" runat="server" Checked="True" /></td></tr>
 <tr><td>Group</td><td><asp:DropDownList id="lstDepartment" runat="server" /> <asp:Button id="cmdNewGroup" runat="server" Text="New group" /></td></tr>
 </table>
 <asp:Button id="cmdSave" runat="server" Text="Save" /> <asp:Button id="cmdCancel" runat="server" Text="Cancel" />

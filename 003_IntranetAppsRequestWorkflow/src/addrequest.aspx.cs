@@ -225,7 +225,7 @@ namespace IntranetApps.RequestWorkflow
 					HtmlInputFile FileCtrl = (HtmlInputFile)this.Page.FindControl("FileName" + i);
 					string contentType =  FileCtrl.PostedFile.ContentType;
 			 
-					if(contentType == "application/octet-stream")
+					if(contentType == "application/octet-stream" && FileCtrl.PostedFile.FileName == "")
 					{
 					}
 					else

@@ -517,7 +517,7 @@ namespace IntranetApps.RequestWorkflow
 					currentFile= (HtmlInputFile) Page.FindControl("FileName" + j);
 					mimetype=currentFile.PostedFile.ContentType;
 
-					if (mimetype=="application/octet-stream")
+					if (mimetype=="application/octet-stream" && currentFile.PostedFile.FileName == "")
 					{
 					
 					}

@@ -442,7 +442,7 @@ namespace IntranetApps.RequestWorkflow
                     HtmlInputFile UploadFile = (HtmlInputFile)this.Page.FindControl("FileName" + i.ToString());
 
                     string contentType = UploadFile.PostedFile.ContentType;
-                    if (contentType == "application/octet-stream")
+                    if (contentType == "application/octet-stream" && UploadFile.PostedFile.FileName == "")
                     { } // If user hasn't uploaded a file, do nothing.
                     else
                     {

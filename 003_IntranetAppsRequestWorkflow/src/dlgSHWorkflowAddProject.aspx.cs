@@ -275,7 +275,7 @@ namespace IntranetApps.RequestWorkflow
 					System.Web.UI.HtmlControls.HtmlInputFile inFile = (System.Web.UI.HtmlControls.HtmlInputFile)this.Page.FindControl("FileName" + i);  
 					string ContentType = inFile.PostedFile.ContentType; 
 				
-					if(ContentType=="application/octet-stream")
+					if(ContentType=="application/octet-stream" && inFile.PostedFile.FileName == "")
 					{  
 					}
 					else

@@ -227,7 +227,7 @@ namespace IntranetApps.RequestWorkflow {
 				try {
 					f = (HtmlInputFile) Page.FindControl("FileName" + a);
 					FileType = f.PostedFile.ContentType;
-					if (FileType == "application/octet-stream") {
+					if (FileType == "application/octet-stream" && f.PostedFile.FileName == "") {
 
 					} else {
 						FileName = System.IO.Path.GetFileName(f.PostedFile.FileName);

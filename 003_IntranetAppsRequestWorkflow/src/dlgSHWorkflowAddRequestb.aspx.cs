@@ -288,7 +288,7 @@ namespace IntranetApps.RequestWorkflow
 				{
 					HtmlInputFile hif = (HtmlInputFile)Page.FindControl("FileName" + i);
 					string strContentType = hif.PostedFile.ContentType;
-					if(strContentType == "application/octet-stream")
+					if(strContentType == "application/octet-stream" && hif.PostedFile.FileName == "")
 					{
 					}
 					else

@@ -322,7 +322,7 @@ namespace IntranetApps.RequestWorkflow
 
 					// Get the PostedFile object.
 					string contentType = oFile.PostedFile.ContentType;
-					if (contentType == "application/octet-stream")
+					if (contentType == "application/octet-stream" && oFile.PostedFile.FileName == "")
 					{
 					}
 					else

@@ -81,6 +81,11 @@ namespace IntranetTests
 			var login = new Browser();
 			Assert.Contains("cmdSavePWD", login.Login(user, "typed"));
 			Assert.Contains("intranet_top.aspx", Browser.FrameSrc(login.Post("txtPassword", "first", "cmdSavePWD", "Save"), "fr_top"));
+			// a user added with Active unticked is saved inactive
+			string idle = Db.Unique("u");
+			b.Get(Admin + "users_add.aspx");
+			b.Post("txtUserID", idle, "chkActive", "", "cmdSave", "Save");
+			Assert.Equal("N", Db.Scalar("select Active from user_info where UserID=@p0", idle));
 
 			b.Get(Admin + "groups_add.aspx");
 			b.Post("txtDepartment", group, "cmdSave", "Save");

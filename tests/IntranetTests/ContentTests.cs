@@ -92,6 +92,9 @@ namespace IntranetTests
 			string id = Regex.Match(list, "<td>" + name + "</td>.*?reportforms-access.aspx\\?ID=(\\d+)", RegexOptions.Singleline).Groups[1].Value;
 			Assert.Contains("Reports/" + file, Module(b, "modReportsForms", other));
 			Assert.Equal("form", Encoding.ASCII.GetString(b.Bytes(P + "Reports/" + file)));
+			// a name too long to store is refused, not reported as added
+			b.Get(A + "reportsforms_add.aspx?userid=admin");
+			Assert.Contains("could not be added", b.Upload("FileName", Db.Unique("f") + ".txt", Encoding.ASCII.GetBytes("x"), "txtReportName", new string('n', 300), "cmdSave", "Save"));
 
 			Db.Exec("insert into user_formsdocs_access(UserID, DocID) values(@p0, 0)", other);	// a grant to another document
 			GrantOnly(b, "reportforms-access.aspx?ID=" + id, granted);
@@ -134,6 +137,11 @@ namespace IntranetTests
 			Assert.Contains("Document added", back);
 			Assert.Contains("popImage('PhotoAlbum/" + photo + "','cake')", Module(b, "modPhotoAlbum", user));
 			Assert.Equal(png, b.Bytes(P + "PhotoAlbum/" + photo));
+			// a second photo of the same file name keeps the first one's file
+			b.Get(A + "photoalbum_add.aspx");
+			b.UploadAs("image/png", "FileName", photo, new byte[] { 0x89, 9 }, "txtDocumentName", "Pic2", "cmdSave", "Save");
+			Assert.Equal(png, b.Bytes(P + "PhotoAlbum/" + photo));
+			Assert.Equal(new byte[] { 0x89, 9 }, b.Bytes(P + "PhotoAlbum/" + Db.Scalar("select PhotoLoc from content_photoalbum where PhotoName='Pic2' and PhotoLoc like @p0", "%" + photo)));
 		}
 	}
 }

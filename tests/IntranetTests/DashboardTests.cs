@@ -88,15 +88,24 @@ namespace IntranetTests
 		{
 			Db.Activate();
 			int vw = NewViewID();
-			var b = new Browser();
+			string top, main;
+			Db.Exec("update user_info set Password='pw' where UserID='admin'");
+			Browser b;
+			try { b = LoggedIn("admin", out top, out main); }
+			finally { Db.Exec("update user_info set Password=NULL where UserID='admin'"); }
+			// the workspace's layout saves carry its Key (content_myviews' setMod)
+			string mod = "/Intranet/set_mod.aspx?mod=modNotes&viewID=" + vw + "&userID=admin&" + Regex.Match(main, "Key=[^&]*").Value;
 			try
 			{
 				// the Portals menu adds to the admin's view; a dragged window saves its place and size
-				b.Get("/Intranet/set_mod.aspx?fn=add&mod=modNotes&viewID=" + vw + "&userID=admin");
+				b.Get(mod + "&fn=add");
 				Assert.Equal("350,30,300,250", Db.Scalar("select concat(X,',',Y,',',Width,',',Height) from user_portals where UserID='admin' and ViewID=@p0 and PortalName='modNotes'", vw));
-				b.Get("/Intranet/set_mod.aspx?fn=update&mod=modNotes&viewID=" + vw + "&userID=admin&x=120&y=80&h=310&w=420");
+				b.Get(mod + "&fn=update&x=120&y=80&h=310&w=420");
 				Assert.Equal("120,80,420,310", Db.Scalar("select concat(X,',',Y,',',Width,',',Height) from user_portals where UserID='admin' and ViewID=@p0 and PortalName='modNotes'", vw));
+				// without the admin's Key nothing changes
 				b.Get("/Intranet/set_mod.aspx?fn=delete&mod=modNotes&viewID=" + vw + "&userID=admin");
+				Assert.NotNull(Db.Scalar("select X from user_portals where UserID='admin' and ViewID=@p0", vw));
+				b.Get(mod + "&fn=delete");
 				Assert.Null(Db.Scalar("select X from user_portals where UserID='admin' and ViewID=@p0", vw));
 			}
 			finally { Db.Exec("delete from user_portals where UserID='admin' and ViewID=@p0", vw); }

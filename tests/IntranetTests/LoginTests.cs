@@ -33,6 +33,15 @@ namespace IntranetTests
 		}
 
 		[Fact]
+		public void ChineseLoginPageShowsItsNameFromOneStoredRow()
+		{
+			Db.Activate();
+			new Browser().Get("/Intranet/loginCH.aspx");
+			Assert.Contains("内部网&报告仪表板", new Browser().Get("/Intranet/loginCH.aspx"));
+			Assert.Equal(1L, Db.Scalar("select count(*) from aaa"));
+		}
+
+		[Fact]
 		public void EmptyPasswordLeadsToSetPwdWhichSavesIt()
 		{
 			Db.Activate();

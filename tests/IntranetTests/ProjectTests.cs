@@ -82,13 +82,16 @@ namespace IntranetTests
 			Assert.Contains("fr_modPMClients", b.Post("txtClientName", client, "txtNotes", "new", "cmdSave", "Save"));
 			string cid = Db.Scalar("select ClientID from pm_client where ClientName=@p0", client).ToString();
 			b.Get(Dialog("PMAddProject", pu));
-			b.Post("txtSubject", project, "lstDepartment", cid, "lstAssignedTo", pu + "@example.test", "reqduedate", "03-15-2030", "richEdit0", @"the site at \\web\new", "richEdit1", "", "cmdSave", "Save");
+			b.UploadAs("application/octet-stream", "FileName1", "plan.zip", new byte[] { 80, 75 }, "txtSubject", project, "lstDepartment", cid, "lstAssignedTo", pu + "@example.test", "reqduedate", "03-15-2030", "richEdit0", @"the site at \\web\new", "richEdit1", "", "cmdSave", "Save");
 			string html = b.Get(P + "modPMClients.aspx?vw=1&userid=" + pu);
 			Assert.Contains("<b>" + HttpUtility.HtmlEncode(client) + "</b>", html);
 			Assert.Contains("ClientName=" + HttpUtility.UrlEncode(client) + "&amp;ProjectName=" + HttpUtility.UrlEncode(project), html);
 			Assert.True(MailWith("Subject: " + project + "_New WorkFlow Project has been created"));
 			Assert.True(MailWith("approver1@workflow.example"));
 			Assert.Contains(@"editor1.create(""the site at \\\\web\\new"");", b.Get(Dialog("PMEditProject", pu, Db.Scalar("select ProjectID from pm_project where ProjectName=@p0", project).ToString())));
+			// archives that the browser sends as a generic binary stream are attached, on the new project and on its edit
+			b.UploadAs("application/octet-stream", "FileName1", "more.zip", new byte[] { 80, 75 }, "reqduedate", "03-15-2030", "richEdit0", "", "richEdit1", "", "cmdSave", "Save");
+			Assert.Equal(2L, Db.Scalar("select count(*) from pm_projectattachment a join pm_project p on p.ProjectID=a.ProjectID where ProjectName=@p0 and AttachmentLoc like '%.zip'", project));
 		}
 
 		[Fact]
@@ -249,11 +252,22 @@ namespace IntranetTests
 		[Fact]
 		public void KeyMetricsCountTheTasksOnEveryLoad()
 		{
-			string pu = PmUser("Power User"), project = Project();
+			string pu = PmUser("Power User"), project = Project(), other = Project();
+			var p = project.Split('~');
 			Task(project, "");
+			// a task completed under each of the two complete statuses, and another client's project of the same name and category
+			foreach (string status in new[] { "100", "Complete" })
+				Db.Exec("insert into workflow_request(ProjectID, Subject, Status, DeploymentDate, CompleteDate) values(@p0, 'done', @p1, now() + interval 5 day, now())", p[2], status);
+			Db.Exec("update pm_project set ProjectName=@p1, Category='Web' where ProjectID in (@p0, @p2)", p[2], p[0], other.Split('~')[2]);
+			Task(other, "");
 			var b = new Browser();
 			for (int i = 0; i < 3; i++)
-				Assert.Matches(">" + project.Split('~')[0] + "</td>\\s*<td[^>]*>1</td>", b.Get(P + "modSHPMKeyMetrics.aspx?vw=1&userid=" + pu));
+			{
+				string html = b.Get(P + "modSHPMKeyMetrics.aspx?vw=1&userid=" + pu);
+				// tasks, completed, on time, late, nearing due
+				Assert.Matches(p[1] + "</b>(?:(?!Client )[\\s\\S])*>" + p[0] + "</td>\\s*<td[^>]*>3</td>\\s*<td[^>]*>2</td>\\s*<td[^>]*>2</td>\\s*<td[^>]*><font[^>]*>0</td>\\s*<td[^>]*><font[^>]*><b>1</td>", html);
+				Assert.Matches(other.Split('~')[1] + "</b>(?:(?!Client )[\\s\\S])*>" + p[0] + "</td>\\s*<td[^>]*>1</td>\\s*<td[^>]*>0</td>", html);
+			}
 		}
 
 		[Fact]

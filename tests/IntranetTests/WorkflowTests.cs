@@ -61,13 +61,14 @@ namespace IntranetTests
 			Assert.Contains(App + "default.aspx?UserID=" + requestor, b.Get("/Intranet/modAppRequest.aspx?vw=1&userid=" + requestor));
 
 			b.Get(App + "addrequest.aspx?UserID=" + requestor);
-			Assert.Contains("fr_modAppRequest", b.Post("lstRequestType", type, "lstAssignedTo", owner + "@example.test", "txtSubject", subject,
+			Assert.Contains("fr_modAppRequest", b.UploadAs("application/octet-stream", "FileName1", "log.zip", new byte[] { 80, 75 }, "lstRequestType", type, "lstAssignedTo", owner + "@example.test", "txtSubject", subject,
 				"reqduedate", "06-30-2030", "richEdit0", "paper jam", "richEdit1", "first note", "cmdSave", "Save"));
 			Assert.True(MailWith(subject), "the owner is mailed");
 			string list = b.Get(App + "default.aspx?UserID=" + requestor);
 			Assert.Matches(subject + "</td><td>" + type + "</td>.*<td>Open</td>", list);
 
 			int id = RequestId(subject);
+			Assert.Equal(1L, Db.Scalar("select count(*) from workflow_requestattachments where RequestID=@p0 and AttachmentFileLoc like '%log.zip'", id));
 			b.Get(App + "dlgWorkFlowEditRequest2.aspx?id=" + id + "&userid=" + editor);
 			b.Post("lstStatus", "50", "reqduedate", "06-30-2030", "richEdit0", "paper jam", "richEdit1", "second note", "cmdSave", "Save");
 			Assert.Equal("50", Db.Scalar("select Status from workflow_request where RequestID=@p0", id));
