@@ -198,12 +198,8 @@ namespace IntranetAdmin
 				}
 
 				// Save the file 
+				fileNameOnly = clsUploads.FreeName("/Intranet/Reports/", fileNameOnly);
 				string strPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + fileNameOnly);
-				if (System.IO.File.Exists(strPath))
-				{
-					fileNameOnly = Guid.NewGuid().ToString("N") + "_" + fileNameOnly;
-					strPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + fileNameOnly);
-				}
 				FileName.PostedFile.SaveAs(strPath);
 				
 				strSQL = "INSERT INTO data_reports(ReportType,ReportGroup,ReportName,ReportDesc,ReportURL,LastUpdated,Active) VALUES('Document','" + MySqlHelper.EscapeString(txtReportGroup.Text) + "','" + MySqlHelper.EscapeString(txtReportName.Text) + "','" + MySqlHelper.EscapeString(txtReportDesc.Text) + "','" + MySqlHelper.EscapeString(fileNameOnly) + "','" + strDateAndTime + "','Y')";			

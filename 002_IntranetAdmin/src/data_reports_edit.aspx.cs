@@ -207,12 +207,8 @@ namespace IntranetAdmin
 					else
 					{				
 						strReportName = Path.GetFileName(FileName.PostedFile.FileName);
+						strReportName = clsUploads.FreeName("/Intranet/Reports/", strReportName);
 						strFilePath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strReportName);
-						if (File.Exists(strFilePath))
-						{
-							strReportName = Guid.NewGuid().ToString("N") + "_" + strReportName;
-							strFilePath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strReportName);
-						}
 						FileName.PostedFile.SaveAs(strFilePath);
 					}
 				}

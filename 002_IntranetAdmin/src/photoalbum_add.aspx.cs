@@ -46,12 +46,8 @@ namespace IntranetAdmin
 			else
 			{
 				string strFileName = Path.GetFileName(FileName.PostedFile.FileName);
+				strFileName = clsUploads.FreeName("/Intranet/PhotoAlbum/", strFileName);
 				string photoAlbumPath = clsDatabaseStuff.MapPortalPath("/Intranet/PhotoAlbum/" + strFileName);
-				if (File.Exists(photoAlbumPath))
-				{
-					strFileName = Guid.NewGuid().ToString("N") + "_" + strFileName;
-					photoAlbumPath = clsDatabaseStuff.MapPortalPath("/Intranet/PhotoAlbum/" + strFileName);
-				}
 				FileName.PostedFile.SaveAs(photoAlbumPath);
 
 				string strTimestamp = System.DateTime.Now.ToString();

@@ -120,12 +120,8 @@ namespace IntranetAdmin {
 				}
 
 				string FileServerName=Path.GetFileName(FileName.PostedFile.FileName);
+				FileServerName = clsUploads.FreeName("/Intranet/Reports/", FileServerName);
 				string FilePath=clsDatabaseStuff.MapPortalPath("/Intranet/Reports/"+FileServerName);
-				if (File.Exists(FilePath))
-				{
-					FileServerName = Guid.NewGuid().ToString("N") + "_" + FileServerName;
-					FilePath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + FileServerName);
-				}
 				//Put the file in the directory
 				FileName.PostedFile.SaveAs(FilePath);
 				sql="INSERT INTO content_formsdocs(DocumentGroup,DocumentName,DocumentDesc,DocumentLoc) VALUES('"+MySqlHelper.EscapeString(this.txtReportGroup.Text)+"','"+MySqlHelper.EscapeString(this.txtReportName.Text)+"','"+MySqlHelper.EscapeString(this.txtReportDesc.Text)+"','"+MySqlHelper.EscapeString(FileServerName)+"')";

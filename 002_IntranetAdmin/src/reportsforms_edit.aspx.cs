@@ -141,12 +141,8 @@ namespace IntranetAdmin
                     }
 
                     strFileName = System.IO.Path.GetFileName(FileName.PostedFile.FileName);
+                    strFileName = clsUploads.FreeName("/Intranet/Reports/", strFileName);
                     strDocPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strFileName);
-                    if (System.IO.File.Exists(strDocPath))
-                    {
-                        strFileName = Guid.NewGuid().ToString("N") + "_" + strFileName;
-                        strDocPath = clsDatabaseStuff.MapPortalPath("/Intranet/Reports/" + strFileName);
-                    }
                     FileName.PostedFile.SaveAs(strDocPath);
 
                 }
